@@ -1,0 +1,38 @@
+using System;
+using System.Reflection;
+
+namespace jalteza.Common
+{
+    internal static class EnumExtensions
+    {
+        public static string ToDatabaseValue(this Enum enumType)
+        {
+            // Members without the attribute, or values with no matching named field, fall back to
+            // ToString().
+            return enumType.GetType()
+                    .GetField(enumType.ToString())
+                    ?.GetCustomAttribute<DatabaseValueAttribute>()?.Value ??
+                   enumType.ToString();
+        }
+
+        /// <summary>
+        /// Only attributed members match, and the comparison is case-sensitive; an unmatched or
+        /// null code returns default(TEnum), the zero value, without error.
+        /// </summary>
+        public static TEnum FromDatabaseValue<TEnum>(this string databaseValue) where TEnum : Enum
+        {
+            // GetFields includes the enum's instance value__ field, but it carries no attribute so
+            // it never matches.
+            var values = typeof(TEnum).GetFields();
+            foreach (var value in values)
+            {
+                if (value.GetCustomAttribute<DatabaseValueAttribute>()?.Value == databaseValue)
+                {
+                    return (TEnum)value.GetValue(null);
+                }
+            }
+
+            return default(TEnum);
+        }
+    }
+}

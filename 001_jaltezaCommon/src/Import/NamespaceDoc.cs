@@ -1,0 +1,9 @@
+namespace jalteza.Common.Import
+{
+    /// <summary>
+    /// Holds no code; it only anchors the namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace jalteza.Common.Utilities
+{
+    /// <summary>
+    /// Empty type that only holds namespace-level documentation.
+    /// </summary>
+    class NamespaceDoc
+    {
+        public NamespaceDoc() { }
+    }
+}

@@ -1,0 +1,2 @@
+using System.Reflection;
+[assembly: AssemblyVersion("9.0.0.188")]

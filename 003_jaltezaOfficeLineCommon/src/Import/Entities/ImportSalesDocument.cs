@@ -1,0 +1,25 @@
+using jalteza.Common.DataAccess.Attributes;
+
+namespace jalteza.OfficeLine.Common.Import.Entities
+{
+    /// <summary>
+    /// Staging header for a sales document; SYS_ columns receive the created document and business
+    /// case.
+    /// </summary>
+    [Table("LBSysImportSalesDocument")]
+    internal class ImportSalesDocument
+    {
+        [Key]
+        [Column("Id")]
+        public int Id { get; set; }
+
+        [Column("SYS_Processed")]
+        public bool IsProcessed { get; set; }
+
+        [Column("SYS_DocumentId")]
+        public int? UsedDocumentId { get; set; }
+
+        [Column("SYS_BusinessCaseId")]
+        public int? UsedBusinessCaseId { get; set; }
+    }
+}

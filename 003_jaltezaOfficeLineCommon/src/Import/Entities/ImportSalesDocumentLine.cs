@@ -1,0 +1,18 @@
+using jalteza.Common.DataAccess.Attributes;
+
+namespace jalteza.OfficeLine.Common.Import.Entities
+{
+    /// <summary>
+    /// Staging line of a sales document; LineId stays null until a line is created.
+    /// </summary>
+    [Table("LBSysImportSalesDocumentLine")]
+    internal class ImportSalesDocumentLine
+    {
+        [Key]
+        [Column("Id")]
+        public int Id { get; set; }
+
+        [Column("SYS_LineId")]
+        public int? LineId { get; set; }
+    }
+}
