@@ -21,7 +21,7 @@ namespace jalteza.Common
         /// Columns take the reader's names and field types; all remaining rows are read, so the
         /// reader is consumed.
         /// </summary>
-        public static DataTable DbDataReaderToDataTable(DbDataReader reader)
+        public static DataTable DbDataReaderToDataTable(this DbDataReader reader)
         {
             var dataTable = new DataTable();
 
@@ -148,7 +148,7 @@ namespace jalteza.Common
         /// <summary>
         /// Falls back to GetModuleName, so display name, then module name, then member name.
         /// </summary>
-        public static string GetModuleDisplayName(Modules module)
+        public static string GetModuleDisplayName(this Modules module)
         {
             return
                 module.GetType()
@@ -254,7 +254,7 @@ namespace jalteza.Common
         /// Parses "a=1; b=2" into trimmed key/value pairs; parts without exactly one "=" or with a
         /// blank key are skipped, and a repeated key throws.
         /// </summary>
-        public static Dictionary<string, string> SplitMethodArguments(string methodArguments)
+        public static Dictionary<string, string> SplitMethodArguments(this string methodArguments)
         {
             if (string.IsNullOrWhiteSpace(methodArguments))
             {

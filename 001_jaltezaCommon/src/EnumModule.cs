@@ -620,6 +620,119 @@ namespace jalteza.Common
         [ModuleDisplayName(@"SOLVIZO | für Procuros Verkauf")]
         [Obsolete("Das Modul wurde zusammengeführt mit LBAbfProcuros.", true)]
         LBAbfProcurosSales = 374,
+
+        /// <summary>
+        /// Der gemeinsame Teil aller Module (wie None). Same attributes, so the name lookups give the same result.
+        /// </summary>
+        Common = None,
+
+        /// <summary>
+        /// Die gemeinsame ERP-Schicht (wie None). Same attributes, so the name lookups give the same result.
+        /// </summary>
+        OfficeLine = None,
+
+        /// <summary>
+        /// Wie Custom. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Custom")]
+        [ModuleDisplayName(@"Kundenanpassung")]
+        [ConnectMethodPrefix("Custom")]
+        CUSTOM = Custom,
+
+        /// <summary>
+        /// Wie LBAbfEbay. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("eBay")]
+        [ModuleDisplayName(@"SOLVIZO | für eBay")]
+        [ConnectMethodPrefix("Ebay")]
+        EBay = LBAbfEbay,
+
+        /// <summary>
+        /// Wie LBAbfEbay. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("eBay")]
+        [ModuleDisplayName(@"SOLVIZO | für eBay")]
+        [ConnectMethodPrefix("Ebay")]
+        EBAY = LBAbfEbay,
+
+        /// <summary>
+        /// Wie LBAbfAmazon. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Amazon")]
+        [ModuleDisplayName(@"SOLVIZO | für Amazon")]
+        [ConnectMethodPrefix("Amazon")]
+        AMAZON = LBAbfAmazon,
+
+        /// <summary>
+        /// Wie LBAbfPsp. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Zahlungsverkehr")]
+        [ModuleDisplayName(@"SOLVIZO | Zahlungsverkehr")]
+        [ConnectMethodPrefix("Psp")]
+        PSP = LBAbfPsp,
+
+        /// <summary>
+        /// Wie LBAbfMeinPaket. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Allyouneed")]
+        [ModuleDisplayName(@"SOLVIZO | für Allyouneed")]
+        [ConnectMethodPrefix("Allyouneed")]
+        MEINPAKET = LBAbfMeinPaket,
+
+        /// <summary>
+        /// Wie LBAbfBasis. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Plattform")]
+        [ModuleDisplayName(@"SOLVIZO | Plattform Warenwirtschaft")]
+        [ConnectMethodPrefix("Basis")]
+        BASE = LBAbfBasis,
+
+        /// <summary>
+        /// Wie LBAbfReturn. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Return")]
+        [ModuleDisplayName(@"SOLVIZO | Return")]
+        [ConnectMethodPrefix("Return")]
+        RETOURE = LBAbfReturn,
+
+        /// <summary>
+        /// Wie LBToolboxConnectPlugins_MailmanagementErpDataIntegration. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Toolbox Mailmanagement ERP Datenintegration")]
+        [ModuleDisplayName(@"SOLVIZO | Mailmanagement ERP Datenintegration")]
+        MAILMANAGEMENT = LBToolboxConnectPlugins_MailmanagementErpDataIntegration,
+
+        /// <summary>
+        /// Wie LBAbfSml. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Sachmerkmale")]
+        [ModuleDisplayName(@"SOLVIZO | Sachmerkmale")]
+        [ConnectMethodPrefix("Sml")]
+        SML = LBAbfSml,
+
+        /// <summary>
+        /// Wie LBAbfMotors. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Motors")]
+        [ModuleDisplayName(@"SOLVIZO | Motors")]
+        [ConnectMethodPrefix("Motors")]
+        MOTORS = LBAbfMotors,
+
+        /// <summary>
+        /// Wie LBAbfEtikettendruck. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Etikettendruck")]
+        [ModuleDisplayName(@"SOLVIZO | Etikettendruck")]
+        [ConnectMethodPrefix("Etikettendruck")]
+        ETIKETTENDRUCK = LBAbfEtikettendruck,
+
+        /// <summary>
+        /// Wie LBAbfShop. Same attributes, so the name lookups give the same result.
+        /// </summary>
+        [ModuleName("Webshop")]
+        [ModuleDisplayName(@"SOLVIZO | Webshop")]
+        [ConnectMethodPrefix("Shop")]
+        SHOP = LBAbfShop,
     }
 
     /// <summary>

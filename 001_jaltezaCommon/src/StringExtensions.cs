@@ -103,6 +103,22 @@ namespace jalteza.Common
         }
 
         /// <summary>
+        /// Trims white space and ASCII null characters from both ends; null stays null.
+        /// </summary>
+        public static string TrimWhiteSpaceAndAsciiNull(this string s)
+        {
+            if (s == null)
+            {
+                return null;
+            }
+
+            int start = 0, end = s.Length;
+            while (start < end && (char.IsWhiteSpace(s[start]) || s[start] == '\0')) start++;
+            while (end > start && (char.IsWhiteSpace(s[end - 1]) || s[end - 1] == '\0')) end--;
+            return s.Substring(start, end - start);
+        }
+
+        /// <summary>
         /// Remove diacritics (aka. accents) from any unicode string, changing characters with accents into non-accented equivalents, leaving other characters as-is.
         /// </summary>
         public static string WithoutNonSpacingMarks(this string text, params char[] exceptions)

@@ -22,6 +22,31 @@ namespace jalteza.Common.Accounting
         /// <summary>
         /// Buchung im letzten offenen Zeitraum
         /// </summary>
-        BookOnLastOpenPeriod = 2
+        BookOnLastOpenPeriod = 2,
+
+        /// <summary>
+        /// Same as <see cref="Inactive"/>.
+        /// </summary>
+        No = Inactive,
+
+        /// <summary>
+        /// Same as <see cref="BookOnCurrentPeriod"/>.
+        /// </summary>
+        Current = BookOnCurrentPeriod,
+
+        /// <summary>
+        /// Same as <see cref="BookOnCurrentPeriod"/>.
+        /// </summary>
+        ToCurrent = BookOnCurrentPeriod,
+
+        /// <summary>
+        /// Same as <see cref="BookOnLastOpenPeriod"/>.
+        /// </summary>
+        NextOpenPeriod = BookOnLastOpenPeriod,
+
+        /// <summary>
+        /// Same as <see cref="BookOnLastOpenPeriod"/>.
+        /// </summary>
+        ToLastOpen = BookOnLastOpenPeriod
     }
 }

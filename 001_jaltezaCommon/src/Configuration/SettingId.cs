@@ -44,6 +44,11 @@ namespace jalteza.Common.Configuration
         NullDocuments = 6,
 
         /// <summary>
+        /// The lock of the null documents task (the same setting as <see cref="NullDocuments"/>).
+        /// </summary>
+        NullDocumentsLock = NullDocuments,
+
+        /// <summary>
         /// Löschen von Dokumenten sperren.
         /// </summary>
         [Description("Delete Documents Sperre")]

@@ -53,6 +53,24 @@ namespace jalteza.Common.DataAccess
         /// <summary>
         /// Matches values that do not end with the operand.
         /// </summary>
-        NotEndsWith
+        NotEndsWith,
+
+        /// <summary>Same as <see cref="EqualTo"/>.</summary>
+        Equal = EqualTo,
+
+        /// <summary>Same as <see cref="NotEqualTo"/>.</summary>
+        NotEqual = NotEqualTo,
+
+        /// <summary>Same as <see cref="Like"/>.</summary>
+        Contains = Like,
+
+        /// <summary>Same as <see cref="NotLike"/>.</summary>
+        DoesNotContain = NotLike,
+
+        /// <summary>Same as <see cref="NotStartsWith"/>.</summary>
+        DoesNotStartWith = NotStartsWith,
+
+        /// <summary>Same as <see cref="NotEndsWith"/>.</summary>
+        DoesNotEndWith = NotEndsWith
     }
 }

@@ -88,7 +88,7 @@ namespace jalteza.Common.DataAccess
         /// <param name = "condition">Condition for the lookup.</param>
         /// <param name = "defaultValue">Value to be returned if not record is returned form the data base.</param>
         /// <returns>A string.</returns>
-        T Lookup<T>(string fieldName, string tableName, string condition, T defaultValue);
+        T Lookup<T>(string fieldName, string tableName, string condition, T defaultValue = default(T));
 
         /// <summary>
         ///   Gets one record from the database and transfer it to a data transfer object if exists.

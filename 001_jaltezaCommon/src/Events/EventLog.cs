@@ -43,6 +43,14 @@ namespace jalteza.Common.Events
         private readonly IPlatformEvents _platformEvents;
 
         /// <summary>
+        /// Sets up a new instance of the EventLog class that sends no notification mails.
+        /// </summary>
+        /// <param name="clientContext">Das <see cref="IClientContext"/> Objekt, welches die Verbindungsinformationen enthält.</param>
+        public EventLog(IClientContext clientContext) : this(clientContext, (Settings)null)
+        {
+        }
+
+        /// <summary>
         /// Sets up a new instance of the EventLog class.
         /// </summary>
         /// <param name="clientContext">Das <see cref="IClientContext"/> Objekt, welches die Verbindungsinformationen enthält.</param>

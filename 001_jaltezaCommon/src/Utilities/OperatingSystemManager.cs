@@ -14,7 +14,7 @@ namespace jalteza.Common.Utilities
             }
             else
             {
-                return SystemTypes.x64;
+                return System.Environment.Is64BitProcess ? SystemTypes.x64 : SystemTypes.Wow64;
             }
         }
 

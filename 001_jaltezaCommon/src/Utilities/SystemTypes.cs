@@ -15,6 +15,11 @@ namespace jalteza.Common.Utilities
         /// <summary>
         /// 64-bit system.
         /// </summary>
-		x64
+		x64,
+
+        /// <summary>
+        /// 32-bit process on a 64-bit system.
+        /// </summary>
+		Wow64
     }
 }

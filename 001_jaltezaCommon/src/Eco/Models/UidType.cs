@@ -19,5 +19,9 @@ namespace jalteza.Common.Eco.Models
         /// Fee identifier for a category.
         /// </summary>
         Category = 3,
+        /// <summary>
+        /// National tax number; the fallback for a missing or unknown type.
+        /// </summary>
+        NationalTaxNumber = 4,
     }
 }

@@ -7,6 +7,22 @@ namespace jalteza.Common.Import.Models
     {
         Success,
         AddressImportFailed,
-        AccountImportFailed
+        AccountImportFailed,
+
+        /// <summary>
+        /// The import failed for another reason.
+        /// </summary>
+        ImportError,
+
+        /// <summary>
+        /// The import could not be initialised.
+        /// </summary>
+        InitializationError,
+
+        /// <summary>Same as <see cref="AddressImportFailed"/>.</summary>
+        AddressCreationFailed = AddressImportFailed,
+
+        /// <summary>Same as <see cref="AccountImportFailed"/>.</summary>
+        AccountCreationFailed = AccountImportFailed
     };
 }

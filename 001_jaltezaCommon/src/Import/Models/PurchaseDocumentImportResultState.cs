@@ -11,6 +11,18 @@ namespace jalteza.Common.Import.Models
         DocumentSavingCanceledByExtension,
         DocumentCalculationError,
         DocumentValidationError,
-        DocumentSaveError
+        DocumentSaveError,
+
+        /// <summary>Same as <see cref="DocumentSaveError"/>.</summary>
+        GeneralFailure = DocumentSaveError,
+
+        /// <summary>Same as <see cref="DocumentValidationError"/>.</summary>
+        ValidationFailure = DocumentValidationError,
+
+        /// <summary>Same as <see cref="DocumentCalculationError"/>.</summary>
+        CalculationError = DocumentCalculationError,
+
+        /// <summary>Same as <see cref="DocumentSavingCanceledByExtension"/>.</summary>
+        CancelledByExtension = DocumentSavingCanceledByExtension
     };
 }

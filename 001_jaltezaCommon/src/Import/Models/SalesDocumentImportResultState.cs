@@ -11,6 +11,28 @@ namespace jalteza.Common.Import.Models
         DocumentSavingCanceledByExtension,
         DocumentCalculationError,
         DocumentValidationError,
-        DocumentSaveError
+        DocumentSaveError,
+
+        /// <summary>
+        /// The customer's import could not be initialised.
+        /// </summary>
+        CustomerInitializationError,
+
+        /// <summary>
+        /// The customer's import failed.
+        /// </summary>
+        CustomerImportError,
+
+        /// <summary>Same as <see cref="DocumentSaveError"/>.</summary>
+        GeneralError = DocumentSaveError,
+
+        /// <summary>Same as <see cref="DocumentValidationError"/>.</summary>
+        ValidationError = DocumentValidationError,
+
+        /// <summary>Same as <see cref="DocumentCalculationError"/>.</summary>
+        CalculationError = DocumentCalculationError,
+
+        /// <summary>Same as <see cref="DocumentSavingCanceledByExtension"/>.</summary>
+        Cancelled = DocumentSavingCanceledByExtension
     };
 }

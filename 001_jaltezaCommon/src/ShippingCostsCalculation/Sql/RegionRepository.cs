@@ -7,7 +7,7 @@ namespace jalteza.Common.ShippingCostsCalculation.Sql
     /// Resolves delivery regions from the region tables for the current client, taking only active
     /// regions.
     /// </summary>
-    internal class RegionRepository : ShippingCostsCalculation.RegionRepository
+    internal class RegionRepository : global::jalteza.Common.ShippingCostsCalculation.RegionRepository
     {
         private readonly IClientContext _clientContext;
 

@@ -5,6 +5,11 @@ namespace jalteza.Common.Tasks.Model
         Unknown,
 
         /// <summary>
+        /// No method type set; the same as <see cref="Unknown"/>.
+        /// </summary>
+        None = Unknown,
+
+        /// <summary>
         /// DatabaseValue gives the stored code; Unknown has none.
         /// </summary>
         [DatabaseValue("NET")]

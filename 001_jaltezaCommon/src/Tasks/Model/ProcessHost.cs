@@ -5,6 +5,11 @@ namespace jalteza.Common.Tasks.Model
         Unknown,
 
         /// <summary>
+        /// No host set; the same as <see cref="Unknown"/>.
+        /// </summary>
+        None = Unknown,
+
+        /// <summary>
         /// Single-letter codes are what the database stores.
         /// </summary>
         [DatabaseValue("A")]

@@ -65,7 +65,7 @@ namespace jalteza.Common.Data
         ///  - https://stackoverflow.com/a/15251429/3377960
         /// and upgraded to compile with our C# version (without type inference generic params)
         /// </remarks>
-        protected Assembly GetCallingAssembly()
+        protected System.Reflection.Assembly GetCallingAssembly()
         {
             // Walks the current stack and returns the assembly of the first frame whose declaring
             // type is not one of the event-logging types listed, so logging helpers are skipped.

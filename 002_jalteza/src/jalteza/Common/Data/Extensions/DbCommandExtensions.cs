@@ -71,7 +71,7 @@ namespace jalteza.Common.Data.Extensions
         /// the column kind: text columns carry a max length, currency columns only a type, every
         /// other column carries precision and scale.
         /// </summary>
-        internal static ExplicitParameter CreateExplicitParameter(ColumnMetadata columnMetadata, object value)
+        internal static ExplicitParameter CreateExplicitParameter(this ColumnMetadata columnMetadata, object value)
         {
             value = columnMetadata.PropertyValueToDbValue(value);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using DataReaderRow = jalteza.Common.DataAccess.Extensions.DataReaderRow;
 
 namespace jalteza.Common.Data.Extensions
 {

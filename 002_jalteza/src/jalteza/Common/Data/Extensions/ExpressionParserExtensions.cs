@@ -52,6 +52,22 @@ namespace jalteza.Common.Data.Extensions
             return collection.Contains(value);
         }
 
+        /// <summary>
+        /// True when the value is one of <paramref name="values"/>; the parser writes SQL IN (...).
+        /// </summary>
+        public static bool In(this int value, params int[] values)
+        {
+            return In(value, (IEnumerable<int>)values);
+        }
+
+        /// <summary>
+        /// True when the value is one of <paramref name="values"/>; the parser writes SQL IN (...).
+        /// </summary>
+        public static bool In(this string value, params string[] values)
+        {
+            return In(value, (IEnumerable<string>)values);
+        }
+
         #endregion
 
         #region Like

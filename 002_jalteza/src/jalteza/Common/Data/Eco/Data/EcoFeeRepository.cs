@@ -6,10 +6,11 @@ using jalteza.Common.Mapping;
 using AutoMapper;
 using System;
 using EcoFee = jalteza.Common.Data.Eco.Entities.EcoFee;
-using Models = jalteza.Common.Eco.Models;
 
 namespace jalteza.Common.Data.Eco.Data
 {
+    using Models = jalteza.Common.Eco.Models;
+
     internal class EcoFeeRepository : IEcoFeeRepository
     {
         private readonly IClientContext _clientContext;
@@ -22,7 +23,7 @@ namespace jalteza.Common.Data.Eco.Data
         public static void AddMapping(ModuleProfile profile)
         {
             profile.CreateMap<EcoFee, Models.EcoFee>()
-                .ForMember(d => d.UidType, o => o.MapFrom(s =>
+                .ForMember(d => d.UidType, o => o.MapFrom((s, d) =>
                     Enum.TryParse(s.UidType, true, out UidType uidType)
                     ? uidType
                     : UidType.NationalTaxNumber));

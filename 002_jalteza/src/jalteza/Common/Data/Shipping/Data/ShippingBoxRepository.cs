@@ -20,7 +20,7 @@ namespace jalteza.Common.Data.Shipping.Data
         public IList<ShippingBox> GetShippingBoxes()
         {
             var entities = ClientContext.DataContext.GetResultList<Common.Data.Shipping.Entities.ShippingBox>(sb => sb.ClientId == ClientContext.ClientId && sb.Active);
-            return entities.GetModelList();
+            return EntityModelConverter.GetModelList(entities);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace jalteza.Common.Data.Shipping.Data
         public ShippingBox GetShippingBox(int id)
         {
             var entity = ClientContext.DataContext.GetResult<Common.Data.Shipping.Entities.ShippingBox>(sb => sb.ClientId == ClientContext.ClientId && sb.Id == id);
-            return entity.EntityToModel();
+            return EntityModelConverter.EntityToModel(entity);
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace VelnoMex.Data.BusinessModelInterfaces
+{
+    /// <summary>
+    /// Holds no code; it gives the namespace a type so it exists in the assembly.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace jalteza.Common.Data.Events.Extensions
+{
+    /// <summary>
+    /// Holds no code; it gives the namespace a type so it exists in the assembly.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

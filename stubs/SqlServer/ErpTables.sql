@@ -1,0 +1,71 @@
+-- Stands in for Microsoft SQL Server: the ERP's own tables (KHK*, USys*) as T-SQL, only the tables
+-- and columns the add-on's code uses (docs/sql.md §5.2). Run through the stand-in's T-SQL rewrite.
+CREATE TABLE [dbo].[KHKAdressen] (Mandant SMALLINT NOT NULL, Adresse INT NOT NULL, Anrede VARCHAR(50) NULL, Ansprache VARCHAR(255) NULL,
+  Name1 VARCHAR(50) NULL, Name2 VARCHAR(50) NULL, EMail VARCHAR(255) NULL, Homepage VARCHAR(255) NULL, Telefon VARCHAR(50) NULL, Gruppe VARCHAR(10) NULL, Sprache VARCHAR(10) NULL,
+  LieferLand VARCHAR(6) NULL, LieferOrt VARCHAR(50) NULL, LieferPLZ VARCHAR(10) NULL, LieferStrasse VARCHAR(50) NULL, LieferZusatz VARCHAR(50) NULL,
+  PostLand VARCHAR(6) NULL, PostOrt VARCHAR(50) NULL, PostPLZ VARCHAR(10) NULL, PostStrasse VARCHAR(50) NULL, PostZusatz VARCHAR(50) NULL,
+  CONSTRAINT PK_KHKAdressen PRIMARY KEY (Mandant, Adresse))
+GO
+CREATE TABLE [dbo].[KHKAnsprechpartner] (Mandant SMALLINT NOT NULL, Nummer INT NOT NULL, Anrede VARCHAR(50) NULL, EMail VARCHAR(255) NULL, PRIMARY KEY (Mandant, Nummer))
+CREATE TABLE [dbo].[KHKAnsprechpartnerZuordnung] (Mandant SMALLINT NOT NULL, Adresse INT NOT NULL, Ansprechpartner INT NOT NULL, Typ SMALLINT NOT NULL)
+CREATE TABLE [dbo].[KHKArtikel] (Mandant SMALLINT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, Matchcode VARCHAR(50) NULL, Bezeichnung1 VARCHAR(50) NULL, Variante VARCHAR(20) NULL,
+  Steuerklasse SMALLINT NULL, PreiseinheitVK SMALLINT NOT NULL DEFAULT 1, UmrechnungsfaktorVPVK DECIMAL(18,6) NULL, USER_Versandklasse VARCHAR(20) NULL,
+  PRIMARY KEY (Mandant, Artikelnummer))
+CREATE TABLE [dbo].[KHKArtikelBezeichnung] (Mandant SMALLINT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, Sprache VARCHAR(10) NOT NULL, Bezeichnung1 VARCHAR(50) NULL, Bezeichnung2 VARCHAR(50) NULL,
+  PRIMARY KEY (Mandant, Artikelnummer, Sprache))
+CREATE TABLE [dbo].[KHKArtikelVarianten] (Mandant SMALLINT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, AuspraegungID INT NOT NULL, Bezeichnung1 VARCHAR(50) NULL,
+  USER_HerstellerAdressId INT NULL, USER_ImporteurAdressId INT NULL, USER_VerantwortlichePersonAdressId INT NULL, PRIMARY KEY (Mandant, Artikelnummer, AuspraegungID))
+CREATE TABLE [dbo].[KHKBuchungserfassungSitzungen] (Mandant SMALLINT NOT NULL, Sitzung INT NOT NULL, Typ SMALLINT NOT NULL, Periode INT NULL, Benutzer VARCHAR(50) NULL,
+  Bezeichnung VARCHAR(255) NULL, Buchungsdatum DATETIME NULL, Belegnummer INT NULL, Journal INT NULL, Dialog SMALLINT NULL, Datum DATETIME NULL, PRIMARY KEY (Mandant, Sitzung))
+CREATE TABLE [dbo].[KHKBuchungsjournal] (Mandant SMALLINT NOT NULL, BuchungsID INT IDENTITY(1,1) NOT NULL, Journal INT NULL, Periode INT NULL, Buchungsdatum DATETIME NULL,
+  Belegnummer INT NULL, KtoArt CHAR(1) NOT NULL, Kto VARCHAR(20) NOT NULL, GegenKto VARCHAR(20) NULL, SollHaben CHAR(1) NOT NULL, Betrag MONEY NOT NULL DEFAULT 0, Buchungstext VARCHAR(255) NULL)
+CREATE TABLE [dbo].[KHKBuchungsmatrix] (SollKto VARCHAR(1) NOT NULL, SollArt VARCHAR(1) NOT NULL, HabenKto VARCHAR(1) NOT NULL, HabenArt VARCHAR(1) NOT NULL, Steuervorschlag SMALLINT NULL)
+CREATE TABLE [dbo].[KHKDruckbelege] (Druckbeleg INT NOT NULL PRIMARY KEY, Typ SMALLINT NULL, Bezeichnung VARCHAR(255) NULL, Report VARCHAR(255) NULL, PartnerId VARCHAR(50) NULL, LoesungId VARCHAR(50) NULL)
+CREATE TABLE [dbo].[KHKDruckprozesse2] (TAN INT NOT NULL PRIMARY KEY, Mandant SMALLINT NOT NULL, Typ SMALLINT NULL)
+CREATE TABLE [dbo].[KHKDruckprozesseBelegarten] (Druckprozess INT NOT NULL, Typ SMALLINT NULL, Belegkennzeichen VARCHAR(3) NOT NULL, Standard SMALLINT NOT NULL DEFAULT 0)
+CREATE TABLE [dbo].[KHKDruckprozesseBelegarten2] (DruckprozessTAN INT NOT NULL, Belegkennzeichen VARCHAR(3) NOT NULL, IstStandard SMALLINT NOT NULL DEFAULT 0)
+CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege] (Druckprozess INT NOT NULL, Druckbeleg INT NOT NULL, Typ SMALLINT NULL)
+CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege2] (DruckprozessTAN INT NOT NULL, BerichtName VARCHAR(255) NULL, Druckindex INT NOT NULL DEFAULT 0,
+  IstHauptbeleg SMALLINT NOT NULL DEFAULT 0, IstErstesExemplarEinOriginal SMALLINT NOT NULL DEFAULT 0)
+CREATE TABLE [dbo].[KHKEKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KEY, Erfassungsart SMALLINT NULL, BezeichnungReport VARCHAR(255) NULL)
+CREATE TABLE [dbo].[KHKEKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
+  Sprache VARCHAR(10) NULL, SaveStatus SMALLINT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL, StatusBearbeiter VARCHAR(50) NULL, Druckprozess INT NULL,
+  USER_BelegjahrBelegnummer VARCHAR(20) NULL, PRIMARY KEY (Mandant, BelID))
+CREATE TABLE [dbo].[KHKGruppen] (Typ SMALLINT NOT NULL, Gruppe VARCHAR(10) NOT NULL, Mandant SMALLINT NOT NULL DEFAULT 0, Bezeichnung VARCHAR(255) NULL)
+CREATE TABLE [dbo].[KHKKontokorrent] (Mandant SMALLINT NOT NULL, Kto VARCHAR(20) NOT NULL, KtoArt CHAR(1) NOT NULL, Adresse INT NULL, Gruppe VARCHAR(10) NULL, Besteuerung SMALLINT NULL,
+  PRIMARY KEY (Mandant, Kto))
+CREATE TABLE [dbo].[KHKLieferschwellen] (Mandant SMALLINT NOT NULL, Land VARCHAR(6) NOT NULL)
+CREATE TABLE [dbo].[KHKMandanten] (Mandant SMALLINT NOT NULL, Jahr SMALLINT NOT NULL DEFAULT 0, Eigenschaft INT NOT NULL, Wert VARCHAR(255) NULL, Bezeichnung VARCHAR(255) NULL)
+CREATE TABLE [dbo].[KHKOpHauptsatz] (Mandant SMALLINT NOT NULL, OpNr VARCHAR(20) NOT NULL, KtoKo VARCHAR(20) NOT NULL, KtoArt CHAR(1) NOT NULL, Wkz VARCHAR(3) NULL, Adresse INT NULL,
+  Belegnummer INT NULL, Journal INT NULL, OpDatum DATETIME NULL, Zahlungskond VARCHAR(10) NULL, IstAusgebucht SMALLINT NOT NULL DEFAULT 0,
+  SRechnung MONEY NOT NULL DEFAULT 0, SZahlung MONEY NOT NULL DEFAULT 0, SSkonto MONEY NOT NULL DEFAULT 0, SAnzahlung MONEY NOT NULL DEFAULT 0, SProvision MONEY NOT NULL DEFAULT 0)
+CREATE TABLE [dbo].[KHKPreislisten] (Mandant SMALLINT NOT NULL, ID INT NOT NULL, Bezeichnung VARCHAR(50) NULL, PRIMARY KEY (Mandant, ID))
+CREATE TABLE [dbo].[KHKPreislistenArtikel] (Mandant SMALLINT NOT NULL, ListeID INT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, AuspraegungID INT NOT NULL DEFAULT 0,
+  AbMenge DECIMAL(18,4) NOT NULL DEFAULT 0, Einzelpreis MONEY NULL)
+CREATE TABLE [dbo].[KHKSachkonten] (Mandant SMALLINT NOT NULL, SaKto VARCHAR(20) NOT NULL, WKz VARCHAR(3) NULL, Aktiv SMALLINT NOT NULL DEFAULT -1, PRIMARY KEY (Mandant, SaKto))
+CREATE TABLE [dbo].[KHKSteuertabelle] (Steuercode SMALLINT NOT NULL PRIMARY KEY, Steuersatz DECIMAL(9,4) NULL, Steuerberechnung SMALLINT NULL)
+CREATE TABLE [dbo].[KHKTextbausteine] (Mandant SMALLINT NOT NULL, Klasse SMALLINT NOT NULL, Sprache VARCHAR(10) NULL, Textbaustein VARCHAR(50) NOT NULL, Text NVARCHAR(MAX) NULL)
+CREATE TABLE [dbo].[KHKVarianten] (Mandant SMALLINT NOT NULL, Variante VARCHAR(20) NOT NULL, BezAuspraegung1 VARCHAR(50) NULL, BezAuspraegung2 VARCHAR(50) NULL, PRIMARY KEY (Mandant, Variante))
+CREATE TABLE [dbo].[KHKVariantenAuspraegungen] (Mandant SMALLINT NOT NULL, AuspraegungID INT NOT NULL, Auspraegung1 VARCHAR(50) NULL, Auspraegung2 VARCHAR(50) NULL,
+  Sortierung1 INT NULL, Sortierung2 INT NULL, PRIMARY KEY (Mandant, AuspraegungID))
+CREATE TABLE [dbo].[KHKVariantenAuspraegungenTexte] (Mandant SMALLINT NOT NULL, AuspraegungID INT NOT NULL, Sprache VARCHAR(10) NOT NULL, Auspraegung1 VARCHAR(50) NULL, Auspraegung2 VARCHAR(50) NULL)
+CREATE TABLE [dbo].[KHKVariantenTexte] (Mandant SMALLINT NOT NULL, Variante VARCHAR(20) NOT NULL, Sprache VARCHAR(10) NOT NULL, BezAuspraegung1 VARCHAR(50) NULL, BezAuspraegung2 VARCHAR(50) NULL)
+CREATE TABLE [dbo].[KHKVKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KEY, Bezeichnung VARCHAR(50) NULL, Erfassungsart SMALLINT NULL, BezeichnungReport VARCHAR(255) NULL,
+  MitFibuUebergabe SMALLINT NOT NULL DEFAULT 0, FibuUebergabeMode SMALLINT NOT NULL DEFAULT 0, Gleichgewichtsstatistik SMALLINT NOT NULL DEFAULT 0,
+  IstSammelbeleg SMALLINT NOT NULL DEFAULT 0, Projekt SMALLINT NULL, Aktiv SMALLINT NOT NULL DEFAULT -1, Richtung SMALLINT NULL, IstAngebot SMALLINT NOT NULL DEFAULT 0,
+  IstLieferschein SMALLINT NOT NULL DEFAULT 0, IstRechnung SMALLINT NOT NULL DEFAULT 0, IstAuftragsbestaetigung SMALLINT NOT NULL DEFAULT 0, Belegart SMALLINT NULL)
+CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
+  Belegdatum DATETIME NULL, A0AdressNr INT NULL, Rechnungsempfaenger VARCHAR(20) NULL, Kundengruppe VARCHAR(10) NULL, Referenznummer VARCHAR(50) NULL, Wkz VARCHAR(3) NULL,
+  Bruttobetrag MONEY NULL, Preiskennzeichen SMALLINT NULL, Sprache VARCHAR(10) NULL, SaveStatus SMALLINT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL,
+  StatusBearbeiter VARCHAR(50) NULL, Druckprozess INT NULL, USER_BelegjahrBelegnummer VARCHAR(20) NULL, USER_Bezahlt SMALLINT NULL, USER_Mahnstufe SMALLINT NULL,
+  USER_ModulID INT NULL, USER_Zahlungsreferenz VARCHAR(50) NULL, PRIMARY KEY (Mandant, BelID))
+CREATE TABLE [dbo].[KHKVKBelegeVorgaenge] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, VorID INT NOT NULL)
+CREATE TABLE [dbo].[KHKVKBelegeZKD] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Zahlungskond VARCHAR(10) NULL, Betrag MONEY NOT NULL DEFAULT 0)
+CREATE TABLE [dbo].[KHKVKVorgaenge] (Mandant SMALLINT NOT NULL, VorID INT NOT NULL, GGErfuellt SMALLINT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, VorID))
+CREATE TABLE [dbo].[KHKZahlungskonditionen] (Zahlungskond VARCHAR(10) NOT NULL, Mandant SMALLINT NOT NULL DEFAULT 0, Bezeichnung VARCHAR(255) NULL)
+CREATE TABLE [dbo].[KHKZuschlagsarten] (Mandant SMALLINT NOT NULL, ZuschlagID INT NOT NULL, Artikelnummer VARCHAR(20) NULL, Bezeichnung VARCHAR(50) NULL, PRIMARY KEY (Mandant, ZuschlagID))
+CREATE TABLE [dbo].[USysPrinters] (Mandant SMALLINT NOT NULL, Bericht VARCHAR(255) NOT NULL, UserName VARCHAR(50) NOT NULL, ComputerName VARCHAR(50) NOT NULL,
+  Drucker VARCHAR(255) NULL, Papierschacht1 INT NULL, Drucker2 VARCHAR(255) NULL, Papierschacht2 INT NULL, Drucker3 VARCHAR(255) NULL, Papierschacht3 INT NULL,
+  RandLinks INT NULL, RandRechts INT NULL, RandOben INT NULL, RandUnten INT NULL, Kopien SMALLINT NULL)
+CREATE TABLE [dbo].[USysTan] (Mandant SMALLINT NOT NULL, Tabelle VARCHAR(64) NOT NULL, Tan INT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, Tabelle))
+GO
