@@ -15,7 +15,7 @@ namespace SqlServerStandIn
 DROP TABLE IF EXISTS temp.sa_sys_objects; DROP TABLE IF EXISTS temp.sa_sys_tables; DROP TABLE IF EXISTS temp.sa_sys_views;
 DROP TABLE IF EXISTS temp.sa_sys_schemas; DROP TABLE IF EXISTS temp.sa_sys_types; DROP TABLE IF EXISTS temp.sa_sys_columns;
 DROP TABLE IF EXISTS temp.sa_sys_default_constraints; DROP TABLE IF EXISTS temp.sa_is_tables; DROP TABLE IF EXISTS temp.sa_is_views;
-DROP TABLE IF EXISTS temp.sa_is_columns;
+DROP TABLE IF EXISTS temp.sa_is_columns; DROP TABLE IF EXISTS temp.sa_sys_change_tracking_tables;
 CREATE TEMP TABLE sa_sys_objects(object_id INT, name NVARCHAR(128) COLLATE NOCASE, schema_id INT, parent_object_id INT, type CHAR(2), type_desc NVARCHAR(60));
 CREATE TEMP TABLE sa_sys_tables(object_id INT, name NVARCHAR(128) COLLATE NOCASE, schema_id INT, type CHAR(2), type_desc NVARCHAR(60));
 CREATE TEMP TABLE sa_sys_views(object_id INT, name NVARCHAR(128) COLLATE NOCASE, schema_id INT, type CHAR(2), type_desc NVARCHAR(60));
@@ -23,6 +23,8 @@ CREATE TEMP TABLE sa_sys_schemas(schema_id INT, name NVARCHAR(128) COLLATE NOCAS
 CREATE TEMP TABLE sa_sys_types(name NVARCHAR(128) COLLATE NOCASE, system_type_id TINYINT, user_type_id INT, schema_id INT, max_length SMALLINT, precision TINYINT, scale TINYINT, is_nullable BIT, is_user_defined BIT);
 CREATE TEMP TABLE sa_sys_columns(object_id INT, name NVARCHAR(128) COLLATE NOCASE, column_id INT, system_type_id TINYINT, user_type_id INT, max_length SMALLINT, precision TINYINT, scale TINYINT, is_nullable BIT, is_identity BIT, is_computed BIT, default_object_id INT, collation_name NVARCHAR(128), charmaxlen INT);
 CREATE TEMP TABLE sa_sys_default_constraints(object_id INT, name NVARCHAR(128) COLLATE NOCASE, schema_id INT, parent_object_id INT, parent_column_id INT, type CHAR(2), definition NVARCHAR(4000));
+-- No table of the stand-in is change-tracked, so this view stays empty.
+CREATE TEMP TABLE sa_sys_change_tracking_tables(object_id INT, is_track_columns_updated_on BIT, min_valid_version BIGINT, begin_version BIGINT, cleanup_version BIGINT);
 CREATE TEMP TABLE sa_is_tables(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCHAR(128) COLLATE NOCASE, TABLE_NAME NVARCHAR(128) COLLATE NOCASE, TABLE_TYPE VARCHAR(10));
 CREATE TEMP TABLE sa_is_views(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCHAR(128) COLLATE NOCASE, TABLE_NAME NVARCHAR(128) COLLATE NOCASE, VIEW_DEFINITION NVARCHAR(4000), CHECK_OPTION VARCHAR(7), IS_UPDATABLE VARCHAR(2));
 CREATE TEMP TABLE sa_is_columns(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCHAR(128) COLLATE NOCASE, TABLE_NAME NVARCHAR(128) COLLATE NOCASE, COLUMN_NAME NVARCHAR(128) COLLATE NOCASE, ORDINAL_POSITION INT, COLUMN_DEFAULT NVARCHAR(4000), IS_NULLABLE VARCHAR(3), DATA_TYPE NVARCHAR(128), CHARACTER_MAXIMUM_LENGTH INT, NUMERIC_PRECISION TINYINT, NUMERIC_SCALE INT);";

@@ -45,7 +45,7 @@ namespace jalteza.Common.Configuration
             {
                 Mandant = clientId,
                 Modul = checked((short)module),
-                EinstellungId = checked((short)settingId)
+                Id = checked((short)settingId)
             });
         }
 

@@ -24,7 +24,7 @@ namespace jalteza.Common.Import
             string delim = Regex.Escape(delimiter);
             RegexOptions options = RegexOptions.Singleline;
             /*double quotes which appear at the begining of a line, or coming after a delimiter.Field value is "" [empty, no space]*/
-            string findBegining = string.Format("(?<=^|[\r\n{0}])(\"\")(?!$|[\r\n\\{0}\"])", delim);
+            string findBegining = string.Format("(?<=^|[\r\n{0}])(\"\")(?!$|[\r\n{0}\"])", delim);
             text = Regex.Replace(text, findBegining, "\"\"\"", options);
             /*double quotes something like:-  ","asas"","""" ,""werwrwr" */   
             string findEndOf = string.Format("(?<!^|[\\r\\n{0}\"])\"\"(?=$|[\\r\\n{0}])", delim);

@@ -43,5 +43,11 @@ namespace jalteza.Common.DataAccess.Entities
 
         [Column("MethodType")]
         public string MethodType { get; set; }
+
+        /// <summary>
+        /// Die Plattform der Routine (z.B. NET), nach der gefiltert wird.
+        /// </summary>
+        [Column("Plattform")]
+        public string Plattform { get; set; }
     }
 }

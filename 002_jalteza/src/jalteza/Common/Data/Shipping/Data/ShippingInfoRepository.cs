@@ -140,7 +140,7 @@ namespace jalteza.Common.Data.Shipping.Data
                     int newId;
                     // The new Id is taken only when the scalar is a string that parses as an int.
                     // Otherwise shippingInfo.Id keeps its previous value.
-                    if (int.TryParse(_insertCommand.ExecuteScalar() as string, out newId))
+                    if (int.TryParse(_insertCommand.ExecuteScalar()?.ToString(), out newId))
                     {
                         shippingInfo.Id = newId;
                     }
