@@ -1,0 +1,333 @@
+// Stands in for the ERP SDK (Sagede.OfficeLine.Rewe.Buchungsautomat*): bookings and offsets on the stand-in database.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+using System.Linq;
+using Sagede.OfficeLine.Engine;
+
+namespace Sagede.OfficeLine.Rewe.Buchungsautomat.Transaktion
+{
+    /// <summary>Booking properties (bit indexes of <c>Buchung.Attribut</c>).</summary>
+    public enum BuchungsEigenschaften
+    {
+        /// <summary>Open item data.</summary>
+        OPDaten = 0,
+
+        /// <summary>Generated tax code.</summary>
+        GeneriertenSteuercode = 1,
+
+        /// <summary>Reverse rounding.</summary>
+        RueckgaengigeRundung = 2,
+
+        /// <summary>Automatic cash discount.</summary>
+        AutomatischeSkontoberechnung = 3,
+
+        /// <summary>Cost information.</summary>
+        KostenInformationen = 4,
+
+        /// <summary>Credit entry.</summary>
+        EingabeHaben = 5,
+
+        /// <summary>Debit entry.</summary>
+        EingabeSoll = 6,
+    }
+
+    /// <summary>Booking behaviour (bit indexes of <c>Buchung.Attribut</c>).</summary>
+    public enum BuchungsMimik
+    {
+        /// <summary>VAT position.</summary>
+        IstUStBuchungsposition = 10,
+
+        /// <summary>Credit tax position.</summary>
+        IstHabenSteuerposition = 11,
+
+        /// <summary>Debit tax position.</summary>
+        IstSollSteuerposition = 12,
+
+        /// <summary>Input VAT position.</summary>
+        IstUStEinBuchungsposition = 13,
+
+        /// <summary>Input tax position.</summary>
+        IstVorsteuerBuchungsposition = 14,
+    }
+}
+
+namespace Sagede.OfficeLine.Rewe.Buchungsautomat
+{
+    /// <summary>A booking of a <see cref="Sagede.OfficeLine.Engine.Transaktion"/>.</summary>
+    public class Buchung
+    {
+        internal Buchung()
+        {
+        }
+
+        /// <summary>Entry states.</summary>
+        public enum EintragsStatus : short
+        {
+            /// <summary>Unconfirmed.</summary>
+            unbestaetigt = 0,
+
+            /// <summary>Manually confirmed.</summary>
+            manuellBestaetigt = 1,
+        }
+
+        public int Attribut { get; set; }
+        public int AdressHandle { get; set; }
+        public string BelegNummer { get; set; }
+        public DateTime BelegDatum { get; set; }
+        public decimal BuchungsBetrag { get; set; }
+        public decimal BuchungsBetragEW { get; set; }
+        public DateTime BuchungsDatum { get; set; }
+        public string BuchungsMemo { get; set; }
+        public string BuchungsText { get; set; }
+        public short Journal { get; set; }
+        public Konto KontoHaben { get; set; }
+        public Konto KontoSoll { get; set; }
+
+        /// <summary>Cost bookings of the credit side.</summary>
+        public KostenbuchungCollection KostenBuchungenHaben { get; } = new KostenbuchungCollection();
+
+        /// <summary>Cost bookings of the debit side.</summary>
+        public KostenbuchungCollection KostenBuchungenSoll { get; } = new KostenbuchungCollection();
+
+        /// <summary>Open items created by the booking.</summary>
+        public OPPositionCollection OPPositionen { get; } = new OPPositionCollection();
+
+        public int Periode { get; set; }
+        public int SitzungsHandle { get; set; }
+        public short Status { get; set; }
+        public string SteuerArt { get; set; }
+        public short SteuerBerechnung { get; set; }
+        public decimal SteuerBetrag { get; set; }
+        public short SteuerCode { get; set; }
+        public decimal SteuerSatz { get; set; }
+        public string Wkz { get; set; }
+
+        /// <summary>Posts the booking (two journal lines plus its open items); 0 on failure.</summary>
+        internal int Post(Mandant mandant)
+        {
+            var errors = mandant.ApplicationStateInfo.Errors;
+            errors.Clear();
+            if (KontoSoll == null || KontoHaben == null)
+            {
+                errors.Add("Debit and credit account are required.");
+            }
+
+            var period = new Sagede.OfficeLine.Shared.PeriodenWert { Value = Periode, Jahr = (short)(Periode / 1000) };
+            if (Periode == 0 || mandant.PeriodenManager.Perioden.IsPeriodeLocked(period))
+            {
+                errors.Add($"Period {Periode} is locked or missing.");
+            }
+
+            if (errors.Count > 0)
+            {
+                return 0;
+            }
+
+            var db = mandant.Db;
+            var amount = BuchungsBetragEW != 0m ? BuchungsBetragEW : BuchungsBetrag;
+            int.TryParse(BelegNummer, NumberStyles.Integer, CultureInfo.InvariantCulture, out var belegnummer);
+            var connection = (Sagede.OfficeLine.Data.IGenericConnection)mandant.MainDevice.GenericConnection;
+            connection.BeginTransaction();
+            try
+            {
+                const string insert = "INSERT INTO KHKBuchungsjournal (Mandant, Journal, Periode, Buchungsdatum, Belegnummer, KtoArt, Kto, GegenKto, SollHaben, Betrag, Buchungstext) "
+                    + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)";
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText);
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText);
+                var id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
+                foreach (var op in OPPositionen)
+                {
+                    var isDebtor = op.KontoTyp != (short)AccountType.Creditor;
+                    db.Execute("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Belegnummer, Journal, OpDatum, Zahlungskond, SRechnung) "
+                        + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",
+                        mandant.Id, op.OPNummer ?? BelegNummer, op.KontokorrentNummer, isDebtor ? "D" : "K", Wkz, AdressHandle, belegnummer, (int)Journal,
+                        op.OPDatum == default(DateTime) ? BelegDatum : op.OPDatum, op.Zahlungskondition.Schluessel, op.Betrag != 0m ? op.Betrag : BuchungsBetrag);
+                }
+
+                connection.CommitTransaction();
+                return id;
+            }
+            catch (DbException ex)
+            {
+                connection.RollbackTransaction();
+                errors.Add(ex.Message);
+                return 0;
+            }
+        }
+
+        private static string Art(Konto konto) => string.IsNullOrEmpty(konto.Art) ? "S" : konto.Art.Substring(0, 1);
+    }
+
+    /// <summary>A cost booking.</summary>
+    public class Kostenbuchung
+    {
+        internal Kostenbuchung()
+        {
+        }
+
+        public decimal Betrag { get; set; }
+        public string KostenstellenNummer { get; set; }
+        public string KostentraegerNummer { get; set; }
+    }
+
+    /// <summary>Cost bookings.</summary>
+    public class KostenbuchungCollection : IEnumerable<Kostenbuchung>
+    {
+        private readonly List<Kostenbuchung> _items = new List<Kostenbuchung>();
+
+        internal KostenbuchungCollection()
+        {
+        }
+
+        /// <summary>Adds and returns a new cost booking.</summary>
+        public Kostenbuchung Add()
+        {
+            var item = new Kostenbuchung();
+            _items.Add(item);
+            return item;
+        }
+
+        /// <summary>Enumerates the cost bookings.</summary>
+        public IEnumerator<Kostenbuchung> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Payment term of an open item.</summary>
+    public class Zahlungskondition
+    {
+        internal Zahlungskondition()
+        {
+        }
+
+        public string Schluessel { get; set; }
+        public string Inkassoart { get; set; }
+        public short Nettobedingung { get; set; }
+        public short Skontobedingung1 { get; set; }
+        public short Skontobedingung2 { get; set; }
+        public decimal Skontoprozent1 { get; set; }
+        public decimal Skontoprozent2 { get; set; }
+    }
+
+    /// <summary>An open item position.</summary>
+    public class OPPosition
+    {
+        internal OPPosition()
+        {
+        }
+
+        public decimal Betrag { get; set; }
+        public decimal SkontoBetrag { get; set; }
+        public string OPNummer { get; set; }
+        public bool IstAnzahlung { get; set; }
+        public DateTime OPDatum { get; set; }
+        public DateTime Faelligkeit { get; set; }
+        public DateTime SkontoFaelligkeit1 { get; set; }
+        public DateTime SkontoFaelligkeit2 { get; set; }
+        public short KontoTyp { get; set; }
+
+        /// <summary>Payment term.</summary>
+        public Zahlungskondition Zahlungskondition { get; } = new Zahlungskondition();
+
+        public string KontokorrentNummer { get; set; }
+        public short SteuerCode { get; set; }
+        public short Mahnstufe { get; set; }
+        public string Memo { get; set; }
+    }
+
+    /// <summary>Open item positions.</summary>
+    public class OPPositionCollection : IEnumerable<OPPosition>
+    {
+        private readonly List<OPPosition> _items = new List<OPPosition>();
+
+        internal OPPositionCollection()
+        {
+        }
+
+        /// <summary>Adds and returns a new position.</summary>
+        public OPPosition Add()
+        {
+            var item = new OPPosition();
+            _items.Add(item);
+            return item;
+        }
+
+        /// <summary>Enumerates the positions.</summary>
+        public IEnumerator<OPPosition> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Due date calculation.</summary>
+    public static class OpFaelligkeit
+    {
+        /// <summary>The date plus the days.</summary>
+        public static DateTime CalcFaelligkeit(DateTime datum, short tage) => datum.Date.AddDays(tage);
+    }
+
+    /// <summary>Offsets (clearing) of open items: adds payments and discounts to KHKOpHauptsatz.</summary>
+    public class Verrechnung
+    {
+        private readonly Mandant _mandant;
+
+        /// <summary>Creates the offset engine.</summary>
+        public Verrechnung(Mandant mandant) => _mandant = mandant;
+
+        public DateTime BelegDatum { get; set; }
+        public string BelegNummer { get; set; }
+        public DateTime BuchungsDatum { get; set; }
+        public string BuchungsMemo { get; set; }
+        public OPPositionCollection OPPositionen { get; private set; } = new OPPositionCollection();
+
+        /// <summary>Starts a new offset.</summary>
+        public void AddNew() => OPPositionen = new OPPositionCollection();
+
+        /// <summary>Offsets the positions against each other; false on failure (errors in <c>Mandant.ApplicationStateInfo</c>).</summary>
+        public bool Update(int adresse, int periode, short journal, bool flag)
+        {
+            var errors = _mandant.ApplicationStateInfo.Errors;
+            errors.Clear();
+            var positions = OPPositionen.ToList();
+            if (positions.Count == 0)
+            {
+                errors.Add("No open items to offset.");
+                return false;
+            }
+
+            var connection = _mandant.MainDevice.GenericConnection;
+            connection.BeginTransaction();
+            try
+            {
+                foreach (var op in positions)
+                {
+                    var changed = _mandant.Db.Execute(
+                        "UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND (@p4 IS NULL OR KtoKo = @p4)",
+                        op.Betrag, op.SkontoBetrag, _mandant.Id, op.OPNummer, op.KontokorrentNummer);
+                    if (changed == 0)
+                    {
+                        errors.Add($"Open item '{op.OPNummer}' not found.");
+                    }
+                }
+
+                _mandant.Db.Execute("UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND SRechnung <> 0 AND SRechnung - SZahlung - SSkonto = 0", _mandant.Id);
+                if (errors.Count > 0)
+                {
+                    connection.RollbackTransaction();
+                    return false;
+                }
+
+                connection.CommitTransaction();
+                return true;
+            }
+            catch (DbException ex)
+            {
+                connection.RollbackTransaction();
+                errors.Add(ex.Message);
+                return false;
+            }
+        }
+    }
+}

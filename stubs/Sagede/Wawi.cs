@@ -1,0 +1,1108 @@
+// Stands in for the ERP SDK (Sagede.OfficeLine.Wawi*): documents (Beleg) on the ERP document tables of the stand-in database.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using Sagede.OfficeLine.Data;
+using Sagede.OfficeLine.Engine;
+using Sagede.OfficeLine.Shared;
+using Sagede.OfficeLine.Wawi.Tools;
+
+namespace Sagede.OfficeLine.Wawi
+{
+    /// <summary>Anchor so that the namespace exists.</summary>
+    public static class _Placeholder_Wawi
+    {
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.Tools
+{
+    /// <summary>Document families (value of the Typ/Erfassungsart columns).</summary>
+    public enum Erfassungsart : short
+    {
+        /// <summary>All.</summary>
+        SelectionAll = -1,
+
+        /// <summary>Sales.</summary>
+        Verkauf = 0,
+
+        /// <summary>Purchase.</summary>
+        Einkauf = 1,
+
+        /// <summary>Offer.</summary>
+        Angebot = 2,
+
+        /// <summary>Outgoing invoice.</summary>
+        Ausgangsrechnung = 3,
+
+        /// <summary>Sales accounting.</summary>
+        VkFibu = 4,
+
+        /// <summary>Purchase accounting.</summary>
+        EkFibu = 5,
+    }
+
+    /// <summary>Position types.</summary>
+    public enum Positionstyp
+    {
+        /// <summary>Default.</summary>
+        DefaultPosition = 0,
+
+        /// <summary>Article.</summary>
+        Artikel = 1,
+
+        /// <summary>Article position.</summary>
+        Artikelposition = 2,
+
+        /// <summary>Stocked goods.</summary>
+        HandelsWare = 3,
+
+        /// <summary>Non-stocked goods.</summary>
+        NichtBestandsgefuehrteHandelsWare = 4,
+
+        /// <summary>Text.</summary>
+        Text = 5,
+
+        /// <summary>Text position.</summary>
+        Textposition = 6,
+
+        /// <summary>Accessory.</summary>
+        Zubehoer = 7,
+    }
+
+    /// <summary>Bill-of-material kinds.</summary>
+    public enum Stuecklistentyp
+    {
+        /// <summary>Normal article.</summary>
+        Normalartikel = 0,
+
+        /// <summary>No bill of materials.</summary>
+        KeineStuecklistenverarbeitung = 1,
+
+        /// <summary>Component.</summary>
+        Komponente = 2,
+
+        /// <summary>Set.</summary>
+        Set = 3,
+    }
+
+    /// <summary>Quantity kinds.</summary>
+    public enum ArtikelMengenart
+    {
+        /// <summary>Packaging unit.</summary>
+        Verpackungsmengeneinheit = 0,
+
+        /// <summary>With trade units.</summary>
+        MitHandelsmengeneinheiten = 1,
+
+        /// <summary>With packaging units.</summary>
+        MitVerpackungseinheiten = 2,
+    }
+
+    /// <summary>Contact person roles.</summary>
+    public enum Ansprechpartnerzuordnung
+    {
+        /// <summary>Default.</summary>
+        Standard = 0,
+
+        /// <summary>Invoice.</summary>
+        Rechnung = 1,
+
+        /// <summary>Delivery.</summary>
+        Lieferung = 2,
+    }
+
+    /// <summary>Posting states of documents.</summary>
+    public enum CAS_Belege_Buchungsstatus : short
+    {
+        /// <summary>None.</summary>
+        None = 0,
+
+        /// <summary>Printed out.</summary>
+        PrintOut = 1,
+    }
+
+    /// <summary>States of documents.</summary>
+    public enum CAS_Belege_Status : short
+    {
+        /// <summary>None.</summary>
+        None = 0,
+
+        /// <summary>Printed.</summary>
+        Printed = 1,
+    }
+
+    /// <summary>A document kind (KHKVKBelegarten / KHKEKBelegarten).</summary>
+    public class Belegart
+    {
+        internal Belegart()
+        {
+        }
+
+        public bool FibuUebergabe { get; set; }
+        public string Kennzeichen { get; set; }
+        public short GleichgewichtsStatistik { get; set; }
+        public bool Lagerbuchung { get; set; }
+    }
+
+    /// <summary>Process helpers.</summary>
+    public static class VorgangHelper
+    {
+        /// <summary>The match code of a sales process (empty when unknown).</summary>
+        public static string GetVKVorgangsMatchcode(Sagede.OfficeLine.Engine.Mandant mandant, int vorgangsHandle) =>
+            mandant.Db.Try(string.Empty, "SELECT Matchcode FROM KHKVKVorgaenge WHERE Mandant = @p0 AND VorID = @p1", mandant.Id, vorgangsHandle);
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.Tools.Extensions
+{
+    /// <summary>Anchor so that the namespace exists.</summary>
+    public static class _Placeholder_ToolsExtensions
+    {
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.BelegEngine.Interop
+{
+    /// <summary>Anchor so that the namespace exists.</summary>
+    public static class _Placeholder_BelegEngineInterop
+    {
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.BelegBasic
+{
+    using Sagede.OfficeLine.Wawi.BelegEngine;
+
+    /// <summary>Document helpers.</summary>
+    public static class BelegFunctions
+    {
+        /// <summary>The contact role of a document kind.</summary>
+        public static Ansprechpartnerzuordnung AnsprechpartnerTyp(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, string belegkennzeichen) =>
+            Ansprechpartnerzuordnung.Standard;
+
+        /// <summary>Deletes the accounting entries of a document (journal lines and open items with its number).</summary>
+        public static bool DeleteReweBeleg(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, int belegHandle, int fibuHandle, int h1, int h2, int h3, int h4, int h5, bool flag)
+        {
+            var number = mandant.Db.Try(0, "SELECT Belegnummer FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
+            if (number == 0)
+            {
+                return false;
+            }
+
+            mandant.Db.Execute("DELETE FROM KHKBuchungsjournal WHERE Mandant = @p0 AND Belegnummer = @p1", mandant.Id, number);
+            mandant.Db.Execute("DELETE FROM KHKOpHauptsatz WHERE Mandant = @p0 AND Belegnummer = @p1", mandant.Id, number);
+            return true;
+        }
+    }
+}
+
+namespace Sagede.OfficeLine.Wawi.BelegEngine
+{
+    /// <summary>Thrown when a document operation fails.</summary>
+    public class DocumentException : Exception
+    {
+        /// <summary>Creates the exception with the document's errors.</summary>
+        public DocumentException(Beleg beleg, string operation)
+            : base(operation + ": " + beleg?.Errors.GetDescriptionSummary())
+        {
+        }
+    }
+
+    /// <summary>A sales or purchase document: header in KHKVKBelege/KHKEKBelege, positions, surcharges and payment terms in the stand-in's tables.</summary>
+    public class Beleg : IDisposable
+    {
+        private static readonly string[] _headerSkip = { nameof(Handle), nameof(Positionen) };
+        private readonly Sagede.OfficeLine.Engine.Mandant _mandant;
+        private short _belegjahr;
+        private int _belegnummer;
+
+        /// <summary>Creates an empty document of a family.</summary>
+        public Beleg(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart)
+        {
+            _mandant = mandant;
+            Erfassungsart = erfassungsart;
+            Reset();
+        }
+
+        internal Sagede.OfficeLine.Engine.Mandant Mandant => _mandant;
+
+        internal bool IstEinkauf => Erfassungsart == Erfassungsart.Einkauf || Erfassungsart == Erfassungsart.EkFibu;
+
+        internal static string HeaderTable(Erfassungsart art) => art == Erfassungsart.Einkauf || art == Erfassungsart.EkFibu ? "KHKEKBelege" : "KHKVKBelege";
+
+        private string Header => HeaderTable(Erfassungsart);
+
+        private string Prefix => IstEinkauf ? "KHKEKBelege" : "KHKVKBelege";
+
+        public Erfassungsart Erfassungsart { get; set; }
+        public int Handle { get; set; }
+        public int VorgangsHandle { get; set; }
+        public int HandleReferenzbeleg { get; set; }
+        public string HauptvorgangsMatchcode { get; set; }
+        public string Matchcode { get; set; }
+        public string A0Anrede { get; set; }
+        public string A0Name1 { get; set; }
+        public string A0Name2 { get; set; }
+        public string A0Zusatz { get; set; }
+        public string A0Strasse { get; set; }
+        public string A0Postleitzahl { get; set; }
+        public string A0Ort { get; set; }
+        public string A0Land { get; set; }
+        public string A0Konto { get; set; }
+        public int? A0AnsprechpartnerHandle { get; set; }
+        public string A1Anrede { get; set; }
+        public string A1Name1 { get; set; }
+        public string A1Name2 { get; set; }
+        public string A1Zusatz { get; set; }
+        public string A1Strasse { get; set; }
+        public string A1Postleitzahl { get; set; }
+        public string A1Ort { get; set; }
+        public string A1Land { get; set; }
+        public int A1AdressNummer { get; set; }
+        public int? A1AnsprechpartnerHandle { get; set; }
+        public string A2Anrede { get; set; }
+        public string A2Name1 { get; set; }
+        public string A2Name2 { get; set; }
+        public string A2Zusatz { get; set; }
+        public string A2Strasse { get; set; }
+        public string A2Postleitzahl { get; set; }
+        public string A2Ort { get; set; }
+        public string A2Land { get; set; }
+        public int VKA0AdressNummer { get; set; }
+        public int? RechnungAnsprechpartnerHandle { get; set; }
+        public string VKRechnungsempfaenger { get; set; }
+        public bool VKIstInteressent { get; set; }
+        public string Bearbeiter { get; set; }
+        public Belegart Belegart { get; set; }
+        public DateTime Belegdatum { get; set; }
+        public string BelegnummerFormatiert { get; set; }
+        public short Besteuerung { get; set; }
+        public string EULand { get; set; }
+        public string EUUmsatzsteuerId { get; set; }
+        public decimal Bruttobetrag { get; set; }
+        public decimal BruttobetragEW { get; set; }
+        public ErrorCollection Errors { get; } = new ErrorCollection();
+        public int FibuHandle { get; set; }
+        public int VKFibuHandleWareneinsatz { get; set; }
+        public int VKFibuHandleWarenbestand { get; set; }
+        public int VKFibuHandleVerrechneteAnzahlung { get; set; }
+        public int VKFibuHandleVerrechneteAnzahlungOhneLeistung { get; set; }
+        public double Fremdwaehrungskurs { get; set; } = 1d;
+        public string Fusstext { get; set; }
+        public string FusstextHtml { get; set; }
+        public string Kopftext { get; set; }
+        public string KopftextHtml { get; set; }
+        public bool HatAbsolutrabatt1 { get; set; }
+        public bool HatAbsolutrabatt2 { get; set; }
+        public bool HatAbsolutrabatt3 { get; set; }
+        public decimal Rabatt1 { get; set; }
+        public decimal Rabatt2 { get; set; }
+        public decimal Rabatt3 { get; set; }
+        public decimal Rabattbasis1 { get; set; }
+        public decimal Rabattbasis2 { get; set; }
+        public decimal Rabattbasis3 { get; set; }
+        public decimal Rabattbetrag1 { get; set; }
+        public decimal Rabattbetrag2 { get; set; }
+        public decimal Rabattbetrag3 { get; set; }
+        public string Rabatttext1 { get; set; }
+        public string Rabatttext2 { get; set; }
+        public string Rabatttext3 { get; set; }
+        public bool HatBruttopreise { get; set; }
+        public short Journal { get; set; }
+        public string Kennzeichen { get; set; }
+        public string Kontogruppe { get; set; }
+        public string Lieferbedingung { get; set; }
+        public DateTime Liefertermin { get; set; }
+        public int Lieferwoche { get; set; }
+        public string Memo { get; set; }
+        public int Periode { get; set; }
+        public int Steuerperiode { get; set; }
+        public BelegPositionCollection Positionen { get; private set; }
+        public string Referenznummer { get; set; }
+        public string Referenzzeichen { get; set; }
+        public string Sprache { get; set; }
+        public BelegStaffelrabattCollection Staffelrabatte { get; private set; }
+        public BelegSteuerCollection Steuern { get; private set; }
+        public UserDefinedFieldCollection UserProperties { get; private set; }
+        public string Versand { get; set; }
+        public string Wkz { get; set; }
+        public BelegZkdCollection ZKDs { get; private set; }
+        public BelegZuschlagCollection Zuschlaege { get; private set; }
+
+        private void Reset()
+        {
+            Positionen = new BelegPositionCollection();
+            Zuschlaege = new BelegZuschlagCollection();
+            ZKDs = new BelegZkdCollection();
+            Steuern = new BelegSteuerCollection();
+            Staffelrabatte = new BelegStaffelrabattCollection();
+            UserProperties = new UserDefinedFieldCollection(_mandant.Db.Columns(Header).Where(c => c.StartsWith("USER_", StringComparison.OrdinalIgnoreCase)));
+            Belegart = new Belegart();
+            Errors.Clear();
+        }
+
+        internal void EnsureTables()
+        {
+            _mandant.Db.Ensure(Prefix + "Positionen", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL, "
+                + "Positionstyp INT NOT NULL DEFAULT 0, Artikelnummer VARCHAR(20) NULL, AuspraegungsHandle INT NOT NULL DEFAULT 0, Bezeichnung1 VARCHAR(255) NULL, Bezeichnung2 VARCHAR(255) NULL, "
+                + "Langtext NVARCHAR(MAX) NULL, Menge DECIMAL(18,6) NOT NULL DEFAULT 0, Mengeneinheit VARCHAR(10) NULL, Einzelpreis DECIMAL(18,6) NOT NULL DEFAULT 0, Preiseinheit INT NOT NULL DEFAULT 1, "
+                + "Rabatt DECIMAL(9,4) NOT NULL DEFAULT 0, Gesamtpreis DECIMAL(18,2) NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0, "
+                + "Liefertermin DATETIME NULL, Lieferwoche INT NOT NULL DEFAULT 0, IstEinzelpreisManuell SMALLINT NOT NULL DEFAULT 0");
+            _mandant.Db.Ensure(Prefix + "Zuschlaege", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Handle INT NOT NULL, Zuschlagsart VARCHAR(20) NULL, Kontocode VARCHAR(20) NULL, "
+                + "Sachkonto VARCHAR(20) NULL, Zuschlagsbetrag DECIMAL(18,2) NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0");
+            _mandant.Db.Ensure(Prefix + "ZKD", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Zahlungskond VARCHAR(10) NULL, Betrag MONEY NOT NULL DEFAULT 0");
+        }
+
+        /// <summary>Appends the positions of another document.</summary>
+        public bool AddBelegPositionen(int belegHandle, bool mitVorgangspositionsReferenzen)
+        {
+            EnsureTables();
+            foreach (var position in LoadPositions(belegHandle))
+            {
+                position.Handle = 0;
+                Positionen.Add(position);
+            }
+
+            return true;
+        }
+
+        /// <summary>Prices the positions, computes taxes and totals.</summary>
+        public bool Calculate(bool mitPositionen)
+        {
+            if (mitPositionen)
+            {
+                foreach (var position in Positionen)
+                {
+                    position.Calculate();
+                }
+            }
+
+            RefreshMehrwertsteuer(true);
+            return true;
+        }
+
+        /// <summary>Deletes the document.</summary>
+        public void Delete()
+        {
+            EnsureTables();
+            foreach (var table in new[] { Header, Prefix + "Positionen", Prefix + "Zuschlaege", Prefix + "ZKD" })
+            {
+                _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+            }
+        }
+
+        /// <summary>Starts a new document of a kind.</summary>
+        public void Initialize(string belegkennzeichen, DateTime belegdatum, short belegjahr)
+        {
+            Reset();
+            Handle = 0;
+            Kennzeichen = belegkennzeichen;
+            Belegdatum = belegdatum;
+            _belegjahr = belegjahr;
+            var period = _mandant.PeriodenManager.Perioden.Date2Periode(belegdatum);
+            Periode = period.Value;
+            Steuerperiode = period.Value;
+            Wkz = _mandant.WaehrungsManager.GetEigenwaehrung(Periode).Wkz;
+            Sprache = _mandant.PropertyManager.PropertiesAllUsers.Sprache;
+            Bearbeiter = _mandant.Benutzer.Name;
+            var table = IstEinkauf ? "KHKEKBelegarten" : "KHKVKBelegarten";
+            Belegart = new Belegart
+            {
+                Kennzeichen = belegkennzeichen,
+                FibuUebergabe = _mandant.Db.Try(0, "SELECT MitFibuUebergabe FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen) != 0,
+                GleichgewichtsStatistik = _mandant.Db.Try((short)0, "SELECT Gleichgewichtsstatistik FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen),
+            };
+        }
+
+        /// <summary>Loads a document; false when missing.</summary>
+        public bool Load(int handle)
+        {
+            EnsureTables();
+            var rows = _mandant.Db.Rows("SELECT * FROM " + Header + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, handle);
+            if (rows.Count == 0)
+            {
+                return false;
+            }
+
+            Reset();
+            var row = rows[0];
+            foreach (var property in Simple(GetType()))
+            {
+                if (row.TryGetValue(property.Name, out var value) && value != null)
+                {
+                    property.SetValue(this, StandInConnection.ConvertTo(value, property.PropertyType));
+                }
+            }
+
+            Handle = handle;
+            Kennzeichen = row.TryGetValue("Belegkennzeichen", out var kz) ? kz as string : Kennzeichen;
+            _belegjahr = Convert.ToInt16(row.TryGetValue("Belegjahr", out var jahr) ? jahr ?? 0 : 0, CultureInfo.InvariantCulture);
+            _belegnummer = Convert.ToInt32(row.TryGetValue("Belegnummer", out var nummer) ? nummer ?? 0 : 0, CultureInfo.InvariantCulture);
+            VKA0AdressNummer = Convert.ToInt32(row.TryGetValue("A0AdressNr", out var adr) ? adr ?? 0 : 0, CultureInfo.InvariantCulture);
+            VKRechnungsempfaenger = row.TryGetValue("Rechnungsempfaenger", out var re) ? re as string : null;
+            Belegart = new Belegart { Kennzeichen = Kennzeichen };
+            BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
+            foreach (var field in UserProperties)
+            {
+                row.TryGetValue(field.Name, out var value);
+                field.Value = value;
+            }
+
+            foreach (var position in LoadPositions(handle))
+            {
+                Positionen.Add(position);
+            }
+
+            BelegManager.FillZuschlagsCollection(_mandant, this, handle, false, 0, ref _zuschlaege);
+            Zuschlaege = _zuschlaege;
+            var zkds = ZKDs;
+            BelegManager.FillZkdCollection(_mandant, Erfassungsart, handle, false, 0, ref zkds);
+            ZKDs = zkds;
+            RefreshMehrwertsteuer(false);
+            return true;
+        }
+
+        private BelegZuschlagCollection _zuschlaege;
+
+        private List<BelegPosition> LoadPositions(int handle) =>
+            _mandant.Db.Rows("SELECT * FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1 ORDER BY Position", _mandant.Id, handle)
+                .Select(r =>
+                {
+                    var position = new BelegPosition(this);
+                    foreach (var property in Simple(typeof(BelegPosition)))
+                    {
+                        if (r.TryGetValue(property.Name, out var value) && value != null)
+                        {
+                            property.SetValue(position, StandInConnection.ConvertTo(value, property.PropertyType));
+                        }
+                    }
+
+                    position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
+                    return position;
+                }).ToList();
+
+        /// <summary>Reads the standard texts (none in the stand-in).</summary>
+        public void ReadStandardTexte(bool flag)
+        {
+        }
+
+        /// <summary>Recomputes taxes and totals.</summary>
+        public void RefreshMehrwertsteuer(bool flag)
+        {
+            Steuern = new BelegSteuerCollection();
+            var bases = Positionen.Select(p => new { p.Steuercode, Betrag = p.Gesamtpreis })
+                .Concat(Zuschlaege.Select(z => new { z.Steuercode, Betrag = z.Zuschlagsbetrag }))
+                .GroupBy(x => x.Steuercode);
+            decimal net = 0m, tax = 0m;
+            foreach (var group in bases)
+            {
+                var basis = group.Sum(x => x.Betrag);
+                var ust = _mandant.UmsatzsteuerManager.GetUmsatzsteuer(group.Key, Wkz);
+                var steuer = HatBruttopreise ? ust.GetSteuerBrutto(basis, Steuerperiode) : ust.GetSteuerNetto(basis, Steuerperiode);
+                Steuern.Items.Add(new BelegSteuer { Steuercode = group.Key, Basisbetrag = basis, Steuerbetrag = steuer });
+                net += HatBruttopreise ? basis - steuer : basis;
+                tax += steuer;
+            }
+
+            Bruttobetrag = net + tax;
+            BruttobetragEW = Fremdwaehrungskurs == 0d ? Bruttobetrag : Math.Round(Bruttobetrag / (decimal)Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>Sets taxation and EU country.</summary>
+        public void RefreshSteuercode(short besteuerung, string euLand)
+        {
+            Besteuerung = besteuerung;
+            EULand = euLand;
+        }
+
+        /// <summary>Numbers the positions 1..n.</summary>
+        public void Renumber()
+        {
+            var i = 0;
+            foreach (var position in Positionen)
+            {
+                position.Positionsnummer = (++i).ToString(CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>Hands the document over to accounting (marks it with a booking handle).</summary>
+        public void ReweUebergabe(DateTime datum)
+        {
+            if (FibuHandle == 0)
+            {
+                FibuHandle = Handle;
+            }
+        }
+
+        /// <summary>Saves the document; false with <see cref="Errors"/> on failure.</summary>
+        public bool Save(bool abbruchBeiWarnung)
+        {
+            if (!Validate())
+            {
+                return false;
+            }
+
+            EnsureTables();
+            var db = _mandant.Db;
+            var connection = _mandant.MainDevice.GenericConnection;
+            connection.BeginTransaction();
+            try
+            {
+                var isNew = Handle == 0;
+                if (isNew)
+                {
+                    Handle = db.NextId(Header, "BelID", _mandant.Id);
+                    _belegnummer = Convert.ToInt32(db.Scalar("SELECT ISNULL(MAX(Belegnummer), 0) + 1 FROM " + Header + " WHERE Mandant = @p0 AND Belegkennzeichen = @p1 AND Belegjahr = @p2", _mandant.Id, Kennzeichen, _belegjahr), CultureInfo.InvariantCulture);
+                    BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
+                }
+
+                var values = Simple(GetType()).ToDictionary(p => p.Name, p => p.GetValue(this), StringComparer.OrdinalIgnoreCase);
+                values["Mandant"] = _mandant.Id;
+                values["BelID"] = Handle;
+                values["Belegkennzeichen"] = Kennzeichen;
+                values["Belegjahr"] = _belegjahr;
+                values["Belegnummer"] = _belegnummer;
+                values["Belegart"] = Belegart?.Kennzeichen;
+                values["A0AdressNr"] = VKA0AdressNummer;
+                values["Rechnungsempfaenger"] = VKRechnungsempfaenger;
+                values["Preiskennzeichen"] = (short)(HatBruttopreise ? -1 : 0);
+                foreach (var field in UserProperties)
+                {
+                    values[field.Name] = field.Value;
+                }
+
+                Write(Header, values, isNew);
+                db.Execute("DELETE FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                var index = 0;
+                foreach (var position in Positionen)
+                {
+                    position.Handle = position.Handle == 0 ? db.NextId(Prefix + "Positionen", "BelPosID", _mandant.Id) : position.Handle;
+                    var pv = Simple(typeof(BelegPosition)).ToDictionary(p => p.Name, p => p.GetValue(position), StringComparer.OrdinalIgnoreCase);
+                    pv["Mandant"] = _mandant.Id;
+                    pv["BelID"] = Handle;
+                    pv["BelPosID"] = position.Handle;
+                    pv["Position"] = ++index;
+                    Write(Prefix + "Positionen", pv, true);
+                }
+
+                db.Execute("DELETE FROM " + Prefix + "Zuschlaege WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                foreach (var zuschlag in Zuschlaege)
+                {
+                    db.Execute("INSERT INTO " + Prefix + "Zuschlaege (Mandant, BelID, Handle, Zuschlagsart, Kontocode, Sachkonto, Zuschlagsbetrag, Steuercode, Steuerklasse) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
+                        _mandant.Id, Handle, zuschlag.Handle, zuschlag.Zuschlagsart, zuschlag.Kontocode, zuschlag.Sachkonto, zuschlag.Zuschlagsbetrag, zuschlag.Steuercode, zuschlag.Steuerklasse);
+                }
+
+                db.Execute("DELETE FROM " + Prefix + "ZKD WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                foreach (var zkd in ZKDs.Items)
+                {
+                    db.Execute("INSERT INTO " + Prefix + "ZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@p0, @p1, @p2, @p3)", _mandant.Id, Handle, zkd.Zkd, Bruttobetrag);
+                }
+
+                connection.CommitTransaction();
+                return true;
+            }
+            catch (DbException ex)
+            {
+                connection.RollbackTransaction();
+                Errors.Add(ex.Message);
+                return false;
+            }
+        }
+
+        private void Write(string table, Dictionary<string, object> values, bool insert)
+        {
+            var columns = _mandant.Db.Columns(table);
+            var names = values.Keys.Where(columns.Contains).ToList();
+            var args = names.Select(n => Db(values[n])).ToArray();
+            if (insert)
+            {
+                _mandant.Db.Execute("INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES (" + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", args);
+            }
+            else
+            {
+                var set = names.Where(n => n != "Mandant" && n != "BelID").ToList();
+                _mandant.Db.Execute("UPDATE " + table + " SET " + string.Join(", ", set.Select((n, i) => n + " = @p" + i)) + " WHERE Mandant = @p" + set.Count + " AND BelID = @p" + (set.Count + 1),
+                    set.Select(n => Db(values[n])).Concat(new object[] { _mandant.Id, Handle }).ToArray());
+            }
+        }
+
+        private static object Db(object value) => value is bool b ? (short)(b ? -1 : 0) : value is Enum e ? (object)Convert.ToInt32(e, CultureInfo.InvariantCulture) : value;
+
+        internal static IEnumerable<PropertyInfo> Simple(Type type) => type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .Where(p => p.CanWrite && p.SetMethod.IsPublic && p.GetIndexParameters().Length == 0 && !_headerSkip.Contains(p.Name)
+                && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string) || p.PropertyType == typeof(decimal) || p.PropertyType == typeof(DateTime)
+                    || (Nullable.GetUnderlyingType(p.PropertyType) is Type t && (t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime)))));
+
+        /// <summary>Sets a different invoice account.</summary>
+        public void SetAbweichendesRechnungsKonto(string konto, bool b1, bool b2) => VKRechnungsempfaenger = konto;
+
+        /// <summary>Sets the account and takes over its address.</summary>
+        public void SetKonto(string konto, bool flag)
+        {
+            A0Konto = konto;
+            var account = _mandant.Db.Rows("SELECT Adresse, Gruppe, Besteuerung FROM KHKKontokorrent WHERE Mandant = @p0 AND Kto = @p1", _mandant.Id, konto).FirstOrDefault();
+            if (account == null)
+            {
+                return;
+            }
+
+            VKA0AdressNummer = Convert.ToInt32(account["Adresse"] ?? 0, CultureInfo.InvariantCulture);
+            Kontogruppe = account["Gruppe"] as string;
+            Besteuerung = Convert.ToInt16(account["Besteuerung"] ?? 0, CultureInfo.InvariantCulture);
+            var address = _mandant.Db.Rows("SELECT * FROM KHKAdressen WHERE Mandant = @p0 AND Adresse = @p1", _mandant.Id, VKA0AdressNummer).FirstOrDefault();
+            if (address != null)
+            {
+                A0Anrede = address["Anrede"] as string;
+                A0Name1 = address["Name1"] as string;
+                A0Name2 = address["Name2"] as string;
+                A0Strasse = address["LieferStrasse"] as string;
+                A0Zusatz = address["LieferZusatz"] as string;
+                A0Postleitzahl = address["LieferPLZ"] as string;
+                A0Ort = address["LieferOrt"] as string;
+                A0Land = address["LieferLand"] as string;
+                Sprache = (address["Sprache"] as string) ?? Sprache;
+            }
+        }
+
+        /// <summary>Sets the process.</summary>
+        public void SetVorgangsHandle(int vorgangsHandle) => VorgangsHandle = vorgangsHandle;
+
+        /// <summary>Sets the payment term.</summary>
+        public void SetZkd(string zahlungskondition)
+        {
+            ZKDs = new BelegZkdCollection();
+            ZKDs.Items.Add(new BelegZkd { Zkd = zahlungskondition, Faelligkeit = Belegdatum });
+        }
+
+        /// <summary>Creates a follow-up document from another one.</summary>
+        public bool Transform(int quellBelegHandle, string belegkennzeichen, DateTime belegdatum, short belegjahr, bool b1, bool b2)
+        {
+            if (!Load(quellBelegHandle))
+            {
+                Errors.Add($"Document {quellBelegHandle} not found.");
+                return false;
+            }
+
+            var userValues = UserProperties.ToDictionary(f => f.Name, f => f.Value);
+            var positions = Positionen.ToList();
+            var zuschlaege = Zuschlaege.ToList();
+            var zkds = ZKDs;
+            Initialize(belegkennzeichen, belegdatum, belegjahr);
+            HandleReferenzbeleg = quellBelegHandle;
+            positions.ForEach(p => { p.Handle = 0; Positionen.Add(p); });
+            zuschlaege.ForEach(Zuschlaege.Add);
+            ZKDs = zkds;
+            foreach (var pair in userValues)
+            {
+                UserProperties[pair.Key].Value = pair.Value;
+            }
+
+            return true;
+        }
+
+        /// <summary>Checks the document; errors go to <see cref="Errors"/>.</summary>
+        public bool Validate()
+        {
+            Errors.Clear();
+            if (string.IsNullOrEmpty(Kennzeichen))
+            {
+                Errors.Add("The document kind is missing (Initialize).");
+            }
+
+            return Errors.Count == 0;
+        }
+
+        /// <summary>Releases the document.</summary>
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>Helpers filling document collections.</summary>
+    public static class BelegManager
+    {
+        /// <summary>Reads the payment terms of a document.</summary>
+        public static bool FillZkdCollection(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, int belegHandle, bool flag, int n, ref BelegZkdCollection zkds)
+        {
+            var table = (Beleg.HeaderTable(erfassungsart) == "KHKEKBelege" ? "KHKEKBelege" : "KHKVKBelege") + "ZKD";
+            zkds = new BelegZkdCollection();
+            var datum = mandant.Db.Try(DateTime.Today, "SELECT Belegdatum FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
+            foreach (var row in mandant.Db.Rows("SELECT Zahlungskond FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
+            {
+                zkds.Items.Add(new BelegZkd { Zkd = row["Zahlungskond"] as string, Faelligkeit = datum });
+            }
+
+            return true;
+        }
+
+        /// <summary>Reads the surcharges of a document.</summary>
+        public static bool FillZuschlagsCollection(Sagede.OfficeLine.Engine.Mandant mandant, Beleg beleg, int belegHandle, bool flag, int n, ref BelegZuschlagCollection zuschlaege)
+        {
+            beleg.EnsureTables();
+            zuschlaege = new BelegZuschlagCollection();
+            var table = (beleg.IstEinkauf ? "KHKEKBelege" : "KHKVKBelege") + "Zuschlaege";
+            foreach (var row in mandant.Db.Rows("SELECT * FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
+            {
+                zuschlaege.Add(StandInZuschlag(beleg, row));
+            }
+
+            return true;
+        }
+
+        private static BelegZuschlag StandInZuschlag(Beleg beleg, Dictionary<string, object> row)
+        {
+            var zuschlag = new BelegZuschlag(beleg);
+            foreach (var property in Beleg.Simple(typeof(BelegZuschlag)))
+            {
+                if (row.TryGetValue(property.Name, out var value) && value != null)
+                {
+                    property.SetValue(zuschlag, StandInConnection.ConvertTo(value, property.PropertyType));
+                }
+            }
+
+            zuschlag.ZuschlagsbetragIntern = zuschlag.Zuschlagsbetrag;
+            return zuschlag;
+        }
+    }
+
+    /// <summary>Placeholder replacement in document texts: <c>[PropertyName]</c> becomes the document's value.</summary>
+    public static class BelegTexte
+    {
+        /// <summary>Replaces the placeholders.</summary>
+        public static string ErsetzePlatzhalter(Sagede.OfficeLine.Engine.Mandant mandant, string text, Beleg beleg, string s1, string s2, string s3)
+        {
+            if (string.IsNullOrEmpty(text) || beleg == null)
+            {
+                return text;
+            }
+
+            foreach (var property in Beleg.Simple(typeof(Beleg)))
+            {
+                text = text.Replace("[" + property.Name + "]", Convert.ToString(property.GetValue(beleg), CultureInfo.CurrentCulture));
+            }
+
+            return text;
+        }
+    }
+
+    /// <summary>A document position.</summary>
+    public class BelegPosition
+    {
+        private readonly Beleg _beleg;
+
+        /// <summary>Creates a position of a document.</summary>
+        public BelegPosition(Beleg beleg)
+        {
+            _beleg = beleg;
+            UserProperties = new UserDefinedFieldCollection(Enumerable.Empty<string>());
+        }
+
+        public string Artikelnummer { get; set; }
+        public int AuspraegungsHandle { get; set; }
+        public string Bezeichnung1 { get; set; }
+        public string Bezeichnung2 { get; set; }
+        public string Dimensionstext { get; set; }
+        public decimal Einzelpreis { get; set; }
+        public decimal Gesamtpreis { get; set; }
+        public decimal GesamtpreisIntern { get; set; }
+        public decimal GesamtpreisInternBrutto { get; set; }
+        public decimal GesamtpreisInternEW { get; set; }
+        public int Handle { get; set; }
+        public bool HatVarianten { get; set; }
+        public bool IstEinzelpreisManuell { get; set; }
+        public string Langtext { get; set; }
+        public DateTime Liefertermin { get; set; }
+        public int Lieferwoche { get; set; }
+        public decimal Menge { get; set; }
+        public ArtikelMengenart Mengenart { get; set; }
+        public string Mengeneinheit { get; set; }
+        public string Positionsnummer { get; set; }
+        public Positionstyp Positionstyp { get; set; }
+        public int Preiseinheit { get; set; } = 1;
+        public decimal Rabatt { get; set; }
+        public decimal RabattBetrag { get; set; }
+        public short Steuercode { get; set; }
+        public int SteuercodeKennzeichen { get; set; }
+        public short Steuerklasse { get; set; }
+        public BelegStuecklisteCollection Stueckliste { get; } = new BelegStuecklisteCollection();
+        public Stuecklistentyp Stuecklistentyp { get; set; }
+        public decimal UmrechnungsfaktorHandelME { get; set; } = 1m;
+        public UserDefinedFieldCollection UserProperties { get; }
+        public decimal VKGesamtgewicht { get; set; }
+        public bool VKIstRabattfaehig { get; set; } = true;
+        public decimal VKMittlererEKPreis { get; set; }
+        public decimal VKUmrechnungsfaktorVerpackungsME { get; set; } = 1m;
+        public int VorgangspositionsHandleNew { get; set; }
+        public VorgangspositionsReferenzCollection VorgangspositionsReferenzen { get; } = new VorgangspositionsReferenzCollection();
+
+        /// <summary>Prices the position: quantity × unit price ÷ price unit, less discount.</summary>
+        public void Calculate()
+        {
+            var brutto = Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit);
+            RabattBetrag = Math.Round(brutto * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
+            Gesamtpreis = Math.Round(brutto, 2, MidpointRounding.AwayFromZero) - RabattBetrag;
+            GesamtpreisIntern = Gesamtpreis;
+            GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? Gesamtpreis : Math.Round(Gesamtpreis / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
+            var satz = _beleg.Mandant.UmsatzsteuerManager.GetUmsatzsteuer(Steuercode, _beleg.Wkz).GetSteuersatz(_beleg.Steuerperiode);
+            GesamtpreisInternBrutto = _beleg.HatBruttopreise ? Gesamtpreis : Math.Round(Gesamtpreis * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>Starts the position as a type.</summary>
+        public void Initialize(Positionstyp positionstyp)
+        {
+            Positionstyp = positionstyp;
+            Liefertermin = _beleg.Liefertermin;
+        }
+
+        /// <summary>Recomputes the base quantity (no unit conversions in the stand-in).</summary>
+        public void RefreshBasismenge(bool setErfasstenFaktorDazu, int preiseinheit = 0)
+        {
+            if (preiseinheit > 0)
+            {
+                Preiseinheit = preiseinheit;
+            }
+        }
+
+        /// <summary>Sets the article and takes over its master data (KHKArtikel, KHKArtikelBezeichnung).</summary>
+        public void SetArtikel(string artikelnummer, int auspraegungsHandle)
+        {
+            var mandant = _beleg.Mandant;
+            Artikelnummer = artikelnummer;
+            AuspraegungsHandle = auspraegungsHandle;
+            HatVarianten = auspraegungsHandle != 0;
+            var article = mandant.Db.Rows("SELECT * FROM KHKArtikel WHERE Mandant = @p0 AND Artikelnummer = @p1", mandant.Id, artikelnummer).FirstOrDefault();
+            if (article == null)
+            {
+                return;
+            }
+
+            Bezeichnung1 = mandant.Db.Try(article["Bezeichnung1"] as string, "SELECT Bezeichnung1 FROM KHKArtikelBezeichnung WHERE Mandant = @p0 AND Artikelnummer = @p1 AND Sprache = @p2", mandant.Id, artikelnummer, _beleg.Sprache ?? string.Empty);
+            Steuerklasse = Convert.ToInt16(article["Steuerklasse"] ?? 1, CultureInfo.InvariantCulture);
+            Preiseinheit = Convert.ToInt32(article.TryGetValue("PreiseinheitVK", out var pe) ? pe ?? 1 : 1, CultureInfo.InvariantCulture);
+            VKUmrechnungsfaktorVerpackungsME = Convert.ToDecimal(article.TryGetValue("UmrechnungsfaktorVPVK", out var f) ? f ?? 1m : 1m, CultureInfo.InvariantCulture);
+            var land = mandant.PropertyManager.PropertiesAllUsers.Laenderkennzeichen;
+            Steuercode = mandant.UmsatzsteuerManager.Umsatzsteuerklassen.GetSteuercode(UmsatzsteuerType.VAT, UmsatzsteuerMode.ArtikelLand, land, Steuerklasse, _beleg.Steuerperiode);
+        }
+    }
+
+    /// <summary>Positions of a document.</summary>
+    public class BelegPositionCollection : IEnumerable<BelegPosition>
+    {
+        private readonly List<BelegPosition> _items = new List<BelegPosition>();
+
+        internal BelegPositionCollection()
+        {
+        }
+
+        /// <summary>Appends a position.</summary>
+        public void Add(BelegPosition position) => _items.Add(position);
+
+        /// <summary>Enumerates the positions.</summary>
+        public IEnumerator<BelegPosition> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A scaled discount.</summary>
+    public class BelegStaffelrabatt
+    {
+        internal BelegStaffelrabatt()
+        {
+        }
+
+        public decimal RabattProzent { get; set; }
+        public string Rabattart { get; set; }
+        public decimal Rabattbasis { get; set; }
+        public decimal Rabattwert { get; set; }
+    }
+
+    /// <summary>Scaled discounts of a document.</summary>
+    public class BelegStaffelrabattCollection : IEnumerable<BelegStaffelrabatt>
+    {
+        private readonly List<BelegStaffelrabatt> _items = new List<BelegStaffelrabatt>();
+
+        internal BelegStaffelrabattCollection()
+        {
+        }
+
+        /// <summary>Count.</summary>
+        public int Count => _items.Count;
+
+        /// <summary>Enumerates.</summary>
+        public IEnumerator<BelegStaffelrabatt> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A tax line of a document.</summary>
+    public class BelegSteuer
+    {
+        internal BelegSteuer()
+        {
+        }
+
+        public decimal Basisbetrag { get; set; }
+        public decimal Steuerbetrag { get; set; }
+        public short Steuercode { get; set; }
+    }
+
+    /// <summary>Tax lines of a document.</summary>
+    public class BelegSteuerCollection : IEnumerable<BelegSteuer>
+    {
+        internal readonly List<BelegSteuer> Items = new List<BelegSteuer>();
+
+        internal BelegSteuerCollection()
+        {
+        }
+
+        /// <summary>Count.</summary>
+        public int Count => Items.Count;
+
+        /// <summary>Enumerates.</summary>
+        public IEnumerator<BelegSteuer> GetEnumerator() => Items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A bill-of-material element.</summary>
+    public class BelegStueckliste
+    {
+        internal BelegStueckliste()
+        {
+        }
+
+        public string Artikelnummer { get; set; }
+        public int AuspraegungsHandle { get; set; }
+        public string Bezeichnung1 { get; set; }
+        public decimal MengeBasis { get; set; }
+        public string MengeneinheitBasis { get; set; }
+        public decimal MengeFaktor { get; set; }
+        public decimal MittlererEKPreis { get; set; }
+
+        /// <summary>Sub elements.</summary>
+        public BelegStuecklisteCollection Stuecklisten { get; } = new BelegStuecklisteCollection();
+
+        public Stuecklistentyp Stuecklistentyp { get; set; }
+    }
+
+    /// <summary>A bill of materials.</summary>
+    public class BelegStuecklisteCollection : IEnumerable<BelegStueckliste>
+    {
+        private readonly List<BelegStueckliste> _items = new List<BelegStueckliste>();
+
+        internal BelegStuecklisteCollection()
+        {
+        }
+
+        /// <summary>Enumerates.</summary>
+        public IEnumerator<BelegStueckliste> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>A payment term of a document.</summary>
+    public class BelegZkd
+    {
+        internal BelegZkd()
+        {
+        }
+
+        public string Zkd { get; set; }
+        public DateTime Faelligkeit { get; set; }
+    }
+
+    /// <summary>Payment terms of a document.</summary>
+    public class BelegZkdCollection
+    {
+        internal readonly List<BelegZkd> Items = new List<BelegZkd>();
+
+        internal BelegZkdCollection()
+        {
+        }
+
+        /// <summary>Count.</summary>
+        public int Count => Items.Count;
+
+        /// <summary>By index.</summary>
+        public BelegZkd this[int index] => Items[index];
+    }
+
+    /// <summary>A surcharge of a document.</summary>
+    public class BelegZuschlag
+    {
+        private readonly Beleg _beleg;
+
+        /// <summary>Creates a surcharge of a document.</summary>
+        public BelegZuschlag(Beleg beleg) => _beleg = beleg;
+
+        public int Handle { get; set; }
+        public string Kontocode { get; set; }
+        public short OriginalSteuercode { get; set; }
+        public string Sachkonto { get; set; }
+        public int SteuerPeriode { get; set; }
+        public decimal Steuerbetrag { get; set; }
+        public short Steuercode { get; set; }
+        public int SteuercodeKennzeichen { get; set; }
+        public short Steuerklasse { get; set; }
+        public string Zuschlagsart { get; set; }
+        public decimal Zuschlagsbetrag { get; set; }
+        public decimal ZuschlagsbetragIntern { get; set; }
+
+        /// <summary>Recomputes tax code and tax of the surcharge.</summary>
+        public void Refresh(ref bool berechneMwst)
+        {
+            var mandant = _beleg.Mandant;
+            if (Steuercode == 0 && Steuerklasse != 0)
+            {
+                Steuercode = mandant.UmsatzsteuerManager.Umsatzsteuerklassen.GetSteuercode(UmsatzsteuerType.VAT, UmsatzsteuerMode.ArtikelLand, mandant.PropertyManager.PropertiesAllUsers.Laenderkennzeichen, Steuerklasse, SteuerPeriode);
+            }
+
+            OriginalSteuercode = Steuercode;
+            ZuschlagsbetragIntern = Zuschlagsbetrag;
+            if (berechneMwst)
+            {
+                var ust = mandant.UmsatzsteuerManager.GetUmsatzsteuer(Steuercode, _beleg.Wkz);
+                Steuerbetrag = _beleg.HatBruttopreise ? ust.GetSteuerBrutto(Zuschlagsbetrag, SteuerPeriode) : ust.GetSteuerNetto(Zuschlagsbetrag, SteuerPeriode);
+            }
+        }
+    }
+
+    /// <summary>Surcharges of a document.</summary>
+    public class BelegZuschlagCollection : IEnumerable<BelegZuschlag>
+    {
+        private readonly List<BelegZuschlag> _items = new List<BelegZuschlag>();
+
+        internal BelegZuschlagCollection()
+        {
+        }
+
+        /// <summary>Count.</summary>
+        public int Count => _items.Count;
+
+        /// <summary>Appends a surcharge.</summary>
+        public void Add(BelegZuschlag zuschlag) => _items.Add(zuschlag);
+
+        /// <summary>Enumerates.</summary>
+        public IEnumerator<BelegZuschlag> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Process position references of a position.</summary>
+    public class VorgangspositionsReferenzCollection
+    {
+        internal VorgangspositionsReferenzCollection()
+        {
+        }
+
+        /// <summary>Removes all references.</summary>
+        public void Clear()
+        {
+        }
+    }
+}
