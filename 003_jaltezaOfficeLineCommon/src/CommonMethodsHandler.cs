@@ -79,10 +79,10 @@ namespace jalteza.OfficeLine.Common
       {
         return (clientContext.DataContext.GetResultList<LBSysCommonMethods>(new
         {
-          InPupiAssemblyToken = token,
-          InPupiMethodToken = method,
-          InPupiPropertyToken = property,
-          InPupiSrcrtp = "NET"
+          Token = token,
+          Method = method,
+          Property = property,
+          Plattform = "NET"
         }));
       }
       catch (Exception ex)

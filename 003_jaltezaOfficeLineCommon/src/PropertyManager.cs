@@ -109,6 +109,15 @@ namespace jalteza.OfficeLine.Common
 		}
 
 		/// <summary>
+		/// Shortcut without a caller default: reads under DefaultYear (0) and falls back to
+		/// default(T) when no row exists.
+		/// </summary>
+		public T GetClientProperty<T>(MandantenEigenschaft property)
+		{
+			return GetClientProperty(property, default(T));
+		}
+
+		/// <summary>
 		/// Maps the application-level key to the stored setting number and then reads it for
 		/// DefaultYear. An unmapped key throws ArgumentOutOfRangeException instead of returning the
 		/// default.
@@ -224,84 +233,84 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapPlattformProperties()
         {
-			_propertyMap.Add(ClientProperty.MandantenName, MandantenEigenschaft.Mandantenname);
-			_propertyMap.Add(ClientProperty.PlattformBenachrichtigung, MandantenEigenschaft.PlattformBenachrichtigung);
-			_propertyMap.Add(ClientProperty.PlattformBenachrichtigungEmpfänger, MandantenEigenschaft.PlattformBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.PlattformStuecklistenAufloesen, MandantenEigenschaft.PlattformStuecklistenAufloesen);
-			_propertyMap.Add(ClientProperty.PlattformTeilzahlungBetrag, MandantenEigenschaft.PlattformTeilzahlungBetrag);
-			_propertyMap.Add(ClientProperty.PlattformMaxEmailsProBatch, MandantenEigenschaft.PlattformMaxEmailsProBatch);
-			_propertyMap.Add(ClientProperty.PlattformEasyLogTagesabschlussImportverzeichnis, MandantenEigenschaft.PlattformEasyLogTagesabschlussImportverzeichnis);
-			_propertyMap.Add(ClientProperty.PlattformEasyLogTagesabschlussArchivverzeichnis, MandantenEigenschaft.PlattformEasyLogTagesabschlussArchivverzeichnis);
-			_propertyMap.Add(ClientProperty.PlattformMandantenSprache, MandantenEigenschaft.Mandantensprache);
-			_propertyMap.Add(ClientProperty.AllgemeinKeineTeillieferungZahlungskonditionen, MandantenEigenschaft.AllgemeinKeineTeillieferungZahlungskonditionen);
-			_propertyMap.Add(ClientProperty.AllgemeinVorauskasseZahlungskonditionen, MandantenEigenschaft.AllgemeinVorauskasseZahlungskonditionen);
-			_propertyMap.Add(ClientProperty.AllgemeinAbholungZahlungskondition, MandantenEigenschaft.AllgemeinAbholungZahlungskondition);
-			_propertyMap.Add(ClientProperty.PlattformMdePicklistenErstellen, MandantenEigenschaft.PlattformMdePicklistenErstellen);
-			_propertyMap.Add(ClientProperty.PlattformMaximumEventLogLength, MandantenEigenschaft.PlattformMaximumEventLogLength);
-			_propertyMap.Add(ClientProperty.FIBUVorauskasseDifferenzUnterzahlung, MandantenEigenschaft.FIBUVorauskasseDifferenzUnterzahlung);
-			_propertyMap.Add(ClientProperty.FIBUVorauskasseDifferenzUeberzahlung, MandantenEigenschaft.FIBUVorauskasseDifferenzUeberzahlung);
+			_propertyMap.Add(ClientProperty.ModulePlattformClientName, MandantenEigenschaft.Mandantenname);
+			_propertyMap.Add(ClientProperty.ModulePlattformNotificationCode, MandantenEigenschaft.PlattformBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModulePlattformNotificationRecipient, MandantenEigenschaft.PlattformBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModulePlattformDecomposePartsListsOnEmails, MandantenEigenschaft.PlattformStuecklistenAufloesen);
+			_propertyMap.Add(ClientProperty.ModulePlattformPartialPaymentAmount, MandantenEigenschaft.PlattformTeilzahlungBetrag);
+			_propertyMap.Add(ClientProperty.ModulePlattformMaxEmailsPerBatch, MandantenEigenschaft.PlattformMaxEmailsProBatch);
+			_propertyMap.Add(ClientProperty.ModulePlattformEasyLogDailyClosingImportPath, MandantenEigenschaft.PlattformEasyLogTagesabschlussImportverzeichnis);
+			_propertyMap.Add(ClientProperty.ModulePlattformEasyLogDailyClosingArchivePath, MandantenEigenschaft.PlattformEasyLogTagesabschlussArchivverzeichnis);
+			_propertyMap.Add(ClientProperty.ModulePlattformDefaultLanguage, MandantenEigenschaft.Mandantensprache);
+			_propertyMap.Add(ClientProperty.ModulePlattformNoPartialShipmentPaymentCondition, MandantenEigenschaft.AllgemeinKeineTeillieferungZahlungskonditionen);
+			_propertyMap.Add(ClientProperty.ModulePlattformPrepaidPaymentConditions, MandantenEigenschaft.AllgemeinVorauskasseZahlungskonditionen);
+			_propertyMap.Add(ClientProperty.ModulePlattformPickupPaymentConditions, MandantenEigenschaft.AllgemeinAbholungZahlungskondition);
+			_propertyMap.Add(ClientProperty.ModulePlattformMdePicklistenErstellen, MandantenEigenschaft.PlattformMdePicklistenErstellen);
+			_propertyMap.Add(ClientProperty.MaximumEventLogLength, MandantenEigenschaft.PlattformMaximumEventLogLength);
+			_propertyMap.Add(ClientProperty.ModulePlattformFiBuPrepaymentDifferenceUnderpayment, MandantenEigenschaft.FIBUVorauskasseDifferenzUnterzahlung);
+			_propertyMap.Add(ClientProperty.ModulePlattformFiBuPrepaymentDifferenceOverpayment, MandantenEigenschaft.FIBUVorauskasseDifferenzUeberzahlung);
 			// The key name carries an extra suffix, but the stored setting is the plain
 			// reorganisation storage-location setting.
-			_propertyMap.Add(ClientProperty.PlattformMdeWiedereinlagerungslagerplatzFuerStornoBuchungen, MandantenEigenschaft.PlattformMdeWiedereinlagerungslagerplatz);
-			_propertyMap.Add(ClientProperty.PlattformMdeStornoBelegarten, MandantenEigenschaft.PlattformMdeStornoBelegarten);
-			_propertyMap.Add(ClientProperty.AllgemeinKommisionierbareBelegarten, MandantenEigenschaft.AllgemeinKommisionierbareBelegarten);
-			_propertyMap.Add(ClientProperty.AllgemeinBelegartKommisionierung, MandantenEigenschaft.AllgemeinBelegartKommisionierung);
-			_propertyMap.Add(ClientProperty.AllgemeinKommisionierungDruckprozess, MandantenEigenschaft.AllgemeinKommisionierungDruckprozess);
-			_propertyMap.Add(ClientProperty.AllgemeinRechnungskreisBelegartKommisionierung, MandantenEigenschaft.AllgemeinRechnungskreisBelegartKommisionierung);
-			_propertyMap.Add(ClientProperty.AllgemeinRechnungskreisKommissionierungDruckprozess, MandantenEigenschaft.AllgemeinRechnungskreisKommissionierungDruckprozess);
-			_propertyMap.Add(ClientProperty.AllgemeinManuellAbschliessenEinblenden, MandantenEigenschaft.AllgemeinManuellAbschliessenEinblenden);
-			_propertyMap.Add(ClientProperty.PlattformEmailRenderTextPositionsInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderTextPositionsInDocumentOverview);
-			_propertyMap.Add(ClientProperty.PlattformEmailRenderDimensionTextInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderDimensionTextInDocumentOverview);
-			_propertyMap.Add(ClientProperty.PlattformEmailRenderLongInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderLongInDocumentOverview);
-			_propertyMap.Add(ClientProperty.PlattformAPIPDFDruckprozess, MandantenEigenschaft.PlattformApiPdfDruckprozess);
-			_propertyMap.Add(ClientProperty.PlattformApiMemoVorneEinfuegen, MandantenEigenschaft.PlattformApiMemoVorneEinfuegen);
-			_propertyMap.Add(ClientProperty.PlattformApiAuftragsstornoBelegart, MandantenEigenschaft.PlattformApiAuftragsstornoBelegart);
-			_propertyMap.Add(ClientProperty.AllgemeinTrackinglink, MandantenEigenschaft.AllgemeinTrackinglink);
-			_propertyMap.Add(ClientProperty.AllgemeinVorauskasseDifferenzZuschlagsart, MandantenEigenschaft.AllgemeinVorauskasseDifferenzZuschlagsart);
-			_propertyMap.Add(ClientProperty.AllgemeinUserLagerplatz, MandantenEigenschaft.AllgemeinUserLagerplatz);
-			_propertyMap.Add(ClientProperty.PlattformMahnung1Tage, MandantenEigenschaft.PlattformMahnung1Tage);
-			_propertyMap.Add(ClientProperty.PlattformMahnung2Tage, MandantenEigenschaft.PlattformMahnung2Tage);
-			_propertyMap.Add(ClientProperty.PlattformMahnung3Tage, MandantenEigenschaft.PlattformMahnung3Tage);
-			_propertyMap.Add(ClientProperty.PlattformAbschlussaktion, MandantenEigenschaft.PlattformAbschlussaktion);
-			_propertyMap.Add(ClientProperty.PlattformAbschlussaktionZahlungskonditionen, MandantenEigenschaft.PlattformAbschlussaktionZahlungskonditionen);
-			_propertyMap.Add(ClientProperty.PlattformAbschlussaktionTage, MandantenEigenschaft.PlattformAbschlussaktionTage);
-			_propertyMap.Add(ClientProperty.PlattformAbschlussaktionEmpfaenger, MandantenEigenschaft.PlattformAbschlussaktionEmpfaenger);
-			_propertyMap.Add(ClientProperty.PlattformEmailProfilEreignisanzeige, MandantenEigenschaft.PlattformEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.PlattformEmailProfilAbschlussaktion, MandantenEigenschaft.PlattformEmailProfilAbschlussaktion);
-			_propertyMap.Add(ClientProperty.AllgemeinEKGrundlage, MandantenEigenschaft.AllgemeinEKGrundlage);
-			_propertyMap.Add(ClientProperty.LicenseServerCustomerNumber, MandantenEigenschaft.LicenseServerCustomerNumber);
-			_propertyMap.Add(ClientProperty.LicenseServerUserName, MandantenEigenschaft.LicenseServerUserName);
-			_propertyMap.Add(ClientProperty.LicenseServerPassword, MandantenEigenschaft.LicenseServerPassword);
-			_propertyMap.Add(ClientProperty.UseLegacyLicenseService, MandantenEigenschaft.UseLegacyLicenseService);
-			_propertyMap.Add(ClientProperty.PlattformPdfInXInvoice, MandantenEigenschaft.PlattformPdfInXInvoice);
-			_propertyMap.Add(ClientProperty.PlattformBookingAssignmentSearchForInvoiceDocumentDateLookBackDays, MandantenEigenschaft.PlattformBookingAssignmentSearchForInvoiceDocumentDateLookBackDays);
-			_propertyMap.Add(ClientProperty.PlattformOpenInvoiceExcludedCustomerGroups, MandantenEigenschaft.PlattformOpenInvoiceExcludedCustomerGroups);
+			_propertyMap.Add(ClientProperty.ModulePlattformMdeRestorageStockBinId, MandantenEigenschaft.PlattformMdeWiedereinlagerungslagerplatz);
+			_propertyMap.Add(ClientProperty.ModulePlattformMdeCancelationDocumentTypes, MandantenEigenschaft.PlattformMdeStornoBelegarten);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignableDocumentTypes, MandantenEigenschaft.AllgemeinKommisionierbareBelegarten);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignmentFollowupDocumentType, MandantenEigenschaft.AllgemeinBelegartKommisionierung);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignmentPrintingProcess, MandantenEigenschaft.AllgemeinKommisionierungDruckprozess);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignmentInvoiceCircleFollowupDocumentType, MandantenEigenschaft.AllgemeinRechnungskreisBelegartKommisionierung);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignmentInvoiceCirclePrintingProcess, MandantenEigenschaft.AllgemeinRechnungskreisKommissionierungDruckprozess);
+			_propertyMap.Add(ClientProperty.ModulePlattformConsignmentManualClosingAllowed, MandantenEigenschaft.AllgemeinManuellAbschliessenEinblenden);
+			_propertyMap.Add(ClientProperty.ModulePlattformEmailRenderTextPositionsInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderTextPositionsInDocumentOverview);
+			_propertyMap.Add(ClientProperty.ModulePlattformEmailRenderDimensionTextInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderDimensionTextInDocumentOverview);
+			_propertyMap.Add(ClientProperty.ModulePlattformEmailRenderLongTextInDocumentOverview, MandantenEigenschaft.PlattformEmailRenderLongInDocumentOverview);
+			_propertyMap.Add(ClientProperty.ModulePlattformApiPdfDruckprozess, MandantenEigenschaft.PlattformApiPdfDruckprozess);
+			_propertyMap.Add(ClientProperty.ModulePlattformApiMemoVorneEinfuegen, MandantenEigenschaft.PlattformApiMemoVorneEinfuegen);
+			_propertyMap.Add(ClientProperty.ModulePlattformApiAuftragsstornoBelegart, MandantenEigenschaft.PlattformApiAuftragsstornoBelegart);
+			_propertyMap.Add(ClientProperty.ModulePlattformTrackinglink, MandantenEigenschaft.AllgemeinTrackinglink);
+			_propertyMap.Add(ClientProperty.ModulePlattformPaymentDifferenceAdditionId, MandantenEigenschaft.AllgemeinVorauskasseDifferenzZuschlagsart);
+			_propertyMap.Add(ClientProperty.ModulePlatformCustomStockBinField, MandantenEigenschaft.AllgemeinUserLagerplatz);
+			_propertyMap.Add(ClientProperty.ModulePlattformReminder1Days, MandantenEigenschaft.PlattformMahnung1Tage);
+			_propertyMap.Add(ClientProperty.ModulePlattformReminder2Days, MandantenEigenschaft.PlattformMahnung2Tage);
+			_propertyMap.Add(ClientProperty.ModulePlattformReminder3Days, MandantenEigenschaft.PlattformMahnung3Tage);
+			_propertyMap.Add(ClientProperty.ModulePlattformUnpayedOrderClosingAction, MandantenEigenschaft.PlattformAbschlussaktion);
+			_propertyMap.Add(ClientProperty.ModulePlattformUnpayedOrderClosingActionPaymentConditions, MandantenEigenschaft.PlattformAbschlussaktionZahlungskonditionen);
+			_propertyMap.Add(ClientProperty.ModulePlattformUnpayedOrderClosingActionDays, MandantenEigenschaft.PlattformAbschlussaktionTage);
+			_propertyMap.Add(ClientProperty.ModulePlattformUnpayedOrderClosingActionReceiver, MandantenEigenschaft.PlattformAbschlussaktionEmpfaenger);
+			_propertyMap.Add(ClientProperty.ModulePlattformEmailProfileEventLog, MandantenEigenschaft.PlattformEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModulePlattformEmailProfileClosingAction, MandantenEigenschaft.PlattformEmailProfilAbschlussaktion);
+			_propertyMap.Add(ClientProperty.ModulePlatformUseOssProcedure, MandantenEigenschaft.AllgemeinEKGrundlage);
+			_propertyMap.Add(ClientProperty.ModulePlattformLicenseServerCustomerNumber, MandantenEigenschaft.LicenseServerCustomerNumber);
+			_propertyMap.Add(ClientProperty.ModulePlattformLicenseServerUserName, MandantenEigenschaft.LicenseServerUserName);
+			_propertyMap.Add(ClientProperty.ModulePlattformLicenseServerPassword, MandantenEigenschaft.LicenseServerPassword);
+			_propertyMap.Add(ClientProperty.ModulePlattformUseLegacyLicenseService, MandantenEigenschaft.UseLegacyLicenseService);
+			_propertyMap.Add(ClientProperty.ModulePlattformPdfInXInvoice, MandantenEigenschaft.PlattformPdfInXInvoice);
+			_propertyMap.Add(ClientProperty.ModulePlattformBookingAssignmentSearchForInvoiceDocumentDateLookBackDays, MandantenEigenschaft.PlattformBookingAssignmentSearchForInvoiceDocumentDateLookBackDays);
+			_propertyMap.Add(ClientProperty.ModulePlattformOpenInvoiceExcludedCustomerGroups, MandantenEigenschaft.PlattformOpenInvoiceExcludedCustomerGroups);
 			// The analytics link keys 1 to 24 are stored in the numbered Bild…Link settings with
 			// the same index, so the numbers must stay aligned when entries are added.
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics1Link, MandantenEigenschaft.Bild1Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics2Link, MandantenEigenschaft.Bild2Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics3Link, MandantenEigenschaft.Bild3Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics4Link, MandantenEigenschaft.Bild4Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics5Link, MandantenEigenschaft.Bild5Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics6Link, MandantenEigenschaft.Bild6Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics7Link, MandantenEigenschaft.Bild7Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics8Link, MandantenEigenschaft.Bild8Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics9Link, MandantenEigenschaft.Bild9Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics10Link, MandantenEigenschaft.Bild10Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics11Link, MandantenEigenschaft.Bild11Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics12Link, MandantenEigenschaft.Bild12Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics13Link, MandantenEigenschaft.Bild13Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics14Link, MandantenEigenschaft.Bild14Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics15Link, MandantenEigenschaft.Bild15Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics16Link, MandantenEigenschaft.Bild16Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics17Link, MandantenEigenschaft.Bild17Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics18Link, MandantenEigenschaft.Bild18Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics19Link, MandantenEigenschaft.Bild19Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics20Link, MandantenEigenschaft.Bild20Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics21Link, MandantenEigenschaft.Bild21Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics22Link, MandantenEigenschaft.Bild22Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics23Link, MandantenEigenschaft.Bild23Link);
-			_propertyMap.Add(ClientProperty.PlattformGoogleAnalytics24Link, MandantenEigenschaft.Bild24Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild1Link, MandantenEigenschaft.Bild1Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild2Link, MandantenEigenschaft.Bild2Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild3Link, MandantenEigenschaft.Bild3Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild4Link, MandantenEigenschaft.Bild4Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild5Link, MandantenEigenschaft.Bild5Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild6Link, MandantenEigenschaft.Bild6Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild7Link, MandantenEigenschaft.Bild7Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild8Link, MandantenEigenschaft.Bild8Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild9Link, MandantenEigenschaft.Bild9Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild10Link, MandantenEigenschaft.Bild10Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild11Link, MandantenEigenschaft.Bild11Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild12Link, MandantenEigenschaft.Bild12Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild13Link, MandantenEigenschaft.Bild13Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild14Link, MandantenEigenschaft.Bild14Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild15Link, MandantenEigenschaft.Bild15Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild16Link, MandantenEigenschaft.Bild16Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild17Link, MandantenEigenschaft.Bild17Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild18Link, MandantenEigenschaft.Bild18Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild19Link, MandantenEigenschaft.Bild19Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild20Link, MandantenEigenschaft.Bild20Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild21Link, MandantenEigenschaft.Bild21Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild22Link, MandantenEigenschaft.Bild22Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild23Link, MandantenEigenschaft.Bild23Link);
+			_propertyMap.Add(ClientProperty.ModulePlattformBild24Link, MandantenEigenschaft.Bild24Link);
 		}
 
 		/// <summary>
@@ -310,17 +319,17 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapEbayProperties()
         {
-			_propertyMap.Add(ClientProperty.eBayEmailProfilEreignisanzeige, MandantenEigenschaft.eBayEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.SystemMailbenachrichtigungBeiFehler, MandantenEigenschaft.SystemMailbenachrichtigungBeiFehler);
-			_propertyMap.Add(ClientProperty.SystemMailbenachrichtigungMailadresse, MandantenEigenschaft.SystemMailbenachrichtigungMailadresse);
-			_propertyMap.Add(ClientProperty.eBayEinstellmengeGroesserVerfuegbarkeit, MandantenEigenschaft.eBayEinstellmengeGroesserVerfuegbarkeit);
-			_propertyMap.Add(ClientProperty.eBayAlwaysEuWithoutUStId, MandantenEigenschaft.eBayAlwaysEuWithoutUStId);
-			_propertyMap.Add(ClientProperty.eBayAuftragVerkaeuferZusammenfassen, MandantenEigenschaft.eBayAuftragVerkaeuferZusammenfassen);
-			_propertyMap.Add(ClientProperty.eBayFestpreisartikelProArtikel, MandantenEigenschaft.eBayFestpreisartikelProArtikel);
-			_propertyMap.Add(ClientProperty.eBayFestpreisartikelProEbayArtikel, MandantenEigenschaft.eBayFestpreisartikelProEbayArtikel);
-			_propertyMap.Add(ClientProperty.eBayZeitversatzMax, MandantenEigenschaft.eBayZeitversatzMax);
-			_propertyMap.Add(ClientProperty.MailStuecklisteAufloesen, MandantenEigenschaft.MailStuecklisteAufloesen);
-			_propertyMap.Add(ClientProperty.eBayEmailversandDurchPlattform, MandantenEigenschaft.eBayEmailversandDurchPlattform);
+			_propertyMap.Add(ClientProperty.ModuleEbayEmailProfileEventLog, MandantenEigenschaft.eBayEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModuleEbayNotificationCode, MandantenEigenschaft.SystemMailbenachrichtigungBeiFehler);
+			_propertyMap.Add(ClientProperty.ModuleEbayNotificationRecipient, MandantenEigenschaft.SystemMailbenachrichtigungMailadresse);
+			_propertyMap.Add(ClientProperty.ModuleEbayEinstellmengeGroesserVerfuegbarkeit, MandantenEigenschaft.eBayEinstellmengeGroesserVerfuegbarkeit);
+			_propertyMap.Add(ClientProperty.ModuleEbayAlwaysEuWithoutUStId, MandantenEigenschaft.eBayAlwaysEuWithoutUStId);
+			_propertyMap.Add(ClientProperty.ModuleEbayEBayAuftragVerkaeuferZusammenfassen, MandantenEigenschaft.eBayAuftragVerkaeuferZusammenfassen);
+			_propertyMap.Add(ClientProperty.ModuleEbayFestpreisartikelProArtikel, MandantenEigenschaft.eBayFestpreisartikelProArtikel);
+			_propertyMap.Add(ClientProperty.ModuleEbayFestpreisartikelProEbayArtikel, MandantenEigenschaft.eBayFestpreisartikelProEbayArtikel);
+			_propertyMap.Add(ClientProperty.ModuleEbayZeitversatzMax, MandantenEigenschaft.eBayZeitversatzMax);
+			_propertyMap.Add(ClientProperty.ModuleEbayDecomposePartsListsOnEmails, MandantenEigenschaft.MailStuecklisteAufloesen);
+			_propertyMap.Add(ClientProperty.ModuleEbayEmailByPlatform, MandantenEigenschaft.eBayEmailversandDurchPlattform);
 		}
 
 		/// <summary>
@@ -329,17 +338,17 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapWebshopProperties()
         {
-			_propertyMap.Add(ClientProperty.WebshopBenachrichtigung, MandantenEigenschaft.WebshopBenachrichtigung);
-			_propertyMap.Add(ClientProperty.WebshopBenachrichtigungEmpfänger, MandantenEigenschaft.WebshopBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleWebshopNotificationCode, MandantenEigenschaft.WebshopBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleWebshopNotificationRecipient, MandantenEigenschaft.WebshopBenachrichtigungEmpfänger);
 			// On the stored side these settings use an underscore in their names; the
 			// application-side keys do not.
-			_propertyMap.Add(ClientProperty.WebshopAktualisierungsmeldungAnzeigen, MandantenEigenschaft.WebshopAktualisierungsmeldung_Anzeigen);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmeAdressgruppe, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Adressgruppe);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmePreisliste, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Preisliste);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmeRabattliste, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Rabattliste);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmeZahlungskondition, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Zahlungskondition);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmeVertreter, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Vertreter);
-			_propertyMap.Add(ClientProperty.WebshopRegistrierungsuebernahmeKundengruppe, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Kundengruppe);
+			_propertyMap.Add(ClientProperty.ModuleWebshopAktualisierungsmeldungAnzeigen, MandantenEigenschaft.WebshopAktualisierungsmeldung_Anzeigen);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmeAdressgruppe, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Adressgruppe);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmePreisliste, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Preisliste);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmeRabattliste, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Rabattliste);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmeZahlungskondition, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Zahlungskondition);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmeVertreter, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Vertreter);
+			_propertyMap.Add(ClientProperty.ModuleWebshopRegistrierungsuebernahmeKundengruppe, MandantenEigenschaft.WebshopRegistrierungsuebernahme_Kundengruppe);
 		}
 
 		/// <summary>
@@ -348,34 +357,34 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapAmazonProperties()
         {
-			_propertyMap.Add(ClientProperty.AmazonEmailProfilEreignisanzeige, MandantenEigenschaft.AmazonEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.AmazonBenachrichtigung, MandantenEigenschaft.AmazonBenachrichtigung);
-			_propertyMap.Add(ClientProperty.AmazonBenachrichtigungEmpfänger, MandantenEigenschaft.AmazonBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.AmazonStandardbenutzer, MandantenEigenschaft.AmazonStandardbenutzer);
-			_propertyMap.Add(ClientProperty.AmazonVorgabenNurBeiNeuanlage, MandantenEigenschaft.AmazonVorgabenNurBeiNeuanlage);
-			_propertyMap.Add(ClientProperty.AmazonRepricingMaxPerBatch, MandantenEigenschaft.AmazonRepricingMaxPerBatch);
-			_propertyMap.Add(ClientProperty.AmazonOrderFulfillmentWithoutShippingDataAfter, MandantenEigenschaft.AmazonOrderFulfillmentWithoutShippingDataAfter);
-			_propertyMap.Add(ClientProperty.AmazonOrderFulfillmentWithoutShippingDataShippers, MandantenEigenschaft.AmazonOrderFulfillmentWithoutShippingDataShippers);
-			_propertyMap.Add(ClientProperty.AmazonTemplatesystemAktiv, MandantenEigenschaft.AmazonTemplatesystemAktiv);
-			_propertyMap.Add(ClientProperty.AmazonZeitversatz, MandantenEigenschaft.AmazonZeitversatz);
-			_propertyMap.Add(ClientProperty.AmazonCBAExcludedTransactions, MandantenEigenschaft.AmazonCBAExcludedTransactions);
-			_propertyMap.Add(ClientProperty.AmazonVcsRechnungsdruckAbbrechen, MandantenEigenschaft.AmazonVcsRechnungsdruckAbbrechen);
-			_propertyMap.Add(ClientProperty.AmazonVcsRechnungsEmailversandAbbrechen, MandantenEigenschaft.AmazonVcsRechnungsEmailversandAbbrechen);
-			_propertyMap.Add(ClientProperty.AmazonReverseChargeCountries, MandantenEigenschaft.AmazonReverseChargeCountries);
-			_propertyMap.Add(ClientProperty.AmazonArtikelAppDesigner, MandantenEigenschaft.AmazonArtikelAppDesigner);
-			_propertyMap.Add(ClientProperty.AmazonBookToDifferentPeriodIfLocked, MandantenEigenschaft.AmazonBookToDifferentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.AmazonFbaAuftragsbestaetigungBelegart, MandantenEigenschaft.AmazonFbaAuftragsbestaetigungBelegart);
-			_propertyMap.Add(ClientProperty.AmazonFbaLieferscheinBelegart, MandantenEigenschaft.AmazonFbaLieferscheinBelegart);
-			_propertyMap.Add(ClientProperty.AmazonFbaRuecklieferscheinBelegart, MandantenEigenschaft.AmazonFbaRuecklieferscheinBelegart);
-			_propertyMap.Add(ClientProperty.AmazonFbaWarenbuchungUeberTransferlager, MandantenEigenschaft.AmazonFbaWarenbuchungUeberTransferlager);
-			_propertyMap.Add(ClientProperty.AmazonFbaRuecklieferscheinTransferlagerBelegart, MandantenEigenschaft.AmazonFbaRuecklieferscheinTransferlagerBelegart);
-			_propertyMap.Add(ClientProperty.AmazonFbaLieferscheinTransferlagerBelegart, MandantenEigenschaft.AmazonFbaLieferscheinTransferlagerBelegart);
-			_propertyMap.Add(ClientProperty.AmazonFbaPickliste, MandantenEigenschaft.AmazonFbaPickliste);
-			_propertyMap.Add(ClientProperty.AmazonFbaArtikeletikett, MandantenEigenschaft.AmazonFbaArtikeletikett);
-			_propertyMap.Add(ClientProperty.AmazonFbaKartonetikett, MandantenEigenschaft.AmazonFbaKartonetikett);
-			_propertyMap.Add(ClientProperty.AmazonFbaPackzettel, MandantenEigenschaft.AmazonFbaPackzettel);
-			_propertyMap.Add(ClientProperty.AmazonFbaStandardMengeProPaket, MandantenEigenschaft.AmazonFbaStandardMengeProPaket);
-			_propertyMap.Add(ClientProperty.AmazonBookOnCurrentPeriodIfLocked, MandantenEigenschaft.AmazonBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModuleAmazonEmailProfileEventLog, MandantenEigenschaft.AmazonEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModuleAmazonNotificationCode, MandantenEigenschaft.AmazonBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleAmazonNotificationRecipient, MandantenEigenschaft.AmazonBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleAmazonDefaultSeller, MandantenEigenschaft.AmazonStandardbenutzer);
+			_propertyMap.Add(ClientProperty.ModuleAmazonItemPresettingsOnlyForNewItem, MandantenEigenschaft.AmazonVorgabenNurBeiNeuanlage);
+			_propertyMap.Add(ClientProperty.ModuleAmazonItemsPerRepricingBatch, MandantenEigenschaft.AmazonRepricingMaxPerBatch);
+			_propertyMap.Add(ClientProperty.ModuleAmazonOrderFulfillmentWithoutShippingDataAfter, MandantenEigenschaft.AmazonOrderFulfillmentWithoutShippingDataAfter);
+			_propertyMap.Add(ClientProperty.ModuleAmazonOrderFulfillmentWithoutShippingDataShippers, MandantenEigenschaft.AmazonOrderFulfillmentWithoutShippingDataShippers);
+			_propertyMap.Add(ClientProperty.ModuleAmazonTemplatesActive, MandantenEigenschaft.AmazonTemplatesystemAktiv);
+			_propertyMap.Add(ClientProperty.ModuleAmazonBookingTimeshiftInHours, MandantenEigenschaft.AmazonZeitversatz);
+			_propertyMap.Add(ClientProperty.ModuleAmazonPaymentsExcludedTransactions, MandantenEigenschaft.AmazonCBAExcludedTransactions);
+			_propertyMap.Add(ClientProperty.ModuleAmazonCancelVcsInvoicePrinting, MandantenEigenschaft.AmazonVcsRechnungsdruckAbbrechen);
+			_propertyMap.Add(ClientProperty.ModuleAmazonCancelVcsInvoiceEmails, MandantenEigenschaft.AmazonVcsRechnungsEmailversandAbbrechen);
+			_propertyMap.Add(ClientProperty.ModuleAmazonReverseChargeCountries, MandantenEigenschaft.AmazonReverseChargeCountries);
+			_propertyMap.Add(ClientProperty.ModuleAmazonUseItemAppDesignerUi, MandantenEigenschaft.AmazonArtikelAppDesigner);
+			_propertyMap.Add(ClientProperty.ModuleAmazonBookToDifferentPeriodIfLocked, MandantenEigenschaft.AmazonBookToDifferentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundOrderDocumentType, MandantenEigenschaft.AmazonFbaAuftragsbestaetigungBelegart);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundDeliveryNoteDocumentType, MandantenEigenschaft.AmazonFbaLieferscheinBelegart);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundReverseDeliveryNoteDocumentType, MandantenEigenschaft.AmazonFbaRuecklieferscheinBelegart);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaUseInboundTransferBinLocation, MandantenEigenschaft.AmazonFbaWarenbuchungUeberTransferlager);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundReverseDeliveryNoteTransferBinDocumentType, MandantenEigenschaft.AmazonFbaRuecklieferscheinTransferlagerBelegart);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundDeliveryNoteTransferBinDocumentType, MandantenEigenschaft.AmazonFbaLieferscheinTransferlagerBelegart);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundPicklist, MandantenEigenschaft.AmazonFbaPickliste);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundItemLabel, MandantenEigenschaft.AmazonFbaArtikeletikett);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundCartonLabel, MandantenEigenschaft.AmazonFbaKartonetikett);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundPackagingList, MandantenEigenschaft.AmazonFbaPackzettel);
+			_propertyMap.Add(ClientProperty.ModuleAmazonFbaInboundDefaultPartialQuantityPerCarton, MandantenEigenschaft.AmazonFbaStandardMengeProPaket);
+			_propertyMap.Add(ClientProperty.ModuleAmazonBookOnCurrentPeriodIfLocked, MandantenEigenschaft.AmazonBookOnCurrentPeriodIfLocked);
 		}
 
 		/// <summary>
@@ -384,44 +393,44 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapPaymentProperties()
         {
-			_propertyMap.Add(ClientProperty.PspEmailProfilEreignisanzeige, MandantenEigenschaft.PspEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.PspBenachrichtigung, MandantenEigenschaft.PspBenachrichtigung);
-			_propertyMap.Add(ClientProperty.PspBenachrichtigungEmpfänger, MandantenEigenschaft.PspBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.PspAmazonPaymentsBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspAmazonPaymentsBookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspAmazonPaymentsExcludedTransactionTypes, MandantenEigenschaft.PspAmazonPaymentsExcludedTransactionTypes);
-			_propertyMap.Add(ClientProperty.PspAmazonPaymentsBookingTimeShift, MandantenEigenschaft.PspAmazonPaymentsBookingTimeShift);
-			_propertyMap.Add(ClientProperty.PspAmazonPaymentsBookingTimeShiftForNotAssignableTransactions, MandantenEigenschaft.PspAmazonPaymentsBookingTimeShiftForNotAssignableTransactions);
-			_propertyMap.Add(ClientProperty.PspBankBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspBankBookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspBankUnderpaymentTolerance, MandantenEigenschaft.PspBankUnderpaymentTolerance);
-			_propertyMap.Add(ClientProperty.PspBankOverpaymentTolerance, MandantenEigenschaft.PspBankOverpaymentTolerance);
-			_propertyMap.Add(ClientProperty.PspBankFindByNameParts, MandantenEigenschaft.PspBankFindByNameParts);
-			_propertyMap.Add(ClientProperty.PspBankBookAssetReservations, MandantenEigenschaft.PspBankBookAssetReservations);
-			_propertyMap.Add(ClientProperty.PspBankUseInvoiceTransfer, MandantenEigenschaft.PspBankUseInvoiceTransfer);
-			_propertyMap.Add(ClientProperty.PspBankPaymentConditionsForTransfer, MandantenEigenschaft.PspBankPaymentConditionsForTransfer);
-			_propertyMap.Add(ClientProperty.PspKlarnaBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspKlarnaBookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspPayPalTimeOffsetBooking, MandantenEigenschaft.PspPayPalTimeOffsetBooking);
-			_propertyMap.Add(ClientProperty.PspPayPalTimeOffsetAllBooking, MandantenEigenschaft.PspPayPalTimeOffsetAllBooking);
-			_propertyMap.Add(ClientProperty.PspPayPalBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspPayPalBookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspPayPalExcludedTransactionTypes, MandantenEigenschaft.PspPayPalExcludedTransactionTypes);
-			_propertyMap.Add(ClientProperty.PspMoneybookersTimeOffsetBooking, MandantenEigenschaft.PspMoneybookersTimeOffsetBooking);
-			_propertyMap.Add(ClientProperty.PspMoneybookersExcludedTransactionTypes, MandantenEigenschaft.PspMoneybookersExcludedTransactionTypes);
-			_propertyMap.Add(ClientProperty.PspBillSafeZahlungskonditionen, MandantenEigenschaft.PspBillSafe_Zahlungskonditionen);
-			_propertyMap.Add(ClientProperty.PspBillSafeBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspBillSafe_BookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspRefundUseInvoiceTransfer, MandantenEigenschaft.PspRefundUseInvoiceTransfer);
-			_propertyMap.Add(ClientProperty.PspRefundStartDate, MandantenEigenschaft.PspRefundStartDate);
-			_propertyMap.Add(ClientProperty.PspRefundOrderCancelDocumentTypes, MandantenEigenschaft.PspRefundOrderCancelDocumentTypes);
-			_propertyMap.Add(ClientProperty.PspRefundExcludedDocumentTypes, MandantenEigenschaft.PspRefundExcludedDocumentTypes);
-			_propertyMap.Add(ClientProperty.PspOpenInvoiceBalancingDocumentNumber, MandantenEigenschaft.PspOpenInvoiceBalancingDocumentNumber);
+			_propertyMap.Add(ClientProperty.ModulePspEmailProfileEventLog, MandantenEigenschaft.PspEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModulePspNotificationCode, MandantenEigenschaft.PspBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModulePspNotificationRecipient, MandantenEigenschaft.PspBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModulePspAmazonPaymentsBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspAmazonPaymentsBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspAmazonPaymentsExcludedTransactionTypes, MandantenEigenschaft.PspAmazonPaymentsExcludedTransactionTypes);
+			_propertyMap.Add(ClientProperty.ModulePspAmazonPaymentsBookingTimeShift, MandantenEigenschaft.PspAmazonPaymentsBookingTimeShift);
+			_propertyMap.Add(ClientProperty.ModulePspAmazonPaymentsBookingTimeShiftForNotAssignableTransactions, MandantenEigenschaft.PspAmazonPaymentsBookingTimeShiftForNotAssignableTransactions);
+			_propertyMap.Add(ClientProperty.ModulePspBankBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspBankBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspBankUnderpaymentTolerance, MandantenEigenschaft.PspBankUnderpaymentTolerance);
+			_propertyMap.Add(ClientProperty.ModulePspBankOverpaymentTolerance, MandantenEigenschaft.PspBankOverpaymentTolerance);
+			_propertyMap.Add(ClientProperty.ModulePspBankFindByNameParts, MandantenEigenschaft.PspBankFindByNameParts);
+			_propertyMap.Add(ClientProperty.ModulePspBankBookAssetReservations, MandantenEigenschaft.PspBankBookAssetReservations);
+			_propertyMap.Add(ClientProperty.ModulePspBankUseInvoiceTransfer, MandantenEigenschaft.PspBankUseInvoiceTransfer);
+			_propertyMap.Add(ClientProperty.ModulePspBankPaymentConditionsForTransfer, MandantenEigenschaft.PspBankPaymentConditionsForTransfer);
+			_propertyMap.Add(ClientProperty.ModulePspKlarnaBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspKlarnaBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspPayPalBookingTimeShift, MandantenEigenschaft.PspPayPalTimeOffsetBooking);
+			_propertyMap.Add(ClientProperty.ModulePspPayPalBookingTimeShiftForNotAssignableTransactions, MandantenEigenschaft.PspPayPalTimeOffsetAllBooking);
+			_propertyMap.Add(ClientProperty.ModulePspPayPalBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspPayPalBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspPayPalExcludedTransactionTypes, MandantenEigenschaft.PspPayPalExcludedTransactionTypes);
+			_propertyMap.Add(ClientProperty.ModulePspSkrillBookingTimeShift, MandantenEigenschaft.PspMoneybookersTimeOffsetBooking);
+			_propertyMap.Add(ClientProperty.ModulePspSkrillExcludedTransactionTypes, MandantenEigenschaft.PspMoneybookersExcludedTransactionTypes);
+			_propertyMap.Add(ClientProperty.ModulePspBillSafePaymentconditions, MandantenEigenschaft.PspBillSafe_Zahlungskonditionen);
+			_propertyMap.Add(ClientProperty.ModulePspBillSafeBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspBillSafe_BookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspRefundUseInvoiceTransfer, MandantenEigenschaft.PspRefundUseInvoiceTransfer);
+			_propertyMap.Add(ClientProperty.ModulePspRefundStartDate, MandantenEigenschaft.PspRefundStartDate);
+			_propertyMap.Add(ClientProperty.ModulePspRefundOrderCancelDocumentTypes, MandantenEigenschaft.PspRefundOrderCancelDocumentTypes);
+			_propertyMap.Add(ClientProperty.ModulePspRefundExcludedDocumentTypes, MandantenEigenschaft.PspRefundExcludedDocumentTypes);
+			_propertyMap.Add(ClientProperty.ModulePspOpenInvoiceBalancingDocumentNumber, MandantenEigenschaft.PspOpenInvoiceBalancingDocumentNumber);
 			// Shares storage with PlattformOpenInvoiceExcludedCustomerGroups, so the payment and
 			// platform keys always return the same value.
-			_propertyMap.Add(ClientProperty.PspOpenInvoiceExcludedCustomerGroups, MandantenEigenschaft.PlattformOpenInvoiceExcludedCustomerGroups);
-			_propertyMap.Add(ClientProperty.PspPaydirektBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspPaydirektBookOnCurrentPeriodIfLocked);
-			_propertyMap.Add(ClientProperty.PspPaydirektBookingTimeShift, MandantenEigenschaft.PspPaydirektBookingTimeShift);
-			_propertyMap.Add(ClientProperty.PspPaydirektBookingTimeShiftForNotAssignableTransactions, MandantenEigenschaft.PspPaydirektBookingTimeShiftForNotAssignableTransactions);
-			_propertyMap.Add(ClientProperty.PspEbayManagedPaymentsUsePayoutDateAsBookingDate, MandantenEigenschaft.PspEbayManagedPaymentsUsePayoutDateAsBookingDate);
-			_propertyMap.Add(ClientProperty.PspEbayDelayedDays, MandantenEigenschaft.PspEbayDelayedDays);
-			_propertyMap.Add(ClientProperty.PspKlarnaPaymentsUseFullPaymentReferenceForAccounting, MandantenEigenschaft.PspKlarnaPaymentsUseFullPaymentReferenceForAccounting);
-			_propertyMap.Add(ClientProperty.PspPayPalCheckoutDelayedDays, MandantenEigenschaft.PspPayPalCheckoutDelayedDays);
+			_propertyMap.Add(ClientProperty.ModulePspOpenInvoiceExcludedCustomergroups, MandantenEigenschaft.PlattformOpenInvoiceExcludedCustomerGroups);
+			_propertyMap.Add(ClientProperty.ModulePspPaydirektBookOnCurrentPeriodIfLocked, MandantenEigenschaft.PspPaydirektBookOnCurrentPeriodIfLocked);
+			_propertyMap.Add(ClientProperty.ModulePspPaydirektBookingTimeShift, MandantenEigenschaft.PspPaydirektBookingTimeShift);
+			_propertyMap.Add(ClientProperty.ModulePspPaydirektBookingTimeShiftForNotAssignableTransactions, MandantenEigenschaft.PspPaydirektBookingTimeShiftForNotAssignableTransactions);
+			_propertyMap.Add(ClientProperty.ModulePspEbayManagedPaymentsUsePayoutDateAsBookingDate, MandantenEigenschaft.PspEbayManagedPaymentsUsePayoutDateAsBookingDate);
+			_propertyMap.Add(ClientProperty.ModulePspEbayDelayedDays, MandantenEigenschaft.PspEbayDelayedDays);
+			_propertyMap.Add(ClientProperty.ModulePspKlarnaPaymentsUseFullPaymentReferenceForAccounting, MandantenEigenschaft.PspKlarnaPaymentsUseFullPaymentReferenceForAccounting);
+			_propertyMap.Add(ClientProperty.ModulePspPayPalCheckoutDelayedDays, MandantenEigenschaft.PspPayPalCheckoutDelayedDays);
 		}
 
 		/// <summary>
@@ -430,16 +439,16 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapAllyouneedProperties()
         {
-			_propertyMap.Add(ClientProperty.MeinPaketBenachrichtigung, MandantenEigenschaft.MeinPaketBenachrichtigung);
-			_propertyMap.Add(ClientProperty.MeinPaketBenachrichtigungEmpfänger, MandantenEigenschaft.MeinPaketBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.MeinPaketEmailProfilEreignisanzeige, MandantenEigenschaft.MeinPaketEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModuleMeinPaketNotificationCode, MandantenEigenschaft.MeinPaketBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleMeinPaketNotificationRecipient, MandantenEigenschaft.MeinPaketBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleMeinPaketEmailProfileEventLog, MandantenEigenschaft.MeinPaketEmailProfilEreignisanzeige);
 		}
 
 		private void MapRakutenProperties()
         {
-			_propertyMap.Add(ClientProperty.RakutenEmailProfilEreignisanzeige, MandantenEigenschaft.RakutenEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.RakutenBenachrichtigung, MandantenEigenschaft.RakutenBenachrichtigung);
-			_propertyMap.Add(ClientProperty.RakutenBenachrichtigungEmpfänger, MandantenEigenschaft.RakutenBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleRakutenEmailProfileEventLog, MandantenEigenschaft.RakutenEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModuleRakutenNotificationCode, MandantenEigenschaft.RakutenBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleRakutenNotificationRecipient, MandantenEigenschaft.RakutenBenachrichtigungEmpfänger);
 		}
 
 		/// <summary>
@@ -448,10 +457,10 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapTelesalesProperties()
         {
-			_propertyMap.Add(ClientProperty.TelesalesBenachrichtigung, MandantenEigenschaft.PlattformBenachrichtigung);
-			_propertyMap.Add(ClientProperty.TelesalesBenachrichtigungEmpfänger, MandantenEigenschaft.PlattformBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.TelesalesUseLeitcodeCheck, MandantenEigenschaft.TelesalesUseLeitcodeCheck);
-			_propertyMap.Add(ClientProperty.TelesalesUseDuplicateCheck, MandantenEigenschaft.TelesalesUseDuplicateCheck);
+			_propertyMap.Add(ClientProperty.ModuleTelesalesNotificationCode, MandantenEigenschaft.PlattformBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleTelesalesNotificationRecipient, MandantenEigenschaft.PlattformBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleTelesalesUseLeitcodeCheck, MandantenEigenschaft.TelesalesUseLeitcodeCheck);
+			_propertyMap.Add(ClientProperty.ModuleTelesalesUseDuplicateCheck, MandantenEigenschaft.TelesalesUseDuplicateCheck);
 		}
 
 		/// <summary>
@@ -459,7 +468,7 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapPrintingProperties()
         {
-			_propertyMap.Add(ClientProperty.PrintingBroadgunFallbackReceiverEmailAddress, MandantenEigenschaft.PrintingBroadgunFallbackReceiverEmailAddress);
+			_propertyMap.Add(ClientProperty.ModulePrintingBroadgunFallbackReceiverEmailAddress, MandantenEigenschaft.PrintingBroadgunFallbackReceiverEmailAddress);
 		}
 
 		/// <summary>
@@ -468,8 +477,8 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapMailmanagmentProperties()
         {
-			_propertyMap.Add(ClientProperty.MailmanagementUsername, MandantenEigenschaft.MailmanagementUsername);
-			_propertyMap.Add(ClientProperty.MailmanagementPassword, MandantenEigenschaft.MailmanagementPassword);
+			_propertyMap.Add(ClientProperty.ModuleMailmanagementUsername, MandantenEigenschaft.MailmanagementUsername);
+			_propertyMap.Add(ClientProperty.ModuleMailmanagementPassword, MandantenEigenschaft.MailmanagementPassword);
         }
 
 		/// <summary>
@@ -478,41 +487,41 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapMotorsProperties()
         {
-			_propertyMap.Add(ClientProperty.MotorsEmailProfilEreignisanzeige, MandantenEigenschaft.MotorsEmailProfilEreignisanzeige);
-			_propertyMap.Add(ClientProperty.MotorsMailBenachrichtigung, MandantenEigenschaft.MotorsMailBenachrichtigung);
-			_propertyMap.Add(ClientProperty.MotorsMailBenachrichtigungEmpfaenger, MandantenEigenschaft.MotorsMailBenachrichtigungEmpfänger);
-			_propertyMap.Add(ClientProperty.MotorsTecDocProviderID, MandantenEigenschaft.MotorsTecDocProviderID);
-			_propertyMap.Add(ClientProperty.MotorsVorlageGarantie, MandantenEigenschaft.MotorsVorlageGarantie);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPkwAktiv, MandantenEigenschaft.MotorsTecDocPkwAktiv);
-			_propertyMap.Add(ClientProperty.MotorsTecDocKommerzielleFahrzeugeAktiv, MandantenEigenschaft.MotorsTecDocKommerzielleFahrzeugeAktiv);
-			_propertyMap.Add(ClientProperty.MotorsTecDocTeilweiseKommerzielleFahrzeuge, MandantenEigenschaft.MotorsTecDocTeilweiseKommerzielleFahrzeuge);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPilotsystemNutzen, MandantenEigenschaft.MotorsTecDocPilotsystemNutzen);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPictureDownloadPath, MandantenEigenschaft.MotorsTecDocPictureDownloadPath);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture1Column, MandantenEigenschaft.MotorsTecDocPicture1Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture2Column, MandantenEigenschaft.MotorsTecDocPicture2Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture3Column, MandantenEigenschaft.MotorsTecDocPicture3Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture4Column, MandantenEigenschaft.MotorsTecDocPicture4Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture5Column, MandantenEigenschaft.MotorsTecDocPicture5Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture6Column, MandantenEigenschaft.MotorsTecDocPicture6Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture7Column, MandantenEigenschaft.MotorsTecDocPicture7Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture8Column, MandantenEigenschaft.MotorsTecDocPicture8Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture9Column, MandantenEigenschaft.MotorsTecDocPicture9Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture10Column, MandantenEigenschaft.MotorsTecDocPicture10Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture11Column, MandantenEigenschaft.MotorsTecDocPicture11Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture12Column, MandantenEigenschaft.MotorsTecDocPicture12Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture13Column, MandantenEigenschaft.MotorsTecDocPicture13Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture14Column, MandantenEigenschaft.MotorsTecDocPicture14Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture15Column, MandantenEigenschaft.MotorsTecDocPicture15Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture16Column, MandantenEigenschaft.MotorsTecDocPicture16Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture17Column, MandantenEigenschaft.MotorsTecDocPicture17Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture18Column, MandantenEigenschaft.MotorsTecDocPicture18Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture19Column, MandantenEigenschaft.MotorsTecDocPicture19Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture20Column, MandantenEigenschaft.MotorsTecDocPicture20Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture21Column, MandantenEigenschaft.MotorsTecDocPicture21Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture22Column, MandantenEigenschaft.MotorsTecDocPicture22Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture23Column, MandantenEigenschaft.MotorsTecDocPicture23Column);
-			_propertyMap.Add(ClientProperty.MotorsTecDocPicture24Column, MandantenEigenschaft.MotorsTecDocPicture24Column);
-			_propertyMap.Add(ClientProperty.MotorsDetectionByManufacturerNumber, MandantenEigenschaft.MotorsDetectionByManufacturerNumber);
+			_propertyMap.Add(ClientProperty.ModuleMotorsEmailProfileEventLog, MandantenEigenschaft.MotorsEmailProfilEreignisanzeige);
+			_propertyMap.Add(ClientProperty.ModuleMotorsMailNotificationCode, MandantenEigenschaft.MotorsMailBenachrichtigung);
+			_propertyMap.Add(ClientProperty.ModuleMotorsMailNotificationRecipient, MandantenEigenschaft.MotorsMailBenachrichtigungEmpfänger);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocProviderId, MandantenEigenschaft.MotorsTecDocProviderID);
+			_propertyMap.Add(ClientProperty.ModuleMotorsGuaranteeDefault, MandantenEigenschaft.MotorsVorlageGarantie);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPassengerCarActive, MandantenEigenschaft.MotorsTecDocPkwAktiv);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocCommercialCarActive, MandantenEigenschaft.MotorsTecDocKommerzielleFahrzeugeAktiv);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPartialCommercialCarActive, MandantenEigenschaft.MotorsTecDocTeilweiseKommerzielleFahrzeuge);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPilotSystemActive, MandantenEigenschaft.MotorsTecDocPilotsystemNutzen);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPictureDownloadPath, MandantenEigenschaft.MotorsTecDocPictureDownloadPath);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture1Column, MandantenEigenschaft.MotorsTecDocPicture1Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture2Column, MandantenEigenschaft.MotorsTecDocPicture2Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture3Column, MandantenEigenschaft.MotorsTecDocPicture3Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture4Column, MandantenEigenschaft.MotorsTecDocPicture4Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture5Column, MandantenEigenschaft.MotorsTecDocPicture5Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture6Column, MandantenEigenschaft.MotorsTecDocPicture6Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture7Column, MandantenEigenschaft.MotorsTecDocPicture7Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture8Column, MandantenEigenschaft.MotorsTecDocPicture8Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture9Column, MandantenEigenschaft.MotorsTecDocPicture9Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture10Column, MandantenEigenschaft.MotorsTecDocPicture10Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture11Column, MandantenEigenschaft.MotorsTecDocPicture11Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture12Column, MandantenEigenschaft.MotorsTecDocPicture12Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture13Column, MandantenEigenschaft.MotorsTecDocPicture13Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture14Column, MandantenEigenschaft.MotorsTecDocPicture14Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture15Column, MandantenEigenschaft.MotorsTecDocPicture15Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture16Column, MandantenEigenschaft.MotorsTecDocPicture16Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture17Column, MandantenEigenschaft.MotorsTecDocPicture17Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture18Column, MandantenEigenschaft.MotorsTecDocPicture18Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture19Column, MandantenEigenschaft.MotorsTecDocPicture19Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture20Column, MandantenEigenschaft.MotorsTecDocPicture20Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture21Column, MandantenEigenschaft.MotorsTecDocPicture21Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture22Column, MandantenEigenschaft.MotorsTecDocPicture22Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture23Column, MandantenEigenschaft.MotorsTecDocPicture23Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsTecDocPicture24Column, MandantenEigenschaft.MotorsTecDocPicture24Column);
+			_propertyMap.Add(ClientProperty.ModuleMotorsDetectionByManufacturerNumber, MandantenEigenschaft.MotorsDetectionByManufacturerNumber);
 		}
 
 		/// <summary>
@@ -520,63 +529,63 @@ namespace jalteza.OfficeLine.Common
 		/// </summary>
 		private void MapLogisticProperties()
         {
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentMainItemHeaderField, MandantenEigenschaft.LogisticClientConsignmentMainItemHeaderField);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentAdditionalItemHeaderField, MandantenEigenschaft.LogisticClientConsignmentAdditionalItemHeaderField);
-			_propertyMap.Add(ClientProperty.LogisticClientManualClosingBarcode, MandantenEigenschaft.LogisticClientManualClosingBarcode);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickInventoryBookingSessionName, MandantenEigenschaft.LogisticCarryPickInventoryBookingSessionName);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickInventoryBookingAddStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingAddStockBookingType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickInventoryBookingRemoveStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingRemoveStockBookingType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickInventoryBookingTransferStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingTransferStockBookingType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6Endpoint, MandantenEigenschaft.LogisticCarryPickWm6Endpoint);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultOrderTransportUnitType, MandantenEigenschaft.LogisticCarryPickWm6DefaultOrderTransportUnitType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultReplenishmentTransportUnitType, MandantenEigenschaft.LogisticCarryPickWm6DefaultReplenishmentTransportUnitType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultAsnType, MandantenEigenschaft.LogisticCarryPickWm6DefaultAsnType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultCustomer, MandantenEigenschaft.LogisticCarryPickWm6DefaultCustomer);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultOrderType, MandantenEigenschaft.LogisticCarryPickWm6DefaultOrderType);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6MutlipleUnitOfMeasureId, MandantenEigenschaft.LogisticCarryPickWm6MutlipleUnitOfMeasureId);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6DefaultProductUnitOfMeasureTree, MandantenEigenschaft.LogisticCarryPickWm6DefaultProductUnitOfMeasureTree);
-			_propertyMap.Add(ClientProperty.LogisticCarryPickWm6ScanValidationMode, MandantenEigenschaft.LogisticCarryPickWm6ScanValidationMode);
-			_propertyMap.Add(ClientProperty.LogisticClientNewParcelBarcode, MandantenEigenschaft.LogisticClientNewParcelBarcode);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentUnloadDocuments, MandantenEigenschaft.LogisticClientConsignmentUnloadDocuments);
-			_propertyMap.Add(ClientProperty.LogisticClientManualQuantityInputQuantity, MandantenEigenschaft.LogisticClientManualQuantityInputQuantity);
-			_propertyMap.Add(ClientProperty.LogisticErrorLabelConfiguration, MandantenEigenschaft.LogisticErrorLabelConfiguration);
-			_propertyMap.Add(ClientProperty.LogisticClientCancelDocumentBarcode, MandantenEigenschaft.LogisticClientCancelDocumentBarcode);
-			_propertyMap.Add(ClientProperty.LogisticClientShippingBoxWeightAdjustmentValue, MandantenEigenschaft.LogisticClientShippingBoxWeightAdjustmentValue);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentOnlyConsignActiveDocument, MandantenEigenschaft.LogisticClientConsignmentOnlyConsignActiveDocument);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentClickableTiles, MandantenEigenschaft.LogisticClientConsignmentClickableTiles);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabUserName, MandantenEigenschaft.LogisticParcelLabUserName);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabToken, MandantenEigenschaft.LogisticParcelLabToken);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabProcessFrom, MandantenEigenschaft.LogisticParcelLabProcessFrom);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentConfirmMessageUnknownArticleNumberEntered, MandantenEigenschaft.LogisticClientConsignmentConfirmMessageUnknownArticleNumberEntered);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabArticleTransferEnabled, MandantenEigenschaft.LogisticParcelLabArticleTransferEnabled);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabArticleTableOrView, MandantenEigenschaft.LogisticParcelLabArticleTableOrView);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabDocumentFilter, MandantenEigenschaft.LogisticParcelLabDocumentFilter);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabOrderNumberColumn, MandantenEigenschaft.LogisticParcelLabOrderNumberColumn);
-			_propertyMap.Add(ClientProperty.LogisticReturnApiUrl, MandantenEigenschaft.LogisticReturnApiUrl);
-			_propertyMap.Add(ClientProperty.LogisticReturnApiUserName, MandantenEigenschaft.LogisticReturnApiUserName);
-			_propertyMap.Add(ClientProperty.LogisticReturnApiPassword, MandantenEigenschaft.LogisticReturnApiPassword);
-			_propertyMap.Add(ClientProperty.LogisticReturnDefaultReturnTypeId, MandantenEigenschaft.LogisticReturnDefaultReturnTypeId);
-			_propertyMap.Add(ClientProperty.LogisticReturnDefaultReturnActionId, MandantenEigenschaft.LogisticReturnDefaultReturnActionId);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabRestrictedCustomerGroups, MandantenEigenschaft.LogisticParcelLabRestrictedCustomerGroups);
-			_propertyMap.Add(ClientProperty.LogisticParcelLabCustomerGroupRestrictionType, MandantenEigenschaft.LogisticParcelLabCustomerGroupRestrictionType);
-			_propertyMap.Add(ClientProperty.LogisticDeliveryCreationPreparationTimestamp, MandantenEigenschaft.LogisticDeliveryCreationPreparationTimestamp);
-			_propertyMap.Add(ClientProperty.LogisticReturnIgnoreMissingCertificateBool, MandantenEigenschaft.LogisticReturnIgnoreMissingCertificateBool);
-			_propertyMap.Add(ClientProperty.LogisticReturnManualQuantityInputQuantity, MandantenEigenschaft.LogisticReturnManualQuantityInputQuantity);
-			_propertyMap.Add(ClientProperty.LogisticClientConsigmentShowWeightInformationBool, MandantenEigenschaft.LogisticClientConsigmentShowWeightInformationBool);
-			_propertyMap.Add(ClientProperty.LogisticClientResetCarrierDCMDocumentFilter, MandantenEigenschaft.LogisticClientResetCarrierDCMDocumentFilter);
-			_propertyMap.Add(ClientProperty.LogisticClientConsignmentFastScanMode, MandantenEigenschaft.LogisticClientConsignmentFastScanMode);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentMainItemHeaderField, MandantenEigenschaft.LogisticClientConsignmentMainItemHeaderField);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentAdditionalItemHeaderField, MandantenEigenschaft.LogisticClientConsignmentAdditionalItemHeaderField);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentManualClosingBarcode, MandantenEigenschaft.LogisticClientManualClosingBarcode);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickInventoryBookingSessionName, MandantenEigenschaft.LogisticCarryPickInventoryBookingSessionName);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickInventoryBookingAddStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingAddStockBookingType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickInventoryBookingRemoveStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingRemoveStockBookingType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickInventoryBookingTransferStockBookingType, MandantenEigenschaft.LogisticCarryPickInventoryBookingTransferStockBookingType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6Endpoint, MandantenEigenschaft.LogisticCarryPickWm6Endpoint);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultOrderTransportUnitType, MandantenEigenschaft.LogisticCarryPickWm6DefaultOrderTransportUnitType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultReplenishmentTransportUnitType, MandantenEigenschaft.LogisticCarryPickWm6DefaultReplenishmentTransportUnitType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultAsnType, MandantenEigenschaft.LogisticCarryPickWm6DefaultAsnType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultCustomer, MandantenEigenschaft.LogisticCarryPickWm6DefaultCustomer);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultOrderType, MandantenEigenschaft.LogisticCarryPickWm6DefaultOrderType);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6MutlipleUnitOfMeasureId, MandantenEigenschaft.LogisticCarryPickWm6MutlipleUnitOfMeasureId);
+			_propertyMap.Add(ClientProperty.ModulLogisticCarryPickWm6DefaultProductUnitOfMeasureTree, MandantenEigenschaft.LogisticCarryPickWm6DefaultProductUnitOfMeasureTree);
+			_propertyMap.Add(ClientProperty.ModuleLogsticCarryPickScanValidationMode, MandantenEigenschaft.LogisticCarryPickWm6ScanValidationMode);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentNewParcelBarcode, MandantenEigenschaft.LogisticClientNewParcelBarcode);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentUnloadDocuments, MandantenEigenschaft.LogisticClientConsignmentUnloadDocuments);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientManualQuantityInputQuantity, MandantenEigenschaft.LogisticClientManualQuantityInputQuantity);
+			_propertyMap.Add(ClientProperty.ModuleLogisticErrorLabelConfiguration, MandantenEigenschaft.LogisticErrorLabelConfiguration);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentCancelDocumentBarcode, MandantenEigenschaft.LogisticClientCancelDocumentBarcode);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientShippingBoxWeightAdjustmentValue, MandantenEigenschaft.LogisticClientShippingBoxWeightAdjustmentValue);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentOnlyConsignActiveDocument, MandantenEigenschaft.LogisticClientConsignmentOnlyConsignActiveDocument);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentClickableTiles, MandantenEigenschaft.LogisticClientConsignmentClickableTiles);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabUserName, MandantenEigenschaft.LogisticParcelLabUserName);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabToken, MandantenEigenschaft.LogisticParcelLabToken);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabProcessFrom, MandantenEigenschaft.LogisticParcelLabProcessFrom);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentConfirmMessageUnknownArticleNumberEntered, MandantenEigenschaft.LogisticClientConsignmentConfirmMessageUnknownArticleNumberEntered);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabArticleTransferEnabled, MandantenEigenschaft.LogisticParcelLabArticleTransferEnabled);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabArticleTableOrView, MandantenEigenschaft.LogisticParcelLabArticleTableOrView);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabDocumentFilter, MandantenEigenschaft.LogisticParcelLabDocumentFilter);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabOrderNumberColumn, MandantenEigenschaft.LogisticParcelLabOrderNumberColumn);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnApiUrl, MandantenEigenschaft.LogisticReturnApiUrl);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnApiUserName, MandantenEigenschaft.LogisticReturnApiUserName);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnApiPassword, MandantenEigenschaft.LogisticReturnApiPassword);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnDefaultReturnTypeId, MandantenEigenschaft.LogisticReturnDefaultReturnTypeId);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnDefaultReturnActionId, MandantenEigenschaft.LogisticReturnDefaultReturnActionId);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabRestrictedCustomerGroups, MandantenEigenschaft.LogisticParcelLabRestrictedCustomerGroups);
+			_propertyMap.Add(ClientProperty.ModuleLogisticParcelLabCustomerGroupRestrictionType, MandantenEigenschaft.LogisticParcelLabCustomerGroupRestrictionType);
+			_propertyMap.Add(ClientProperty.ModuleLogisticDeliveryCreationPreparationTimestamp, MandantenEigenschaft.LogisticDeliveryCreationPreparationTimestamp);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnIgnoreMissingCertificateBool, MandantenEigenschaft.LogisticReturnIgnoreMissingCertificateBool);
+			_propertyMap.Add(ClientProperty.ModuleLogisticReturnManualQuantityInputQuantity, MandantenEigenschaft.LogisticReturnManualQuantityInputQuantity);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsigmentShowWeightInformationBool, MandantenEigenschaft.LogisticClientConsigmentShowWeightInformationBool);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientResetCarrierDCMDocumentFilter, MandantenEigenschaft.LogisticClientResetCarrierDCMDocumentFilter);
+			_propertyMap.Add(ClientProperty.ModuleLogisticClientConsignmentFastScanMode, MandantenEigenschaft.LogisticClientConsignmentFastScanMode);
 		}
 
 		private void MapShopsystemBackOfficeProperties()
         {
-			_propertyMap.Add(ClientProperty.ShopsystemBackOfficePasswordApiUrl, MandantenEigenschaft.ShopsystemBackOfficePasswordApiUrl);
-			_propertyMap.Add(ClientProperty.ShopsystemBackOfficeUsername, MandantenEigenschaft.ShopsystemBackOfficeUsername);
-			_propertyMap.Add(ClientProperty.ShopsystemBackOfficePassword, MandantenEigenschaft.ShopsystemBackOfficePassword);
+			_propertyMap.Add(ClientProperty.ModuleShopsystemBackOfficeApiUrl, MandantenEigenschaft.ShopsystemBackOfficePasswordApiUrl);
+			_propertyMap.Add(ClientProperty.ModuleShopsystemBackOfficeUsername, MandantenEigenschaft.ShopsystemBackOfficeUsername);
+			_propertyMap.Add(ClientProperty.ModuleShopsystemBackOfficePassword, MandantenEigenschaft.ShopsystemBackOfficePassword);
 		}
 
 		private void MapEtikettendruckProperties()
         {
-			_propertyMap.Add(ClientProperty.EtikettendruckPrintJobSize, MandantenEigenschaft.EtikettendruckPrintJobSize);
+			_propertyMap.Add(ClientProperty.ModuleEtikettendruckPrintJobSize, MandantenEigenschaft.EtikettendruckPrintJobSize);
 		}
 
 		/// <summary>

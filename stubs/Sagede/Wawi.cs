@@ -203,16 +203,6 @@ namespace Sagede.OfficeLine.Wawi.BelegBasic
 
 namespace Sagede.OfficeLine.Wawi.BelegEngine
 {
-    /// <summary>Thrown when a document operation fails.</summary>
-    public class DocumentException : Exception
-    {
-        /// <summary>Creates the exception with the document's errors.</summary>
-        public DocumentException(Beleg beleg, string operation)
-            : base(operation + ": " + beleg?.Errors.GetDescriptionSummary())
-        {
-        }
-    }
-
     /// <summary>A sales or purchase document: header in KHKVKBelege/KHKEKBelege, positions, surcharges and payment terms in the stand-in's tables.</summary>
     public class Beleg : IDisposable
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using jalteza.Common;
 using VelnoMex.Data.Contracts;
 using jalteza.Common.Import.Models;
 using jalteza.OfficeLine.Common.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using jalteza.Common;
-using jalteza.OfficeLine.Common.Accounting.Tools;
 using Sagede.OfficeLine.Interop90;
 
 namespace jalteza.OfficeLine.Common.Interop

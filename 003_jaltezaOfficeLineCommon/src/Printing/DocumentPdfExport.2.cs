@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using jalteza.OfficeLine.Common.Printing.Data;
 using Microsoft.Practices.Unity;
 using Sagede.OfficeLine.Wawi.Tools;
-using ReportFilter = jalteza.Common.Printing.Pdf.Report.ReportFilter;
 
 namespace jalteza.OfficeLine.Common.Printing
 {

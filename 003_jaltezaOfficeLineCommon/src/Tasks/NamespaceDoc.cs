@@ -1,4 +1,4 @@
-namespace Tasks
+namespace jalteza.OfficeLine.Common.Tasks
 {
     /// <summary>
     /// Empty holder class; it gives the namespace a type so it exists in the assembly and can carry
@@ -9,14 +9,14 @@ namespace Tasks
     }
 }
 
-namespace Interop
+namespace jalteza.OfficeLine.Common.Interop
 {
     internal class NamespaceDoc
     {
     }
 }
 
-namespace Email
+namespace jalteza.OfficeLine.Common.Email
 {
     internal class NamespaceDoc
     {

@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using jalteza.Common.Data.Extensions;
+using DataReaderRow = jalteza.Common.DataAccess.Extensions.DataReaderRow;
 using jalteza.Common.DataAccess;
 using Sagede.OfficeLine.Wawi.Tools;
 

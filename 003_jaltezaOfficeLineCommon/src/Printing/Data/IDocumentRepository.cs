@@ -1,4 +1,5 @@
 using jalteza.Common.Data.Extensions;
+using DataReaderRow = jalteza.Common.DataAccess.Extensions.DataReaderRow;
 using Sagede.OfficeLine.Wawi.Tools;
 
 namespace jalteza.OfficeLine.Common.Printing.Data

@@ -1,0 +1,25 @@
+// Namespaces that files of 003 import but that hold no type of their own: each gets a type so
+// that it exists in the assembly (see Tasks/NamespaceDoc.cs).
+namespace jalteza.LicenseServiceClient { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Data.Mapping { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Data.Repository { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.DataAccess { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.DataAccess.CustomEntities { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.DataAccess.Entities { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Enterprise { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Extensions { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Helper { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.IO.Libraries.Main { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Objects { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Printing.Client { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Printing.Data.Entities { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Printing.Data.RepositoryExtensions { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Printing.Data.Resources { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Repository { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Rewe.Buchungsautomat { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Shipping { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Common.Tapi { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Data.Entities { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Shared.Classes { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Tools { internal class NamespaceDoc { } }
+namespace jalteza.OfficeLine.Tools.Data { internal class NamespaceDoc { } }
