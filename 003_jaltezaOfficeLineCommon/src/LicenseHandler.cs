@@ -47,12 +47,12 @@ namespace jalteza.OfficeLine.Common
 					}
 				}
 
-				return new Result { Success = false, ErrorMessage = $"The licence {GetDisplayName(license)} is not active." };
+				return new Result { Success = false, ErrorMessage = $"Die Lizenz {GetDisplayName(license)} ist nicht aktiv." };
 			}
 			catch (Exception ex)
 			{
 				// A check that cannot be made counts as not licensed.
-				return new Result { Success = false, ErrorMessage = $"The licence {GetDisplayName(license)} could not be checked: {ex.Message}" };
+				return new Result { Success = false, ErrorMessage = $"Die Lizenz {GetDisplayName(license)} konnte nicht geprüft werden: {ex.Message}" };
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace jalteza.OfficeLine.Common
 					var licenses = GetClientContext(client).GetAllLicenses();
 					if (licenses == null || licenses.Count == 0)
 					{
-						return "No licence is active.";
+						return "Es ist keine Lizenz aktiv.";
 					}
 
 					return string.Join(Environment.NewLine, licenses.Select(item =>
@@ -78,7 +78,7 @@ namespace jalteza.OfficeLine.Common
 				}
 				catch (Exception ex)
 				{
-					return "The licences could not be read: " + ex.Message;
+					return "Die Lizenzen konnten nicht gelesen werden: " + ex.Message;
 				}
 			}
 		}

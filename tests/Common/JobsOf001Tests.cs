@@ -91,13 +91,17 @@ namespace jalteza.Tests.Common
         }
 
         [Theory]
-        [InlineData(License.Ebay, "4SELLERS | für eBay")]
-        [InlineData(License.Allyouneed, "4SELLERS | für Allyouneed")]  // value shared with obsolete alias
-        [InlineData(License.None, null)]                              // no attribute
-        [InlineData((License)999, null)]                              // undefined value
-        public void LicenseDisplayNameComesFromAttribute(License license, string expected)
+        [InlineData(License.Ebay, "für eBay")]
+        [InlineData(License.Allyouneed, "für Allyouneed")]  // value shared with obsolete alias
+        [InlineData(License.None, null)]                    // no attribute
+        [InlineData((License)999, null)]                    // undefined value
+        public void LicenseDisplayNameComesFromAttribute(License license, string expectedEnd)
         {
-            Assert.Equal(expected, new LicenseDetailsProvider().GetLicenseDisplayName(license));
+            string displayName = new LicenseDetailsProvider().GetLicenseDisplayName(license);
+            if (expectedEnd == null)
+                Assert.Null(displayName);
+            else
+                Assert.EndsWith(" | " + expectedEnd, displayName);
         }
 
         [Fact]

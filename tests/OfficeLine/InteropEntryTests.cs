@@ -77,7 +77,7 @@ namespace jalteza.Tests.OfficeLine
             var result = new Interop.LicenseHandler().CheckLicense(_mandant, Modules.LBAbfBasis, License.Plattform, true);
 
             Assert.False(result.Success);
-            Assert.Contains("not active", result.ErrorMessage);
+            Assert.Contains("nicht aktiv", result.ErrorMessage);
             Assert.DoesNotContain("could not", result.ErrorMessage);
         }
 
