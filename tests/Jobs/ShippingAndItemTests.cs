@@ -14,7 +14,7 @@ namespace jalteza.Tests.Jobs
     public class ShippingAndItemTests
     {
         [Fact]
-        public void J37_ShippingCosts_FindsRegionsAndRefusesRequestWithoutCurrency()
+        public void J37_ShippingCosts_CalculatesRegionRateAndRefusesRequestWithoutCurrency()
         {
             using (var f = new JobFixture())
             {
@@ -24,10 +24,17 @@ namespace jalteza.Tests.Jobs
                 Assert.Equal("ISLANDS", regions.GetRegionByPostalCode("DE", "18565"));
                 Assert.Null(regions.GetRegionByPostalCode("DE", "50667"));
                 Assert.Equal("DE-ALL", regions.GetRegionByWithoutPostalCode("DE"));
+                // Rates of class 10 for the region (written '*' + region) in EUR: the row of the
+                // highest minimum quantity reached wins.
+                f.Exec("INSERT INTO LBVersandklassenZuordnung (Mandant, Versandklasse, Land, WKz, AbMenge, Preis, Zusatzkosten, ZuschlagID, IstStandard) " +
+                       "VALUES (@m, '10', '*ISLANDS', 'EUR', 0, 4.90, 1.00, 7, -1), (@m, '10', '*ISLANDS', 'EUR', 5, 0, 0, 8, -1), (@m, '10', '*ISLANDS', 'USD', 0, 9, 9, 9, -1)", "@m", JobFixture.Client);
                 var calculation = new ShippingCostsCalculation(f.Context);
-                var result = calculation.Calculate(new CalculationRequest
-                    { ClientId = JobFixture.Client, CurrencyCode = "EUR", ShippingCountryCode = "DE", ShippingPostalCode = "18565" });
-                Assert.Empty(result.Rows);
+                var request = new CalculationRequest { ClientId = JobFixture.Client, CurrencyCode = "EUR", ShippingCountryCode = "DE", ShippingPostalCode = "18565" };
+                Assert.Empty(calculation.Calculate(request).Rows);
+                request.Items.Add(new CalculationRequestItem { ShippingClass = 10, Quantity = 3, UnitPrice = 5m });
+                var row = Assert.Single(calculation.Calculate(request).Rows);
+                Assert.Equal(6.90m, row.ShippingCosts);   // first item 4.90, two more at 1.00
+                Assert.Equal(7, row.AdditionId);
                 // The one harmless mistake: a request without currency is refused before any query.
                 Assert.Throws<ArgumentNullException>(() => calculation.Calculate(new CalculationRequest { ClientId = JobFixture.Client }));
             }
