@@ -5,16 +5,9 @@ namespace Sagede.OfficeLine.Engine
     /// <summary>Account types (values of <c>Konto.Typ</c>).</summary>
     public enum AccountType : short
     {
-        /// <summary>General ledger account.</summary>
         Sachkonto = 0,
-
-        /// <summary>Customer account.</summary>
         Debitor = 1,
-
-        /// <summary>Supplier account.</summary>
         Creditor = 2,
-
-        /// <summary>Bank account.</summary>
         Bank = 3,
     }
 }

@@ -16,8 +16,6 @@ namespace Sagede.Core.Data
     public class DataContainer : IDataContainerElement
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-
-        /// <summary>Creates an empty container.</summary>
         public DataContainer()
         {
         }
@@ -70,8 +68,6 @@ namespace Sagede.Core.Data
 
             return child;
         }
-
-        /// <summary>Sets a child element.</summary>
         public void SetChild(string name, IDataContainerElement child) => this[name] = child;
     }
 
@@ -94,10 +90,7 @@ namespace Sagede.Core.MultiUser
     /// <summary>Lock modes of a semaphore.</summary>
     public enum SemaphoreLockMode
     {
-        /// <summary>Shared lock.</summary>
         Shared = 0,
-
-        /// <summary>Exclusive lock.</summary>
         Exclusive = 1,
     }
 
@@ -174,7 +167,6 @@ namespace Sagede.Core.MultiUser
             }
         }
 
-        /// <summary>Releases the lock.</summary>
         public void Dispose()
         {
             lock (_locks)
@@ -196,7 +188,6 @@ namespace Sagede.Core.MultiUser
 
 namespace Sagede.Core.Tools
 {
-    /// <summary>Bit helpers.</summary>
     public static class BitOperations
     {
         /// <summary>Sets or clears bit <paramref name="bit"/> of <paramref name="value"/>.</summary>
@@ -262,26 +253,16 @@ namespace Sagede.Core.Tools
 
         /// <summary>To the database boolean (-1 true, 0 false).</summary>
         public static short ToDBBoolean(object value) => ToBoolean(value) ? (short)-1 : (short)0;
-
-        /// <summary>To decimal.</summary>
         public static decimal ToDecimal(object value) => ToDecimal(value, false);
 
         /// <summary>To decimal, optionally parsing invariant.</summary>
         public static decimal ToDecimal(object value, bool useInvariantCulture) => IsNull(value) ? 0m : Convert.ToDecimal(value, Culture(useInvariantCulture));
-
-        /// <summary>To double.</summary>
         public static double ToDouble(object value) => ToDouble(value, false);
 
         /// <summary>To double, optionally parsing invariant.</summary>
         public static double ToDouble(object value, bool useInvariantCulture) => IsNull(value) ? 0d : Convert.ToDouble(value, Culture(useInvariantCulture));
-
-        /// <summary>To short.</summary>
         public static short ToInt16(object value) => IsNull(value) ? (short)0 : value is bool b ? (short)(b ? -1 : 0) : Convert.ToInt16(value, CultureInfo.CurrentCulture);
-
-        /// <summary>To int.</summary>
         public static int ToInt32(object value) => IsNull(value) ? 0 : value is bool b ? (b ? -1 : 0) : Convert.ToInt32(value, CultureInfo.CurrentCulture);
-
-        /// <summary>To float.</summary>
         public static float ToSingle(object value) => ToSingle(value, false);
 
         /// <summary>To float, optionally parsing invariant.</summary>
@@ -297,7 +278,6 @@ namespace Sagede.Core.Tools
         private static CultureInfo Culture(bool invariant) => invariant ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture;
     }
 
-    /// <summary>Date helpers.</summary>
     public static class DateTimeHelper
     {
         /// <summary>The "no date" sentinel.</summary>
@@ -307,14 +287,11 @@ namespace Sagede.Core.Tools
     /// <summary>Event arguments carrying a value.</summary>
     public class EventArgs<T> : EventArgs
     {
-        /// <summary>Creates the arguments.</summary>
         public EventArgs(T value) => Value = value;
 
-        /// <summary>The value.</summary>
         public T Value { get; set; }
     }
 
-    /// <summary>File name helpers.</summary>
     public static class FileNameApi
     {
         /// <summary>Removes characters that are not allowed in file names.</summary>
@@ -330,7 +307,6 @@ namespace Sagede.Core.Tools
         }
     }
 
-    /// <summary>SQL literal helpers.</summary>
     public static class SqlStrings
     {
         /// <summary>Quotes a string as a T-SQL Unicode literal (N'…', quotes doubled); null gives NULL.</summary>

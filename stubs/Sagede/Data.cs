@@ -13,7 +13,6 @@ namespace Sagede.OfficeLine.Data
     /// <summary>Reasons why an entity could not be saved.</summary>
     public enum DataAccessReasonForFailure
     {
-        /// <summary>No failure.</summary>
         None = 0,
 
         /// <summary>The database refused the statement.</summary>
@@ -23,17 +22,13 @@ namespace Sagede.OfficeLine.Data
     /// <summary>Sort direction of an order-by parameter.</summary>
     public enum OrderByParameterType
     {
-        /// <summary>Ascending.</summary>
         Ascending = 0,
-
-        /// <summary>Descending.</summary>
         Descending = 1,
     }
 
     /// <summary>A range clause (field between from and to).</summary>
     public class ClauseParameter
     {
-        /// <summary>Creates the range clause.</summary>
         public ClauseParameter(string field, object from, object to)
         {
             Field = field;
@@ -62,8 +57,6 @@ namespace Sagede.OfficeLine.Data
 
         /// <summary>Adds an ascending order.</summary>
         public void AddOrderByParameter(string field) => AddOrderByParameter(field, OrderByParameterType.Ascending);
-
-        /// <summary>Adds an order.</summary>
         public void AddOrderByParameter(string field, OrderByParameterType type) => OrderBy.Add(new KeyValuePair<string, OrderByParameterType>(field, type));
     }
 
@@ -72,17 +65,9 @@ namespace Sagede.OfficeLine.Data
     {
         /// <summary>The statement with the parameter values filled in (for messages).</summary>
         string DynamicSql { get; }
-
-        /// <summary>The statement text.</summary>
         string CommandText { get; set; }
-
-        /// <summary>Adds an input parameter.</summary>
         void AppendInParameter(string name, Type type, object value);
-
-        /// <summary>Adds an input parameter with a size.</summary>
         void AppendInParameter(string name, Type type, int size, object value);
-
-        /// <summary>Runs the statement.</summary>
         int ExecuteNonQuery();
     }
 
@@ -94,8 +79,6 @@ namespace Sagede.OfficeLine.Data
 
         /// <summary>The nesting depth of open transactions.</summary>
         int TransactionLevel { get; }
-
-        /// <summary>Opens a (nested) transaction.</summary>
         void BeginTransaction();
 
         /// <summary>Commits one level.</summary>
@@ -103,11 +86,7 @@ namespace Sagede.OfficeLine.Data
 
         /// <summary>Rolls back one level.</summary>
         void RollbackTransaction();
-
-        /// <summary>Creates a SQL command.</summary>
         IGenericCommand CreateSqlStringCommand();
-
-        /// <summary>Runs a statement.</summary>
         int ExecuteNonQuery(string sql);
     }
 
@@ -122,13 +101,11 @@ namespace Sagede.OfficeLine.Data
 
         internal StandInConnection Connection { get; }
 
-        /// <summary>The generic connection.</summary>
         public IGenericConnection GenericConnection => Connection;
 
         /// <summary>The ADO.NET connection (same connection).</summary>
         public IGenericConnection ConnectionAdoNet => Connection;
 
-        /// <summary>Single-value lookups.</summary>
         public GenericLookup Lookup { get; }
     }
 
@@ -171,7 +148,6 @@ namespace Sagede.OfficeLine.Data
         }
     }
 
-    /// <summary>The stand-in's connection wrapper: nested transactions and parameterised SQL on a <see cref="DbConnection"/>.</summary>
     internal sealed class StandInConnection : IGenericConnection
     {
         private readonly Dictionary<string, HashSet<string>> _columns = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
@@ -274,24 +250,10 @@ namespace Sagede.OfficeLine.Data
             }
         }
 
-        /// <summary>Scalar that gives <paramref name="fallback"/> when the table/column is missing or no row exists.</summary>
-        internal T Try<T>(T fallback, string sql, params object[] args)
+        internal T Value<T>(T fallback, string sql, params object[] args)
         {
-            try
-            {
-                var value = Scalar(sql, args);
-                if (value == null || value is DBNull)
-                {
-                    return fallback;
-                }
-
-                var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-                return (T)Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
-            }
-            catch (DbException)
-            {
-                return fallback;
-            }
+            var value = Scalar(sql, args);
+            return value == null || value is DBNull ? fallback : (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
         }
 
         internal List<Dictionary<string, object>> Rows(string sql, params object[] args)
@@ -315,17 +277,11 @@ namespace Sagede.OfficeLine.Data
             return rows;
         }
 
-        /// <summary>The columns of a table (empty when the table does not exist).</summary>
         internal HashSet<string> Columns(string table)
         {
-            if (_columns.TryGetValue(table, out var known))
+            if (!_columns.TryGetValue(table, out var columns))
             {
-                return known;
-            }
-
-            var columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            try
-            {
+                columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 using (var command = Command("SELECT * FROM " + table + " WHERE 1 = 0"))
                 using (var reader = command.ExecuteReader())
                 {
@@ -334,73 +290,48 @@ namespace Sagede.OfficeLine.Data
                         columns.Add(reader.GetName(i));
                     }
                 }
-            }
-            catch (DbException)
-            {
-                return columns;
+
+                _columns[table] = columns;
             }
 
-            _columns[table] = columns;
             return columns;
         }
 
-        /// <summary>Creates a table the ERP schema script does not contain (the stand-in's own bookkeeping).</summary>
-        internal void Ensure(string table, string columnsDdl)
-        {
-            if (Columns(table).Count == 0)
-            {
-                Execute("CREATE TABLE " + table + " (" + columnsDdl + ")");
-                _columns.Remove(table);
-            }
-        }
-
-        /// <summary>Next free number of an int column (MAX + 1).</summary>
         internal int NextId(string table, string column, short mandant)
         {
             var where = Columns(table).Contains("Mandant") ? " WHERE Mandant = @p0" : string.Empty;
             return Convert.ToInt32(Scalar("SELECT ISNULL(MAX(" + column + "), 0) + 1 FROM " + table + where, mandant), CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Reads rows into new objects (properties matched by column name).</summary>
-        internal List<T> Load<T>(string table, QueryParameterList query)
+        internal List<Dictionary<string, object>> Rows(QueryParameterList query, string table)
         {
             var columns = Columns(table);
             var args = new List<object>();
             var where = new List<string>();
             foreach (var clause in query.Clauses)
             {
-                if (clause.To == null)
+                where.Add(clause.Field + (clause.To == null ? " = @p" + args.Count : " BETWEEN @p" + args.Count + " AND @p" + (args.Count + 1)));
+                args.Add(clause.From);
+                if (clause.To != null)
                 {
-                    where.Add(clause.Field + " = @p" + args.Count);
-                    args.Add(clause.From);
-                }
-                else
-                {
-                    where.Add(clause.Field + " BETWEEN @p" + args.Count + " AND @p" + (args.Count + 1));
-                    args.Add(clause.From);
                     args.Add(clause.To);
                 }
             }
 
             var order = query.OrderBy.Where(o => columns.Contains(o.Key))
                 .Select(o => o.Key + (o.Value == OrderByParameterType.Descending ? " DESC" : string.Empty)).ToList();
-            var sql = "SELECT * FROM " + table + (where.Count > 0 ? " WHERE " + string.Join(" AND ", where) : string.Empty)
-                + (order.Count > 0 ? " ORDER BY " + string.Join(", ", order) : string.Empty);
-            return Rows(sql, args.ToArray()).Select(Fill<T>).ToList();
+            return Rows("SELECT * FROM " + table + (where.Count > 0 ? " WHERE " + string.Join(" AND ", where) : string.Empty)
+                + (order.Count > 0 ? " ORDER BY " + string.Join(", ", order) : string.Empty), args.ToArray());
         }
 
-        /// <summary>Reads the first row matching key columns (null when none).</summary>
-        internal T LoadOne<T>(string table, string[] keys, object[] values) where T : class
-        {
-            var sql = "SELECT TOP 1 * FROM " + table + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + i));
-            var rows = Rows(sql, values);
-            return rows.Count == 0 ? null : Fill<T>(rows[0]);
-        }
+        internal static IEnumerable<PropertyInfo> Mapped(Type type) => type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .Where(p => p.GetIndexParameters().Length == 0);
 
-        internal static T Fill<T>(Dictionary<string, object> row)
+        internal static T Fill<T>(Dictionary<string, object> row) => Assign((T)Activator.CreateInstance(typeof(T), true), row, Mapped(typeof(T)));
+
+        internal static T Assign<T>(T item, Dictionary<string, object> row, IEnumerable<PropertyInfo> properties)
         {
-            var item = (T)Activator.CreateInstance(typeof(T), true);
-            foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            foreach (var property in properties)
             {
                 if (property.CanWrite && row.TryGetValue(property.Name, out var value) && value != null)
                 {
@@ -432,38 +363,35 @@ namespace Sagede.OfficeLine.Data
             return target.IsInstanceOfType(value) ? value : Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Inserts or updates the properties of <paramref name="item"/> that are columns of the table.</summary>
-        internal void Save(string table, object item, string[] keys, bool insert)
+        internal static object[] KeyValues(object item, string[] keys) =>
+            keys.Select(k => ToDb(Mapped(item.GetType()).First(p => p.Name == k).GetValue(item))).ToArray();
+
+        internal void Save(string table, object item, string[] keys, bool insert) =>
+            Save(table, Mapped(item.GetType()).Where(p => p.CanRead).ToDictionary(p => p.Name, p => p.GetValue(item), StringComparer.OrdinalIgnoreCase), keys, insert);
+
+        internal void Save(string table, IDictionary<string, object> values, string[] keys, bool insert)
         {
             var columns = Columns(table);
-            var values = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && columns.Contains(p.Name))
-                .ToDictionary(p => p.Name, p => ToDb(p.GetValue(item)), StringComparer.OrdinalIgnoreCase);
-            var names = values.Keys.ToList();
-            var args = names.Select(n => values[n]).ToArray();
+            var names = values.Keys.Where(columns.Contains).ToList();
             if (insert)
             {
                 Execute("INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES ("
-                    + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", args);
+                    + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", names.Select(n => ToDb(values[n])).ToArray());
                 return;
             }
 
             var set = names.Where(n => !keys.Contains(n, StringComparer.OrdinalIgnoreCase)).ToList();
-            var all = set.Select(n => values[n]).Concat(keys.Select(k => values[k])).ToArray();
+            var all = set.Concat(keys).Select(n => ToDb(values[n])).ToArray();
             Execute("UPDATE " + table + " SET " + string.Join(", ", set.Select((n, i) => n + " = @p" + i))
                 + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (set.Count + i))), all);
         }
 
-        internal void Delete(string table, object item, string[] keys)
-        {
-            var args = keys.Select(k => ToDb(item.GetType().GetProperty(k).GetValue(item))).ToArray();
-            Execute("DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + i)), args);
-        }
+        internal void Delete(string table, object item, string[] keys) =>
+            Execute("DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + i)), KeyValues(item, keys));
 
-        private static object ToDb(object value) => value is bool b ? (object)(short)(b ? -1 : 0) : value is Enum e ? Convert.ToInt32(e, CultureInfo.InvariantCulture) : value;
+        internal static object ToDb(object value) => value is bool b ? (object)(short)(b ? -1 : 0) : value is Enum e ? Convert.ToInt32(e, CultureInfo.InvariantCulture) : value;
     }
 
-    /// <summary>The stand-in's command: parameters are added as <see cref="DbParameter"/>s.</summary>
     internal sealed class StandInCommand : IGenericCommand
     {
         private readonly StandInConnection _connection;
@@ -519,13 +447,8 @@ namespace Sagede.OfficeLine.Data.Devices.Main
     /// <summary>Country ids of the ERP.</summary>
     public enum LandId
     {
-        /// <summary>Germany.</summary>
         Deutschland = 0,
-
-        /// <summary>Austria.</summary>
         Österreich = 1,
-
-        /// <summary>Switzerland.</summary>
         Schweiz = 2,
     }
 
@@ -538,7 +461,6 @@ namespace Sagede.OfficeLine.Data.Devices.Main
             Entities = new MainEntities(connection, mandant);
         }
 
-        /// <summary>The entity tables.</summary>
         public MainEntities Entities { get; }
     }
 }

@@ -19,7 +19,6 @@ namespace Sagede.OfficeLine.Engine
     /// <summary>Base of the client object.</summary>
     public class MandantBase
     {
-        /// <summary>Client id.</summary>
         public short Id { get; protected set; }
 
         /// <summary>Country id of the client (see <c>LandId</c>).</summary>
@@ -64,49 +63,36 @@ namespace Sagede.OfficeLine.Engine
 
         internal StandInConnection Db => _connection;
 
-        /// <summary>Main database device.</summary>
         public MainDevice MainDevice { get; }
 
         /// <summary>Global database device (same database here).</summary>
         public GenericDevice GlobalDevice { get; }
 
-        /// <summary>Semaphores.</summary>
         public MultiUserService MultiUserServiceMain { get; }
 
-        /// <summary>Client settings.</summary>
         public MandantPropertyManager PropertyManager { get; }
 
-        /// <summary>Currencies.</summary>
         public WaehrungsManager WaehrungsManager { get; }
 
-        /// <summary>Taxes.</summary>
         public UmsatzsteuerManager UmsatzsteuerManager { get; }
 
-        /// <summary>Accounting periods.</summary>
         public PeriodenManager PeriodenManager { get; }
 
-        /// <summary>Accounts.</summary>
         public KontenManager KontenManager { get; }
 
-        /// <summary>Fixed accounts.</summary>
         public FestkontenManager FestkontenManager { get; }
 
         /// <summary>Errors of the last failed operation.</summary>
         public ApplicationStateInfo ApplicationStateInfo { get; }
 
-        /// <summary>The user.</summary>
         public Benutzer Benutzer { get; }
 
-        /// <summary>The user's credential.</summary>
         public Credential Credential { get; }
 
-        /// <summary>Data set name.</summary>
         public string DatasetName { get; }
 
-        /// <summary>Translations.</summary>
         public TranslationService TranslationService { get; }
 
-        /// <summary>Merchandise helpers.</summary>
         public WawiMethods WawiMethods { get; }
 
         private static int CountryOf(string code)
@@ -124,12 +110,10 @@ namespace Sagede.OfficeLine.Engine
         }
     }
 
-    /// <summary>The user.</summary>
     public class Benutzer
     {
         internal Benutzer(string name) => Name = name;
 
-        /// <summary>User name.</summary>
         public string Name { get; }
     }
 
@@ -143,23 +127,18 @@ namespace Sagede.OfficeLine.Engine
             Password.MakeReadOnly();
         }
 
-        /// <summary>Windows login.</summary>
         public bool UseIntegratedSecurity { get; } = true;
 
-        /// <summary>User name.</summary>
         public string Name { get; }
 
-        /// <summary>Password (empty).</summary>
         public SecureString Password { get; }
     }
 
     /// <summary>Error state of the client.</summary>
     public class ApplicationStateInfo
     {
-        /// <summary>The errors.</summary>
         public ErrorCollection Errors { get; } = new ErrorCollection();
 
-        /// <summary>All error texts.</summary>
         public string GetDescriptionSummary() => Errors.GetDescriptionSummary();
     }
 
@@ -219,7 +198,6 @@ namespace Sagede.OfficeLine.Engine
         /// <summary>Language of the client.</summary>
         public string Sprache => Get(IdSprache, "D");
 
-        /// <summary>Old/new document entry.</summary>
         public short BelegerfassungAltNeu => (short)GetInt32(IdBelegerfassungAltNeu, 0);
 
         /// <summary>Preset for new customers.</summary>
@@ -232,22 +210,20 @@ namespace Sagede.OfficeLine.Engine
             int.TryParse(Get(id, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out var value) ? value : defaultValue;
 
         private string Get(int id, string defaultValue) =>
-            _connection.Try(defaultValue, "SELECT TOP 1 Wert FROM KHKMandanten WHERE Mandant = @p0 AND Eigenschaft = @p1 ORDER BY Jahr DESC", _mandant, id);
+            _connection.Value(defaultValue, "SELECT TOP 1 Wert FROM KHKMandanten WHERE Mandant = @p0 AND Eigenschaft = @p1 ORDER BY Jahr DESC", _mandant, id);
     }
 
-    /// <summary>Accounting periods: one per calendar month, value <c>year * 1000 + month</c>; locked periods from KHKPerioden (Mandant, Periode, Gesperrt) when present.</summary>
+    /// <summary>Accounting periods: one per calendar month, value <c>year * 1000 + month</c>; locked periods from KHKPerioden (Mandant, Periode, Gesperrt).</summary>
     public class PeriodenManager
     {
         internal PeriodenManager(StandInConnection connection, short mandant) => Perioden = new PeriodenCollection(connection, mandant);
 
-        /// <summary>The periods.</summary>
         public PeriodenCollection Perioden { get; }
 
         /// <summary>The period of a date (the year argument is ignored: calendar years).</summary>
         public PeriodenWert PeriodeCurrent(DateTime datum, int jahr) => Perioden.Date2Periode(datum);
     }
 
-    /// <summary>The accounting periods.</summary>
     public class PeriodenCollection
     {
         private readonly StandInConnection _connection;
@@ -268,7 +244,7 @@ namespace Sagede.OfficeLine.Engine
 
         /// <summary>True when the period is locked (row in KHKPerioden with Gesperrt &lt;&gt; 0) or empty.</summary>
         public bool IsPeriodeLocked(PeriodenWert periode) =>
-            periode == PeriodenWert.Empty || _connection.Try(0, "SELECT TOP 1 Gesperrt FROM KHKPerioden WHERE Mandant = @p0 AND Periode = @p1", _mandant, periode.Value) != 0;
+            periode == PeriodenWert.Empty || _connection.Value(0, "SELECT TOP 1 Gesperrt FROM KHKPerioden WHERE Mandant = @p0 AND Periode = @p1", _mandant, periode.Value) != 0;
     }
 
     /// <summary>Currencies: own currency from the client settings, rates from KHKWaehrungskurse (Mandant, Wkz, Periode, Kurs = units per own-currency unit).</summary>
@@ -283,7 +259,7 @@ namespace Sagede.OfficeLine.Engine
         /// <summary>A currency; throws <see cref="WaehrungNotFoundException"/> for an unknown code.</summary>
         public Waehrung GetWaehrung(string wkz)
         {
-            if (IsEigenwaehrung(wkz, 0) || _mandant.Db.Try(0, "SELECT COUNT(*) FROM KHKWaehrungskurse WHERE Mandant = @p0 AND Wkz = @p1", _mandant.Id, wkz) > 0)
+            if (IsEigenwaehrung(wkz, 0) || _mandant.Db.Value(0, "SELECT COUNT(*) FROM KHKWaehrungskurse WHERE Mandant = @p0 AND Wkz = @p1", _mandant.Id, wkz) > 0)
             {
                 return new Waehrung(_mandant, wkz.ToUpperInvariant());
             }
@@ -308,17 +284,12 @@ namespace Sagede.OfficeLine.Engine
             IsEigenwaehrung(waehrung?.Wkz, periode) || kurs == 0d ? betrag : Math.Round(betrag / (decimal)kurs, 2, MidpointRounding.AwayFromZero);
     }
 
-    /// <summary>Rate kinds.</summary>
     public enum WaehrungskursTyp
     {
-        /// <summary>Exchange rate.</summary>
         Wechselkurs = 0,
-
-        /// <summary>Accounting rate.</summary>
         Buchhaltung = 1,
     }
 
-    /// <summary>A currency.</summary>
     public class Waehrung
     {
         private readonly Mandant _mandant;
@@ -329,7 +300,6 @@ namespace Sagede.OfficeLine.Engine
             Wkz = wkz;
         }
 
-        /// <summary>Currency code.</summary>
         public string Wkz { get; }
 
         /// <summary>Rounds to cents.</summary>
@@ -346,7 +316,7 @@ namespace Sagede.OfficeLine.Engine
                 return 1d;
             }
 
-            var rate = _mandant.Db.Try(0d, "SELECT TOP 1 Kurs FROM KHKWaehrungskurse WHERE Mandant = @p0 AND Wkz = @p1 AND Periode <= @p2 ORDER BY Periode DESC", mandant, Wkz, periode);
+            var rate = _mandant.Db.Value(0d, "SELECT TOP 1 Kurs FROM KHKWaehrungskurse WHERE Mandant = @p0 AND Wkz = @p1 AND Periode <= @p2 ORDER BY Periode DESC", mandant, Wkz, periode);
             if (rate == 0d)
             {
                 throw new OfficeLineException($"No rate for currency {Wkz} in period {periode}.");
@@ -368,20 +338,13 @@ namespace Sagede.OfficeLine.Engine
         }
     }
 
-    /// <summary>Tax kinds.</summary>
     public enum UmsatzsteuerType
     {
-        /// <summary>VAT.</summary>
         VAT = 0,
-
-        /// <summary>Output tax.</summary>
         Ausgabesteuer = 1,
-
-        /// <summary>Input tax.</summary>
         Eingabesteuer = 2,
     }
 
-    /// <summary>Tax determination modes.</summary>
     public enum UmsatzsteuerMode
     {
         /// <summary>By article and country.</summary>
@@ -399,7 +362,6 @@ namespace Sagede.OfficeLine.Engine
             Umsatzsteuerklassen = new Umsatzsteuerklassen(connection);
         }
 
-        /// <summary>Tax classes.</summary>
         public Umsatzsteuerklassen Umsatzsteuerklassen { get; }
 
         /// <summary>The tax of a tax code.</summary>
@@ -407,10 +369,10 @@ namespace Sagede.OfficeLine.Engine
 
         /// <summary>The tax of a tax code.</summary>
         public Umsatzsteuer GetUmsatzsteuer(short steuercode, string wkz, bool flag) =>
-            new Umsatzsteuer(_connection.Try(0m, "SELECT Steuersatz FROM KHKSteuertabelle WHERE Steuercode = @p0", steuercode));
+            new Umsatzsteuer(_connection.Value(0m, "SELECT Steuersatz FROM KHKSteuertabelle WHERE Steuercode = @p0", steuercode));
     }
 
-    /// <summary>Tax classes: KHKSteuerklassen (Typ, Land, Steuerklasse, Steuercode) when present, else the class is the code.</summary>
+    /// <summary>Tax classes: KHKSteuerklassenLaender (Land, Steuerklasse, SteuercodeLieferung; Land "*" is the client country); without a row the class is the code.</summary>
     public class Umsatzsteuerklassen
     {
         private readonly StandInConnection _connection;
@@ -419,13 +381,11 @@ namespace Sagede.OfficeLine.Engine
 
         /// <summary>The tax code of a tax class for a country.</summary>
         public short GetSteuercode(UmsatzsteuerType typ, UmsatzsteuerMode mode, string land, short steuerklasse, int periode) =>
-            _connection.Try(steuerklasse, "SELECT TOP 1 Steuercode FROM KHKSteuerklassen WHERE Typ = @p0 AND Land = @p1 AND Steuerklasse = @p2", (short)typ, land, steuerklasse);
+            _connection.Value(steuerklasse, "SELECT TOP 1 SteuercodeLieferung FROM KHKSteuerklassenLaender WHERE Land IN (@p0, '*') AND Steuerklasse = @p1 ORDER BY CASE WHEN Land = '*' THEN 1 ELSE 0 END", land, steuerklasse);
     }
 
-    /// <summary>A tax rate.</summary>
     public class Umsatzsteuer
     {
-        /// <summary>Tax kind "tax".</summary>
         public const short STEUERART_STEUER = 1;
 
         private readonly decimal _satz;
@@ -442,20 +402,13 @@ namespace Sagede.OfficeLine.Engine
         public decimal GetSteuersatz(int periode) => _satz;
     }
 
-    /// <summary>Account kinds.</summary>
     public enum KontoType : short
     {
-        /// <summary>General ledger.</summary>
         Sachkonto = 0,
-
-        /// <summary>Customer.</summary>
         Debitor = 1,
-
-        /// <summary>Supplier.</summary>
         Kreditor = 2,
     }
 
-    /// <summary>An account.</summary>
     public class Konto
     {
         internal Konto()
@@ -501,11 +454,11 @@ namespace Sagede.OfficeLine.Engine
                     Adresse = Convert.ToInt32(rows[0]["Adresse"] ?? 0, CultureInfo.InvariantCulture),
                     Besteuerung = Convert.ToInt16(rows[0]["Besteuerung"] ?? 0, CultureInfo.InvariantCulture),
                 };
-                konto.Land = konto.Adresse == 0 ? null : _connection.Try<string>(null, "SELECT LieferLand FROM KHKAdressen WHERE Mandant = @p0 AND Adresse = @p1", _mandant, konto.Adresse);
+                konto.Land = konto.Adresse == 0 ? null : _connection.Value<string>(null, "SELECT LieferLand FROM KHKAdressen WHERE Mandant = @p0 AND Adresse = @p1", _mandant, konto.Adresse);
                 return konto;
             }
 
-            if (_connection.Try(0, "SELECT COUNT(*) FROM KHKSachkonten WHERE Mandant = @p0 AND SaKto = @p1", _mandant, kontonummer) > 0)
+            if (_connection.Value(0, "SELECT COUNT(*) FROM KHKSachkonten WHERE Mandant = @p0 AND SaKto = @p1", _mandant, kontonummer) > 0)
             {
                 return new Konto { Kontonummer = kontonummer, Art = "S", Typ = kontoTyp };
             }
@@ -514,7 +467,7 @@ namespace Sagede.OfficeLine.Engine
         }
     }
 
-    /// <summary>Fixed accounts: KHKFestkonten (Mandant, Festkonto, Kto) when present.</summary>
+    /// <summary>Fixed accounts: KHKFestkonten (Mandant, Festkonto, Kto).</summary>
     public class FestkontenManager
     {
         private readonly StandInConnection _connection;
@@ -529,7 +482,7 @@ namespace Sagede.OfficeLine.Engine
         /// <summary>The fixed account (empty number when not set).</summary>
         public Konto GetFestkonto(short festkonto, int periode) => new Konto
         {
-            Kontonummer = _connection.Try(string.Empty, "SELECT TOP 1 Kto FROM KHKFestkonten WHERE Mandant = @p0 AND Festkonto = @p1", _mandant, festkonto),
+            Kontonummer = _connection.Value(string.Empty, "SELECT TOP 1 Kto FROM KHKFestkonten WHERE Mandant = @p0 AND Festkonto = @p1", _mandant, festkonto),
             Art = "S",
         };
     }
@@ -538,13 +491,9 @@ namespace Sagede.OfficeLine.Engine
     public class Transaktion
     {
         private readonly Mandant _mandant;
-
-        /// <summary>Creates the transaction for a client.</summary>
         public Transaktion(Mandant mandant) => _mandant = mandant;
 
         public Buchung Buchung { get; private set; }
-
-        /// <summary>Starts a new booking.</summary>
         public void AddNew() => Buchung = new Buchung();
 
         /// <summary>Posts the booking; 0 on failure (errors in <c>Mandant.ApplicationStateInfo</c>), else the journal id.</summary>
@@ -553,49 +502,36 @@ namespace Sagede.OfficeLine.Engine
         /// <summary>Booking properties (bit indexes of <c>Buchung.Attribut</c>).</summary>
         public static class BuchungsEigenschaften
         {
-            /// <summary>Open item data.</summary>
             public const E OPDaten = E.OPDaten;
 
-            /// <summary>Generated tax code.</summary>
             public const E GeneriertenSteuercode = E.GeneriertenSteuercode;
 
-            /// <summary>Reverse rounding.</summary>
             public const E RueckgaengigeRundung = E.RueckgaengigeRundung;
 
-            /// <summary>Automatic cash discount.</summary>
             public const E AutomatischeSkontoberechnung = E.AutomatischeSkontoberechnung;
 
-            /// <summary>Cost information.</summary>
             public const E KostenInformationen = E.KostenInformationen;
 
-            /// <summary>Credit entry.</summary>
             public const E EingabeHaben = E.EingabeHaben;
 
-            /// <summary>Debit entry.</summary>
             public const E EingabeSoll = E.EingabeSoll;
         }
 
         /// <summary>Booking behaviour (bit indexes of <c>Buchung.Attribut</c>).</summary>
         public static class BuchungsMimik
         {
-            /// <summary>VAT position.</summary>
             public const M IstUStBuchungsposition = M.IstUStBuchungsposition;
 
-            /// <summary>Credit tax position.</summary>
             public const M IstHabenSteuerposition = M.IstHabenSteuerposition;
 
-            /// <summary>Debit tax position.</summary>
             public const M IstSollSteuerposition = M.IstSollSteuerposition;
 
-            /// <summary>Input VAT position.</summary>
             public const M IstUStEinBuchungsposition = M.IstUStEinBuchungsposition;
 
-            /// <summary>Input tax position.</summary>
             public const M IstVorsteuerBuchungsposition = M.IstVorsteuerBuchungsposition;
         }
     }
 
-    /// <summary>Arguments of <see cref="TranslationService.QueryTranslation"/>.</summary>
     public class QueryTranslationEventArgs : EventArgs
     {
         internal QueryTranslationEventArgs()
@@ -608,7 +544,6 @@ namespace Sagede.OfficeLine.Engine
     /// <summary>Translation service (no translation tables: texts come back unchanged).</summary>
     public class TranslationService
     {
-        /// <summary>Creates the service.</summary>
         public TranslationService(GenericDevice mainDevice, GenericDevice globalDevice, MultiUserService multiUserService)
         {
         }
@@ -624,16 +559,10 @@ namespace Sagede.OfficeLine.Engine
         }
     }
 
-    /// <summary>Types of user-defined fields.</summary>
     public enum UserDefinedFieldType
     {
-        /// <summary>Text.</summary>
         Text = 0,
-
-        /// <summary>Number.</summary>
         Zahl = 1,
-
-        /// <summary>Date.</summary>
         Datum = 2,
     }
 
@@ -646,51 +575,24 @@ namespace Sagede.OfficeLine.Engine
             Value = value;
         }
 
-        /// <summary>Column name.</summary>
         public string Name { get; }
         public object Value { get; set; }
 
-        /// <summary>Type.</summary>
         public UserDefinedFieldType Typ => Value is decimal || Value is int || Value is short || Value is double ? UserDefinedFieldType.Zahl
             : Value is DateTime ? UserDefinedFieldType.Datum : UserDefinedFieldType.Text;
     }
 
     /// <summary>The user-defined fields of a document or position.</summary>
-    public class UserDefinedFieldCollection : IEnumerable<UserDefinedField>
+    public class UserDefinedFieldCollection : StandInCollection<UserDefinedField>
     {
-        private readonly List<UserDefinedField> _fields = new List<UserDefinedField>();
-
-        internal UserDefinedFieldCollection(IEnumerable<string> names)
-        {
-            foreach (var name in names)
-            {
-                _fields.Add(new UserDefinedField(name, null));
-            }
-        }
+        internal UserDefinedFieldCollection(IEnumerable<string> names) => Items.AddRange(names.Select(name => new UserDefinedField(name, null)));
 
         /// <summary>True when the field exists.</summary>
-        public bool Contains(string name) => _fields.Any(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
+        public bool Contains(string name) => Items.Any(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>The field by name (added when missing).</summary>
-        public UserDefinedField this[string name]
-        {
-            get
-            {
-                var field = _fields.FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
-                if (field == null)
-                {
-                    field = new UserDefinedField(name, null);
-                    _fields.Add(field);
-                }
-
-                return field;
-            }
-        }
-
-        /// <summary>Enumerates the fields.</summary>
-        public IEnumerator<UserDefinedField> GetEnumerator() => _fields.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public UserDefinedField this[string name] =>
+            Items.FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase)) ?? Append(new UserDefinedField(name, null));
     }
 
     /// <summary>Text kinds of article variants.</summary>
@@ -698,8 +600,6 @@ namespace Sagede.OfficeLine.Engine
     {
         /// <summary>For the document overview.</summary>
         Beleguebersicht = 0,
-
-        /// <summary>With cost units.</summary>
         MitKostentraegern = 1,
     }
 
@@ -708,8 +608,6 @@ namespace Sagede.OfficeLine.Engine
     {
         private readonly MainDevice _device;
         private readonly short _mandant;
-
-        /// <summary>Creates the helpers.</summary>
         public WawiMethods(MainDevice mainDevice, short mandant, MandantPropertyManager propertyManager)
         {
             _device = mainDevice;

@@ -3,22 +3,21 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using Sagede.OfficeLine.Data;
+using Sagede.OfficeLine.Shared;
 
 namespace Sagede.OfficeLine.Data.Entities
 {
-    /// <summary>Save options.</summary>
     public enum EntitySaveOptions
     {
-        /// <summary>Default.</summary>
         None = 0,
 
         /// <summary>Do not fill default values.</summary>
         IgnoreDefaultValues = 1,
     }
 
-    /// <summary>Result of <c>TrySave</c>.</summary>
     public class SaveResult
     {
         internal SaveResult(Exception exception)
@@ -28,13 +27,8 @@ namespace Sagede.OfficeLine.Data.Entities
             ExceptionOccurred = exception;
         }
 
-        /// <summary>True when saved.</summary>
         public bool IsSucceeded { get; }
-
-        /// <summary>Why the save failed.</summary>
         public DataAccessReasonForFailure ReasonForFailure { get; }
-
-        /// <summary>The exception of a failed save.</summary>
         public Exception ExceptionOccurred { get; }
 
         internal static SaveResult Run(Action save)
@@ -60,55 +54,39 @@ namespace Sagede.OfficeLine.Data.Entities
             Value = value;
         }
 
-        /// <summary>The column name.</summary>
         public string Name { get; }
         public object Value { get; set; }
     }
 
     /// <summary>The user-defined fields of an entity.</summary>
-    public class UserDefinedFieldValueCollection : IEnumerable<UserDefinedFieldValue>
+    public class UserDefinedFieldValueCollection : StandInCollection<UserDefinedFieldValue>
     {
-        private readonly List<UserDefinedFieldValue> _items = new List<UserDefinedFieldValue>();
-
         internal UserDefinedFieldValueCollection(string table, StandInConnection connection, Dictionary<string, object> row)
         {
             foreach (var column in connection.Columns(table).Where(c => c.StartsWith("USER_", StringComparison.OrdinalIgnoreCase)))
             {
                 object value = null;
                 row?.TryGetValue(column, out value);
-                _items.Add(new UserDefinedFieldValue(column, value));
+                Items.Add(new UserDefinedFieldValue(column, value));
             }
         }
 
-        /// <summary>Enumerates the fields.</summary>
-        public IEnumerator<UserDefinedFieldValue> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
         internal void Write(string table, StandInConnection connection, string[] keys, object[] keyValues)
         {
-            var fields = _items.ToList();
-            if (fields.Count == 0)
+            if (Items.Count > 0)
             {
-                return;
+                connection.Execute("UPDATE " + table + " SET " + string.Join(", ", Items.Select((f, i) => f.Name + " = @p" + i))
+                    + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (Items.Count + i))), Items.Select(f => f.Value).Concat(keyValues).ToArray());
             }
-
-            var args = fields.Select(f => f.Value).Concat(keyValues).ToArray();
-            connection.Execute("UPDATE " + table + " SET " + string.Join(", ", fields.Select((f, i) => f.Name + " = @p" + i))
-                + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (fields.Count + i))), args);
         }
     }
 }
 
 namespace Sagede.OfficeLine.Data.Entities.Main
 {
-    /// <summary>Fixed account kinds.</summary>
     public enum Festkonten
     {
-        /// <summary>Cost centre.</summary>
         Kostenstelle = 1,
-
-        /// <summary>Cost unit.</summary>
         Kostentraeger = 2,
     }
 
@@ -120,87 +98,127 @@ namespace Sagede.OfficeLine.Data.Entities.Main
             Kontokorrent = new KontokorrentEntities(connection, mandant);
             Adressen = new AdressenEntities(connection, mandant);
             Zahlungskonditionen = new ZahlungskonditionenEntities(connection, mandant);
-            ArtikelVarianten = new ArtikelVariantenEntities(connection);
-            Druckbelege = new DruckbelegeEntities(connection);
+            ArtikelVarianten = new ArtikelVariantenEntities(connection, mandant);
+            Druckbelege = new DruckbelegeEntities(connection, mandant);
             DruckbelegeD = Druckbelege;
-            DruckbelegeKennzeichen = new DruckbelegeKennzeichenEntities(connection);
-            DruckprozesseDruckbelege = new DruckprozesseDruckbelegeEntities(connection);
-            DruckprozesseDruckbelege2 = new DruckprozesseDruckbelege2Entities(connection);
+            DruckbelegeKennzeichen = new DruckbelegeKennzeichenEntities(connection, mandant);
+            DruckprozesseDruckbelege = new DruckprozesseDruckbelegeEntities(connection, mandant);
+            DruckprozesseDruckbelege2 = new DruckprozesseDruckbelege2Entities(connection, mandant);
         }
 
-        /// <summary>Accounts (KHKKontokorrent).</summary>
         public KontokorrentEntities Kontokorrent { get; }
-
-        /// <summary>Addresses (KHKAdressen).</summary>
         public AdressenEntities Adressen { get; }
-
-        /// <summary>Payment terms (KHKZahlungskonditionen).</summary>
         public ZahlungskonditionenEntities Zahlungskonditionen { get; }
-
-        /// <summary>Article variants (KHKArtikelVarianten).</summary>
         public ArtikelVariantenEntities ArtikelVarianten { get; }
-
-        /// <summary>Print documents (KHKDruckbelege).</summary>
         public DruckbelegeEntities Druckbelege { get; }
 
-        /// <summary>Default print documents (KHKDruckbelege).</summary>
+        /// <summary>Default print documents (the same table as <see cref="Druckbelege"/>).</summary>
         public DruckbelegeEntities DruckbelegeD { get; }
 
-        /// <summary>Print queue (KHKDruckbelegeKennzeichen).</summary>
         public DruckbelegeKennzeichenEntities DruckbelegeKennzeichen { get; }
-
-        /// <summary>Classic print processes (KHKDruckprozesseDruckbelege).</summary>
         public DruckprozesseDruckbelegeEntities DruckprozesseDruckbelege { get; }
-
-        /// <summary>Extended print processes (KHKDruckprozesseDruckbelege2).</summary>
         public DruckprozesseDruckbelege2Entities DruckprozesseDruckbelege2 { get; }
     }
 
-    /// <summary>Addresses (KHKAdressen).</summary>
-    public class AdressenEntities
+    /// <summary>Base of the entity tables: reads, lists and creates the rows of one table by its key columns.</summary>
+    public abstract class EntitySet<TItem>
+        where TItem : EntityItem
     {
-        internal const string Table = "KHKAdressen";
-        private static readonly string[] _keys = { "Mandant", "Adresse" };
         private readonly StandInConnection _connection;
-        private readonly short _mandant;
+        private readonly string _table;
+        private readonly string[] _keys;
 
-        internal AdressenEntities(StandInConnection connection, short mandant)
+        internal EntitySet(StandInConnection connection, short mandant, string table, params string[] keys)
         {
             _connection = connection;
-            _mandant = mandant;
+            Mandant = mandant;
+            _table = table;
+            _keys = keys;
+        }
+
+        internal short Mandant { get; }
+
+        internal TItem Get(params object[] keyValues) =>
+            _connection.Rows("SELECT TOP 1 * FROM " + _table + " WHERE " + string.Join(" AND ", _keys.Select((k, i) => k + " = @p" + i)), keyValues)
+                .Select(row => Attach(StandInConnection.Fill<TItem>(row), row, false)).FirstOrDefault();
+
+        internal IList<TItem> List(QueryParameterList parameters) =>
+            _connection.Rows(parameters, _table).Select(row => Attach(StandInConnection.Fill<TItem>(row), row, false)).ToList();
+
+        internal TItem New(TItem item) => Attach(item, null, true);
+
+        private TItem Attach(TItem item, Dictionary<string, object> row, bool isNew)
+        {
+            item.Attach(_connection, _table, _keys, row, isNew);
+            return item;
+        }
+    }
+
+    /// <summary>Base of the entity tables that list rows by a query.</summary>
+    public abstract class ListedEntitySet<TItem> : EntitySet<TItem>
+        where TItem : EntityItem
+    {
+        internal ListedEntitySet(StandInConnection connection, short mandant, string table, params string[] keys)
+            : base(connection, mandant, table, keys)
+        {
+        }
+
+        /// <summary>Reads the rows matching the query.</summary>
+        public IList<TItem> GetList(QueryParameterList parameters) => List(parameters);
+    }
+
+    /// <summary>Base of the entity rows: remembers the table, the key columns and whether the row is new.</summary>
+    public abstract class EntityItem
+    {
+        private StandInConnection _connection;
+        private string _table;
+        private string[] _keys;
+        private bool _isNew;
+        private UserDefinedFieldValueCollection _fields;
+
+        internal UserDefinedFieldValueCollection Fields() => _fields;
+
+        internal void Attach(StandInConnection connection, string table, string[] keys, Dictionary<string, object> row, bool isNew)
+        {
+            _connection = connection;
+            _table = table;
+            _keys = keys;
+            _isNew = isNew;
+            _fields = new UserDefinedFieldValueCollection(table, connection, row);
+        }
+
+        internal void Write(string nextId = null)
+        {
+            var property = nextId == null ? null : GetType().GetProperty(nextId);
+            if (_isNew && property != null && Convert.ToInt32(property.GetValue(this), CultureInfo.InvariantCulture) == 0)
+            {
+                property.SetValue(this, _connection.NextId(_table, nextId, (short)GetType().GetProperty("Mandant").GetValue(this)));
+            }
+
+            _connection.Save(_table, this, _keys, _isNew);
+            _fields.Write(_table, _connection, _keys, StandInConnection.KeyValues(this, _keys));
+            _isNew = false;
+        }
+
+        internal void Remove() => _connection.Delete(_table, this, _keys);
+    }
+
+    public class AdressenEntities : EntitySet<AdressenItem>
+    {
+        internal AdressenEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKAdressen", "Adresse", "Mandant")
+        {
         }
 
         /// <summary>Reads an address (null when missing).</summary>
-        public AdressenItem GetItem(int adresse, short mandant)
-        {
-            var rows = _connection.Rows("SELECT * FROM KHKAdressen WHERE Adresse = @p0 AND Mandant = @p1", adresse, mandant);
-            if (rows.Count == 0)
-            {
-                return null;
-            }
-
-            var item = StandInConnection.Fill<AdressenItem>(rows[0]);
-            item.Attach(_connection, rows[0], false);
-            return item;
-        }
+        public AdressenItem GetItem(int adresse, short mandant) => Get(adresse, mandant);
 
         /// <summary>Creates a new (unsaved) address.</summary>
-        public AdressenItem CreateItem()
-        {
-            var item = new AdressenItem { Mandant = _mandant };
-            item.Attach(_connection, null, true);
-            return item;
-        }
-
-        internal static string[] Keys => _keys;
+        public AdressenItem CreateItem() => New(new AdressenItem { Mandant = Mandant });
     }
 
-    /// <summary>An address row.</summary>
-    public class AdressenItem
+    public class AdressenItem : EntityItem
     {
-        private StandInConnection _connection;
-        private bool _isNew;
-
         internal AdressenItem()
         {
         }
@@ -223,77 +241,32 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public string Sprache { get; set; }
         public string Telefax { get; set; }
         public string Telefon { get; set; }
-        public UserDefinedFieldValueCollection UserDefinedFields { get; private set; }
+        public UserDefinedFieldValueCollection UserDefinedFields => Fields();
 
-        internal void Attach(StandInConnection connection, Dictionary<string, object> row, bool isNew)
-        {
-            _connection = connection;
-            _isNew = isNew;
-            UserDefinedFields = new UserDefinedFieldValueCollection(AdressenEntities.Table, connection, row);
-        }
-
-        /// <summary>Inserts or updates the address.</summary>
-        public SaveResult TrySave(EntitySaveOptions options) => SaveResult.Run(() =>
-        {
-            if (_isNew && Adresse == 0)
-            {
-                Adresse = _connection.NextId(AdressenEntities.Table, "Adresse", Mandant);
-            }
-
-            _connection.Save(AdressenEntities.Table, this, AdressenEntities.Keys, _isNew);
-            UserDefinedFields.Write(AdressenEntities.Table, _connection, AdressenEntities.Keys, new object[] { Mandant, Adresse });
-            _isNew = false;
-        });
+        /// <summary>Inserts (numbering a new address) or updates the address.</summary>
+        public SaveResult TrySave(EntitySaveOptions options) => SaveResult.Run(() => Write(nameof(Adresse)));
     }
 
-    /// <summary>Accounts (KHKKontokorrent).</summary>
-    public class KontokorrentEntities
+    public class KontokorrentEntities : EntitySet<KontokorrentItem>
     {
-        internal const string Table = "KHKKontokorrent";
-        private readonly StandInConnection _connection;
-        private readonly short _mandant;
-
         internal KontokorrentEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKKontokorrent", "Kto", "Mandant")
         {
-            _connection = connection;
-            _mandant = mandant;
         }
 
         /// <summary>Reads an account (null when missing).</summary>
-        public KontokorrentItem GetItem(string kto, short mandant)
-        {
-            var rows = _connection.Rows("SELECT * FROM KHKKontokorrent WHERE Kto = @p0 AND Mandant = @p1", kto, mandant);
-            if (rows.Count == 0)
-            {
-                return null;
-            }
-
-            var item = StandInConnection.Fill<KontokorrentItem>(rows[0]);
-            item.Attach(_connection, rows[0], false);
-            return item;
-        }
+        public KontokorrentItem GetItem(string kto, short mandant) => Get(kto, mandant);
 
         /// <summary>Creates a new (unsaved) account.</summary>
-        public KontokorrentItem CreateItem()
-        {
-            var item = new KontokorrentItem { Mandant = _mandant };
-            item.Attach(_connection, null, true);
-            return item;
-        }
+        public KontokorrentItem CreateItem() => New(new KontokorrentItem { Mandant = Mandant });
     }
 
-    /// <summary>An account row.</summary>
-    public class KontokorrentItem
+    public class KontokorrentItem : EntityItem
     {
-        private static readonly string[] _keys = { "Mandant", "Kto" };
-        private StandInConnection _connection;
-        private bool _isNew;
-
         internal KontokorrentItem()
         {
         }
 
-        /// <summary>Address number (non-null).</summary>
         public int AdresseValue { get => Adresse; set => Adresse = value; }
 
         public short Mandant { get; set; }
@@ -323,43 +296,24 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public short Skontobedingung2 { get; set; }
         public decimal? Skontoprozent1 { get; set; }
         public decimal? Skontoprozent2 { get; set; }
-        public UserDefinedFieldValueCollection UserDefinedFields { get; private set; }
-
-        internal void Attach(StandInConnection connection, Dictionary<string, object> row, bool isNew)
-        {
-            _connection = connection;
-            _isNew = isNew;
-            UserDefinedFields = new UserDefinedFieldValueCollection(KontokorrentEntities.Table, connection, row);
-        }
+        public UserDefinedFieldValueCollection UserDefinedFields => Fields();
 
         /// <summary>Inserts or updates the account.</summary>
-        public SaveResult TrySave() => SaveResult.Run(() =>
-        {
-            _connection.Save(KontokorrentEntities.Table, this, _keys, _isNew);
-            UserDefinedFields.Write(KontokorrentEntities.Table, _connection, _keys, new object[] { Mandant, Kto });
-            _isNew = false;
-        });
+        public SaveResult TrySave() => SaveResult.Run(() => Write());
     }
 
-    /// <summary>Payment terms (KHKZahlungskonditionen).</summary>
-    public class ZahlungskonditionenEntities
+    public class ZahlungskonditionenEntities : EntitySet<ZahlungskonditionenItem>
     {
-        private readonly StandInConnection _connection;
-        private readonly short _mandant;
-
         internal ZahlungskonditionenEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKZahlungskonditionen", "Zahlungskond")
         {
-            _connection = connection;
-            _mandant = mandant;
         }
 
         /// <summary>Reads a payment term (null when missing).</summary>
-        public ZahlungskonditionenItem GetItem(string zahlungskond) =>
-            _connection.LoadOne<ZahlungskonditionenItem>("KHKZahlungskonditionen", new[] { "Zahlungskond" }, new object[] { zahlungskond });
+        public ZahlungskonditionenItem GetItem(string zahlungskond) => Get(zahlungskond);
     }
 
-    /// <summary>A payment term row.</summary>
-    public class ZahlungskonditionenItem
+    public class ZahlungskonditionenItem : EntityItem
     {
         internal ZahlungskonditionenItem()
         {
@@ -374,20 +328,18 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public decimal? Skontoprozent2 { get; set; }
     }
 
-    /// <summary>Article variants (KHKArtikelVarianten).</summary>
-    public class ArtikelVariantenEntities
+    public class ArtikelVariantenEntities : EntitySet<ArtikelVariantenItem>
     {
-        private readonly StandInConnection _connection;
-
-        internal ArtikelVariantenEntities(StandInConnection connection) => _connection = connection;
+        internal ArtikelVariantenEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKArtikelVarianten", "Artikelnummer", "Mandant", "AuspraegungID")
+        {
+        }
 
         /// <summary>Reads a variant (null when missing).</summary>
-        public ArtikelVariantenItem GetItem(string artikelnummer, short mandant, int auspraegungId) =>
-            _connection.LoadOne<ArtikelVariantenItem>("KHKArtikelVarianten", new[] { "Artikelnummer", "Mandant", "AuspraegungID" }, new object[] { artikelnummer, mandant, auspraegungId });
+        public ArtikelVariantenItem GetItem(string artikelnummer, short mandant, int auspraegungId) => Get(artikelnummer, mandant, auspraegungId);
     }
 
-    /// <summary>An article variant row.</summary>
-    public class ArtikelVariantenItem
+    public class ArtikelVariantenItem : EntityItem
     {
         internal ArtikelVariantenItem()
         {
@@ -399,20 +351,18 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public decimal KalkulatorischerEKValue { get; set; }
     }
 
-    /// <summary>Print documents (KHKDruckbelege).</summary>
-    public class DruckbelegeEntities
+    public class DruckbelegeEntities : EntitySet<DruckbelegeItem>
     {
-        private readonly StandInConnection _connection;
-
-        internal DruckbelegeEntities(StandInConnection connection) => _connection = connection;
+        internal DruckbelegeEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKDruckbelege", "Druckbeleg", "Typ")
+        {
+        }
 
         /// <summary>Reads a print document (null when missing).</summary>
-        public DruckbelegeItem GetItem(short druckbeleg, short erfassungsart) =>
-            _connection.LoadOne<DruckbelegeItem>("KHKDruckbelege", new[] { "Druckbeleg", "Typ" }, new object[] { druckbeleg, erfassungsart });
+        public DruckbelegeItem GetItem(short druckbeleg, short erfassungsart) => Get(druckbeleg, erfassungsart);
     }
 
-    /// <summary>A print document row.</summary>
-    public class DruckbelegeItem
+    public class DruckbelegeItem : EntityItem
     {
         internal DruckbelegeItem()
         {
@@ -424,53 +374,24 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public string LoesungId { get; set; }
     }
 
-    /// <summary>Print queue (KHKDruckbelegeKennzeichen; created by the stand-in when missing).</summary>
-    public class DruckbelegeKennzeichenEntities
+    public class DruckbelegeKennzeichenEntities : ListedEntitySet<DruckbelegeKennzeichenItem>
     {
-        internal const string Table = "KHKDruckbelegeKennzeichen";
-        internal static readonly string[] Keys = { "BelID", "Druckbeleg", "Mandant", "Typ", "Druckindex", "BerichtName" };
-        private readonly StandInConnection _connection;
-
-        internal DruckbelegeKennzeichenEntities(StandInConnection connection) => _connection = connection;
-
-        private void Ensure() => _connection.Ensure(Table, "BelID INT NOT NULL, Druckbeleg SMALLINT NOT NULL, Mandant SMALLINT NOT NULL, Typ SMALLINT NOT NULL, "
-            + "Druckindex SMALLINT NOT NULL, BerichtName VARCHAR(255) NOT NULL, Datum DATETIME NULL, DruckbelegTAN INT NULL, Druckkennzeichen SMALLINT NULL, "
-            + "Exemplare SMALLINT NULL, Mitarbeiter VARCHAR(50) NULL, Warten SMALLINT NOT NULL DEFAULT 0");
-
-        /// <summary>Reads the queue rows matching the query.</summary>
-        public IList<DruckbelegeKennzeichenItem> GetList(QueryParameterList parameters)
+        internal DruckbelegeKennzeichenEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKDruckbelegeKennzeichen", "BelID", "Druckbeleg", "Mandant", "Typ", "Druckindex", "BerichtName")
         {
-            Ensure();
-            var items = _connection.Load<DruckbelegeKennzeichenItem>(Table, parameters);
-            items.ForEach(i => i.Attach(_connection, false));
-            return items;
         }
 
         /// <summary>Reads one queue row (null when missing).</summary>
-        public DruckbelegeKennzeichenItem GetItem(int belId, short druckbeleg, short mandant, short typ, short druckindex, string berichtName)
-        {
-            Ensure();
-            var item = _connection.LoadOne<DruckbelegeKennzeichenItem>(Table, Keys, new object[] { belId, druckbeleg, mandant, typ, druckindex, berichtName });
-            item?.Attach(_connection, false);
-            return item;
-        }
+        public DruckbelegeKennzeichenItem GetItem(int belId, short druckbeleg, short mandant, short typ, short druckindex, string berichtName) =>
+            Get(belId, druckbeleg, mandant, typ, druckindex, berichtName);
 
         /// <summary>Creates a new (unsaved) queue row.</summary>
-        public DruckbelegeKennzeichenItem Create(int belId, short druckbeleg, short mandant, short typ, short druckindex, string berichtName)
-        {
-            Ensure();
-            var item = new DruckbelegeKennzeichenItem { BelID = belId, Druckbeleg = druckbeleg, Mandant = mandant, Typ = typ, Druckindex = druckindex, BerichtName = berichtName };
-            item.Attach(_connection, true);
-            return item;
-        }
+        public DruckbelegeKennzeichenItem Create(int belId, short druckbeleg, short mandant, short typ, short druckindex, string berichtName) =>
+            New(new DruckbelegeKennzeichenItem { BelID = belId, Druckbeleg = druckbeleg, Mandant = mandant, Typ = typ, Druckindex = druckindex, BerichtName = berichtName });
     }
 
-    /// <summary>A print queue row.</summary>
-    public class DruckbelegeKennzeichenItem
+    public class DruckbelegeKennzeichenItem : EntityItem
     {
-        private StandInConnection _connection;
-        private bool _isNew;
-
         internal DruckbelegeKennzeichenItem()
         {
         }
@@ -487,59 +408,31 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public short? Druckindex { get; set; }
         public short? Druckkennzeichen { get; set; }
 
-        /// <summary>Print state (non-null).</summary>
         public short DruckkennzeichenValue => Druckkennzeichen ?? 0;
 
         public short? Exemplare { get; set; }
 
-        /// <summary>Copies (non-null).</summary>
         public int ExemplareValue => Exemplare ?? 0;
 
         public string Mitarbeiter { get; set; }
         public bool Warten { get; set; }
 
-        internal void Attach(StandInConnection connection, bool isNew)
-        {
-            _connection = connection;
-            _isNew = isNew;
-        }
-
-        /// <summary>Deletes the row.</summary>
-        public void Delete() => _connection.Execute(
-            "DELETE FROM KHKDruckbelegeKennzeichen WHERE BelID = @p0 AND Druckbeleg = @p1 AND Mandant = @p2 AND Typ = @p3 AND Druckindex = @p4 AND BerichtName = @p5",
-            BelID, Druckbeleg, Mandant, Typ, Druckindex ?? 0, BerichtName);
+        public void Delete() => Remove();
 
         /// <summary>Inserts or updates the row.</summary>
-        public void Save()
-        {
-            var args = new object[] { Datum, DruckbelegTAN, Druckkennzeichen, Exemplare, Mitarbeiter, (short)(Warten ? -1 : 0), BelID, Druckbeleg, Mandant, Typ, Druckindex ?? 0, BerichtName };
-            if (_isNew)
-            {
-                _connection.Execute("INSERT INTO KHKDruckbelegeKennzeichen (Datum, DruckbelegTAN, Druckkennzeichen, Exemplare, Mitarbeiter, Warten, BelID, Druckbeleg, Mandant, Typ, Druckindex, BerichtName) "
-                    + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)", args);
-                _isNew = false;
-                return;
-            }
-
-            _connection.Execute("UPDATE KHKDruckbelegeKennzeichen SET Datum = @p0, DruckbelegTAN = @p1, Druckkennzeichen = @p2, Exemplare = @p3, Mitarbeiter = @p4, Warten = @p5 "
-                + "WHERE BelID = @p6 AND Druckbeleg = @p7 AND Mandant = @p8 AND Typ = @p9 AND Druckindex = @p10 AND BerichtName = @p11", args);
-        }
+        public void Save() => Write();
     }
 
-    /// <summary>Classic print processes (KHKDruckprozesseDruckbelege).</summary>
-    public class DruckprozesseDruckbelegeEntities
+    public class DruckprozesseDruckbelegeEntities : ListedEntitySet<DruckprozesseDruckbelegeItem>
     {
-        private readonly StandInConnection _connection;
-
-        internal DruckprozesseDruckbelegeEntities(StandInConnection connection) => _connection = connection;
-
-        /// <summary>Reads the rows matching the query.</summary>
-        public IList<DruckprozesseDruckbelegeItem> GetList(QueryParameterList parameters) =>
-            _connection.Load<DruckprozesseDruckbelegeItem>("KHKDruckprozesseDruckbelege", parameters);
+        internal DruckprozesseDruckbelegeEntities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKDruckprozesseDruckbelege")
+        {
+        }
     }
 
     /// <summary>A classic print process row.</summary>
-    public class DruckprozesseDruckbelegeItem
+    public class DruckprozesseDruckbelegeItem : EntityItem
     {
         internal DruckprozesseDruckbelegeItem()
         {
@@ -555,20 +448,16 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public short Druckmodus { get; set; }
     }
 
-    /// <summary>Extended print processes (KHKDruckprozesseDruckbelege2).</summary>
-    public class DruckprozesseDruckbelege2Entities
+    public class DruckprozesseDruckbelege2Entities : ListedEntitySet<DruckprozesseDruckbelege2Item>
     {
-        private readonly StandInConnection _connection;
-
-        internal DruckprozesseDruckbelege2Entities(StandInConnection connection) => _connection = connection;
-
-        /// <summary>Reads the rows matching the query.</summary>
-        public IList<DruckprozesseDruckbelege2Item> GetList(QueryParameterList parameters) =>
-            _connection.Load<DruckprozesseDruckbelege2Item>("KHKDruckprozesseDruckbelege2", parameters);
+        internal DruckprozesseDruckbelege2Entities(StandInConnection connection, short mandant)
+            : base(connection, mandant, "KHKDruckprozesseDruckbelege2")
+        {
+        }
     }
 
     /// <summary>An extended print process row.</summary>
-    public class DruckprozesseDruckbelege2Item
+    public class DruckprozesseDruckbelege2Item : EntityItem
     {
         internal DruckprozesseDruckbelege2Item()
         {
@@ -583,7 +472,6 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public int? TAN { get; set; }
     }
 
-    /// <summary>An open item (KHKOpHauptsatz).</summary>
     public class OpHauptsatzItem
     {
         public string OpNr { get; set; }
@@ -613,7 +501,6 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         public List<OpNebensatzItem> RelatedOpNebensatz { get; set; } = new List<OpNebensatzItem>();
     }
 
-    /// <summary>An open item sub-row.</summary>
     public class OpNebensatzItem
     {
         public bool IstZahlung { get; set; }

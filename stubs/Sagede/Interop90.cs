@@ -8,13 +8,10 @@ namespace Sagede.OfficeLine.Interop90
     [ComVisible(true)]
     public class Mandant
     {
-        /// <summary>Wraps an engine client.</summary>
         public Mandant(Sagede.OfficeLine.Engine.Mandant mandant) => GetRealObject = mandant ?? throw new ArgumentNullException(nameof(mandant));
 
-        /// <summary>The engine client.</summary>
         public Sagede.OfficeLine.Engine.Mandant GetRealObject { get; }
 
-        /// <summary>The client id.</summary>
         public short nId => GetRealObject.Id;
     }
 
@@ -25,7 +22,6 @@ namespace Sagede.OfficeLine.Interop90
         /// <summary>Wraps a parameter bag (a new one when null).</summary>
         public ParameterBag(Sagede.OfficeLine.Shared.ParameterBag parameterBag = null) => GetRealObject = parameterBag ?? new Sagede.OfficeLine.Shared.ParameterBag();
 
-        /// <summary>The parameter bag.</summary>
         public Sagede.OfficeLine.Shared.ParameterBag GetRealObject { get; }
     }
 
@@ -33,10 +29,8 @@ namespace Sagede.OfficeLine.Interop90
     [ComVisible(true)]
     public class Semaphore
     {
-        /// <summary>Wraps a semaphore.</summary>
         public Semaphore(Sagede.Core.MultiUser.Semaphore semaphore) => GetRealObject = semaphore;
 
-        /// <summary>The semaphore.</summary>
         public Sagede.Core.MultiUser.Semaphore GetRealObject { get; }
     }
 }
@@ -47,10 +41,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine.Interop90
     [ComVisible(true)]
     public class AbfBeleg
     {
-        /// <summary>Wraps a document.</summary>
         public AbfBeleg(Beleg beleg) => GetRealObject = beleg;
 
-        /// <summary>The document.</summary>
         public Beleg GetRealObject { get; }
     }
 
@@ -58,7 +50,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine.Interop90
     [ComVisible(true)]
     public class AbfBelegStuecklisten
     {
-        /// <summary>Wraps a bill of materials.</summary>
         public AbfBelegStuecklisten(BelegStuecklisteCollection stueckliste) => GetRealObject = stueckliste;
 
         /// <summary>The bill of materials.</summary>

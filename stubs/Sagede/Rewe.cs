@@ -6,50 +6,29 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using Sagede.OfficeLine.Engine;
+using Sagede.OfficeLine.Shared;
 
 namespace Sagede.OfficeLine.Rewe.Buchungsautomat.Transaktion
 {
     /// <summary>Booking properties (bit indexes of <c>Buchung.Attribut</c>).</summary>
     public enum BuchungsEigenschaften
     {
-        /// <summary>Open item data.</summary>
         OPDaten = 0,
-
-        /// <summary>Generated tax code.</summary>
         GeneriertenSteuercode = 1,
-
-        /// <summary>Reverse rounding.</summary>
         RueckgaengigeRundung = 2,
-
-        /// <summary>Automatic cash discount.</summary>
         AutomatischeSkontoberechnung = 3,
-
-        /// <summary>Cost information.</summary>
         KostenInformationen = 4,
-
-        /// <summary>Credit entry.</summary>
         EingabeHaben = 5,
-
-        /// <summary>Debit entry.</summary>
         EingabeSoll = 6,
     }
 
     /// <summary>Booking behaviour (bit indexes of <c>Buchung.Attribut</c>).</summary>
     public enum BuchungsMimik
     {
-        /// <summary>VAT position.</summary>
         IstUStBuchungsposition = 10,
-
-        /// <summary>Credit tax position.</summary>
         IstHabenSteuerposition = 11,
-
-        /// <summary>Debit tax position.</summary>
         IstSollSteuerposition = 12,
-
-        /// <summary>Input VAT position.</summary>
         IstUStEinBuchungsposition = 13,
-
-        /// <summary>Input tax position.</summary>
         IstVorsteuerBuchungsposition = 14,
     }
 }
@@ -63,13 +42,9 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         {
         }
 
-        /// <summary>Entry states.</summary>
         public enum EintragsStatus : short
         {
-            /// <summary>Unconfirmed.</summary>
             unbestaetigt = 0,
-
-            /// <summary>Manually confirmed.</summary>
             manuellBestaetigt = 1,
         }
 
@@ -105,7 +80,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public decimal SteuerSatz { get; set; }
         public string Wkz { get; set; }
 
-        /// <summary>Posts the booking (two journal lines plus its open items); 0 on failure.</summary>
         internal int Post(Mandant mandant)
         {
             var errors = mandant.ApplicationStateInfo.Errors;
@@ -161,7 +135,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         private static string Art(Konto konto) => string.IsNullOrEmpty(konto.Art) ? "S" : konto.Art.Substring(0, 1);
     }
 
-    /// <summary>A cost booking.</summary>
     public class Kostenbuchung
     {
         internal Kostenbuchung()
@@ -173,27 +146,14 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public string KostentraegerNummer { get; set; }
     }
 
-    /// <summary>Cost bookings.</summary>
-    public class KostenbuchungCollection : IEnumerable<Kostenbuchung>
+    public class KostenbuchungCollection : StandInCollection<Kostenbuchung>
     {
-        private readonly List<Kostenbuchung> _items = new List<Kostenbuchung>();
-
         internal KostenbuchungCollection()
         {
         }
 
         /// <summary>Adds and returns a new cost booking.</summary>
-        public Kostenbuchung Add()
-        {
-            var item = new Kostenbuchung();
-            _items.Add(item);
-            return item;
-        }
-
-        /// <summary>Enumerates the cost bookings.</summary>
-        public IEnumerator<Kostenbuchung> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public Kostenbuchung Add() => Append(new Kostenbuchung());
     }
 
     /// <summary>Payment term of an open item.</summary>
@@ -212,7 +172,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public decimal Skontoprozent2 { get; set; }
     }
 
-    /// <summary>An open item position.</summary>
     public class OPPosition
     {
         internal OPPosition()
@@ -229,7 +188,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public DateTime SkontoFaelligkeit2 { get; set; }
         public short KontoTyp { get; set; }
 
-        /// <summary>Payment term.</summary>
         public Zahlungskondition Zahlungskondition { get; } = new Zahlungskondition();
 
         public string KontokorrentNummer { get; set; }
@@ -238,30 +196,16 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public string Memo { get; set; }
     }
 
-    /// <summary>Open item positions.</summary>
-    public class OPPositionCollection : IEnumerable<OPPosition>
+    public class OPPositionCollection : StandInCollection<OPPosition>
     {
-        private readonly List<OPPosition> _items = new List<OPPosition>();
-
         internal OPPositionCollection()
         {
         }
 
         /// <summary>Adds and returns a new position.</summary>
-        public OPPosition Add()
-        {
-            var item = new OPPosition();
-            _items.Add(item);
-            return item;
-        }
-
-        /// <summary>Enumerates the positions.</summary>
-        public IEnumerator<OPPosition> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public OPPosition Add() => Append(new OPPosition());
     }
 
-    /// <summary>Due date calculation.</summary>
     public static class OpFaelligkeit
     {
         /// <summary>The date plus the days.</summary>
@@ -272,8 +216,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
     public class Verrechnung
     {
         private readonly Mandant _mandant;
-
-        /// <summary>Creates the offset engine.</summary>
         public Verrechnung(Mandant mandant) => _mandant = mandant;
 
         public DateTime BelegDatum { get; set; }

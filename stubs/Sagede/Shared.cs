@@ -13,24 +13,19 @@ namespace Sagede.OfficeLine.Shared
     /// <summary>Account types of the ERP (only the alias target of the add-on).</summary>
     public enum AccountTypes
     {
-        /// <summary>Customer.</summary>
         Debitor = 0,
-
-        /// <summary>Supplier.</summary>
         Kreditor = 1,
     }
 
     /// <summary>Base of the ERP's exceptions.</summary>
     public class OfficeLineException : Exception
     {
-        /// <summary>Creates the exception.</summary>
         public OfficeLineException(string message)
             : base(message)
         {
         }
     }
 
-    /// <summary>An error entry.</summary>
     public class ErrorItem
     {
         internal ErrorItem(string description) => Description = description;
@@ -38,28 +33,38 @@ namespace Sagede.OfficeLine.Shared
         internal string Description { get; }
     }
 
-    /// <summary>A list of errors.</summary>
-    public class ErrorCollection : IEnumerable<ErrorItem>
+    /// <summary>Base of the stand-in's lists: enumerates the items it holds.</summary>
+    public abstract class StandInCollection<T> : IEnumerable<T>
     {
-        private readonly List<ErrorItem> _items = new List<ErrorItem>();
+        internal readonly List<T> Items = new List<T>();
 
-        /// <summary>Number of entries.</summary>
-        public int Count => _items.Count;
+        internal StandInCollection()
+        {
+        }
 
-        /// <summary>Number of errors.</summary>
-        public int NumberOfErrors => _items.Count;
-
-        /// <summary>All texts, one per line.</summary>
-        public string GetDescriptionSummary() => string.Join(Environment.NewLine, _items.Select(i => i.Description));
-
-        /// <summary>Enumerates the errors.</summary>
-        public IEnumerator<ErrorItem> GetEnumerator() => _items.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        internal void Add(string description) => _items.Add(new ErrorItem(description));
+        internal T Append(T item)
+        {
+            Items.Add(item);
+            return item;
+        }
+    }
 
-        internal void Clear() => _items.Clear();
+    public class ErrorCollection : StandInCollection<ErrorItem>
+    {
+        public int Count => Items.Count;
+
+        public int NumberOfErrors => Items.Count;
+
+        /// <summary>All texts, one per line.</summary>
+        public string GetDescriptionSummary() => string.Join(Environment.NewLine, Items.Select(i => i.Description));
+
+        internal void Add(string description) => Items.Add(new ErrorItem(description));
+
+        internal void Clear() => Items.Clear();
     }
 
     /// <summary>Parameters of the "common method" hooks.</summary>
@@ -75,7 +80,6 @@ namespace Sagede.OfficeLine.Shared
         public bool ExistParameter(string name) => ObjectValues.ContainsKey(name) || StringValues.ContainsKey(name);
     }
 
-    /// <summary>An accounting period.</summary>
     public struct PeriodenWert : IEquatable<PeriodenWert>
     {
         /// <summary>No period (failure sentinel).</summary>
@@ -84,19 +88,12 @@ namespace Sagede.OfficeLine.Shared
         public int Value { get; set; }
         public short Jahr { get; set; }
 
-        /// <summary>Equality.</summary>
         public static bool operator ==(PeriodenWert a, PeriodenWert b) => a.Equals(b);
-
-        /// <summary>Inequality.</summary>
         public static bool operator !=(PeriodenWert a, PeriodenWert b) => !a.Equals(b);
 
-        /// <summary>Equality.</summary>
         public bool Equals(PeriodenWert other) => Value == other.Value && Jahr == other.Jahr;
-
-        /// <summary>Equality.</summary>
         public override bool Equals(object obj) => obj is PeriodenWert other && Equals(other);
 
-        /// <summary>Hash.</summary>
         public override int GetHashCode() => Value ^ (Jahr << 16);
     }
 
@@ -112,16 +109,13 @@ namespace Sagede.OfficeLine.Shared
         public string DataSet { get; internal set; }
     }
 
-    /// <summary>Application information.</summary>
     public class ApplicationInfoExt
     {
         internal ApplicationInfoExt(ServerInfo serverInfo) => ServerInfo = serverInfo;
 
-        /// <summary>Server data.</summary>
         public ServerInfo ServerInfo { get; }
     }
 
-    /// <summary>Provides application information.</summary>
     public static class ApplicationContextProvider
     {
         /// <summary>The application information of a client.</summary>
@@ -163,7 +157,6 @@ namespace Sagede.OfficeLine.Shared.RealTimeData
     /// <summary>Connection information of a client for the report catalogue.</summary>
     public class OfficeLineConnectionInfo : ApplicationContext
     {
-        /// <summary>Creates the information.</summary>
         public OfficeLineConnectionInfo(Sagede.OfficeLine.Engine.Mandant mandant, string applicationId, string a, string b, PartType partType)
             : base(mandant)
         {
@@ -184,17 +177,12 @@ namespace Sagede.Shared.RealTimeData.Common.Enumerations
     /// <summary>Simple data types of report parameters.</summary>
     public enum DataTypeSimple
     {
-        /// <summary>String.</summary>
         dtstrLL = 0,
-
-        /// <summary>Integer.</summary>
         dtstrInteger = 1,
     }
 
-    /// <summary>Report part types.</summary>
     public enum PartType
     {
-        /// <summary>Correspondence.</summary>
         Correspondence = 0,
     }
 }
@@ -220,13 +208,11 @@ namespace Sagede.Shared.RealTimeData.Common
     /// <summary>A country of a report.</summary>
     public class Country
     {
-        /// <summary>Any country.</summary>
         public static readonly Country ANY = new Country { IntegerValue = -1 };
 
         public int IntegerValue { get; set; }
     }
 
-    /// <summary>A report parameter.</summary>
     public class NamedParameter
     {
         public string Name { get; set; }
@@ -234,12 +220,10 @@ namespace Sagede.Shared.RealTimeData.Common
         public string Value { get; set; }
     }
 
-    /// <summary>Report parameters.</summary>
     public class NamedParameters : IEnumerable<NamedParameter>
     {
         private readonly List<NamedParameter> _items = new List<NamedParameter>();
 
-        /// <summary>Adds a parameter.</summary>
         public void Add(NamedParameter parameter) => _items.Add(parameter);
 
         /// <summary>Sets (or adds) a string parameter.</summary>
@@ -256,7 +240,6 @@ namespace Sagede.Shared.RealTimeData.Common
             }
         }
 
-        /// <summary>Enumerates the parameters.</summary>
         public IEnumerator<NamedParameter> GetEnumerator() => _items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -331,7 +314,6 @@ namespace Sagede.Shared.ReportViewerControl
             Fail(key);
         }
 
-        /// <summary>Releases the viewer.</summary>
         public void Dispose()
         {
         }

@@ -24,115 +24,60 @@ namespace Sagede.OfficeLine.Wawi.Tools
     /// <summary>Document families (value of the Typ/Erfassungsart columns).</summary>
     public enum Erfassungsart : short
     {
-        /// <summary>All.</summary>
         SelectionAll = -1,
-
-        /// <summary>Sales.</summary>
         Verkauf = 0,
-
-        /// <summary>Purchase.</summary>
         Einkauf = 1,
-
-        /// <summary>Offer.</summary>
         Angebot = 2,
-
-        /// <summary>Outgoing invoice.</summary>
         Ausgangsrechnung = 3,
-
-        /// <summary>Sales accounting.</summary>
         VkFibu = 4,
-
-        /// <summary>Purchase accounting.</summary>
         EkFibu = 5,
     }
 
-    /// <summary>Position types.</summary>
     public enum Positionstyp
     {
-        /// <summary>Default.</summary>
         DefaultPosition = 0,
-
-        /// <summary>Article.</summary>
         Artikel = 1,
-
-        /// <summary>Article position.</summary>
         Artikelposition = 2,
-
-        /// <summary>Stocked goods.</summary>
         HandelsWare = 3,
-
-        /// <summary>Non-stocked goods.</summary>
         NichtBestandsgefuehrteHandelsWare = 4,
-
-        /// <summary>Text.</summary>
         Text = 5,
-
-        /// <summary>Text position.</summary>
         Textposition = 6,
-
-        /// <summary>Accessory.</summary>
         Zubehoer = 7,
     }
 
-    /// <summary>Bill-of-material kinds.</summary>
     public enum Stuecklistentyp
     {
-        /// <summary>Normal article.</summary>
         Normalartikel = 0,
 
         /// <summary>No bill of materials.</summary>
         KeineStuecklistenverarbeitung = 1,
-
-        /// <summary>Component.</summary>
         Komponente = 2,
-
-        /// <summary>Set.</summary>
         Set = 3,
     }
 
-    /// <summary>Quantity kinds.</summary>
     public enum ArtikelMengenart
     {
-        /// <summary>Packaging unit.</summary>
         Verpackungsmengeneinheit = 0,
-
-        /// <summary>With trade units.</summary>
         MitHandelsmengeneinheiten = 1,
-
-        /// <summary>With packaging units.</summary>
         MitVerpackungseinheiten = 2,
     }
 
-    /// <summary>Contact person roles.</summary>
     public enum Ansprechpartnerzuordnung
     {
-        /// <summary>Default.</summary>
         Standard = 0,
-
-        /// <summary>Invoice.</summary>
         Rechnung = 1,
-
-        /// <summary>Delivery.</summary>
         Lieferung = 2,
     }
 
-    /// <summary>Posting states of documents.</summary>
     public enum CAS_Belege_Buchungsstatus : short
     {
-        /// <summary>None.</summary>
         None = 0,
-
-        /// <summary>Printed out.</summary>
         PrintOut = 1,
     }
 
-    /// <summary>States of documents.</summary>
     public enum CAS_Belege_Status : short
     {
-        /// <summary>None.</summary>
         None = 0,
-
-        /// <summary>Printed.</summary>
         Printed = 1,
     }
 
@@ -149,12 +94,11 @@ namespace Sagede.OfficeLine.Wawi.Tools
         public bool Lagerbuchung { get; set; }
     }
 
-    /// <summary>Process helpers.</summary>
     public static class VorgangHelper
     {
         /// <summary>The match code of a sales process (empty when unknown).</summary>
         public static string GetVKVorgangsMatchcode(Sagede.OfficeLine.Engine.Mandant mandant, int vorgangsHandle) =>
-            mandant.Db.Try(string.Empty, "SELECT Matchcode FROM KHKVKVorgaenge WHERE Mandant = @p0 AND VorID = @p1", mandant.Id, vorgangsHandle);
+            mandant.Db.Value(string.Empty, "SELECT Matchcode FROM KHKVKVorgaenge WHERE Mandant = @p0 AND VorID = @p1", mandant.Id, vorgangsHandle);
     }
 }
 
@@ -178,7 +122,6 @@ namespace Sagede.OfficeLine.Wawi.BelegBasic
 {
     using Sagede.OfficeLine.Wawi.BelegEngine;
 
-    /// <summary>Document helpers.</summary>
     public static class BelegFunctions
     {
         /// <summary>The contact role of a document kind.</summary>
@@ -188,7 +131,7 @@ namespace Sagede.OfficeLine.Wawi.BelegBasic
         /// <summary>Deletes the accounting entries of a document (journal lines and open items with its number).</summary>
         public static bool DeleteReweBeleg(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, int belegHandle, int fibuHandle, int h1, int h2, int h3, int h4, int h5, bool flag)
         {
-            var number = mandant.Db.Try(0, "SELECT Belegnummer FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
+            var number = mandant.Db.Value(0, "SELECT Belegnummer FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
             if (number == 0)
             {
                 return false;
@@ -203,7 +146,7 @@ namespace Sagede.OfficeLine.Wawi.BelegBasic
 
 namespace Sagede.OfficeLine.Wawi.BelegEngine
 {
-    /// <summary>A sales or purchase document: header in KHKVKBelege/KHKEKBelege, positions, surcharges and payment terms in the stand-in's tables.</summary>
+    /// <summary>A sales or purchase document: header in KHKVKBelege/KHKEKBelege, positions, surcharges and payment terms in KHK{VK,EK}BelegePositionen/Zuschlaege/ZKD.</summary>
     public class Beleg : IDisposable
     {
         private static readonly string[] _headerSkip = { nameof(Handle), nameof(Positionen) };
@@ -336,22 +279,9 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             Errors.Clear();
         }
 
-        internal void EnsureTables()
-        {
-            _mandant.Db.Ensure(Prefix + "Positionen", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL, "
-                + "Positionstyp INT NOT NULL DEFAULT 0, Artikelnummer VARCHAR(20) NULL, AuspraegungsHandle INT NOT NULL DEFAULT 0, Bezeichnung1 VARCHAR(255) NULL, Bezeichnung2 VARCHAR(255) NULL, "
-                + "Langtext NVARCHAR(MAX) NULL, Menge DECIMAL(18,6) NOT NULL DEFAULT 0, Mengeneinheit VARCHAR(10) NULL, Einzelpreis DECIMAL(18,6) NOT NULL DEFAULT 0, Preiseinheit INT NOT NULL DEFAULT 1, "
-                + "Rabatt DECIMAL(9,4) NOT NULL DEFAULT 0, Gesamtpreis DECIMAL(18,2) NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0, "
-                + "Liefertermin DATETIME NULL, Lieferwoche INT NOT NULL DEFAULT 0, IstEinzelpreisManuell SMALLINT NOT NULL DEFAULT 0");
-            _mandant.Db.Ensure(Prefix + "Zuschlaege", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Handle INT NOT NULL, Zuschlagsart VARCHAR(20) NULL, Kontocode VARCHAR(20) NULL, "
-                + "Sachkonto VARCHAR(20) NULL, Zuschlagsbetrag DECIMAL(18,2) NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0");
-            _mandant.Db.Ensure(Prefix + "ZKD", "Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Zahlungskond VARCHAR(10) NULL, Betrag MONEY NOT NULL DEFAULT 0");
-        }
-
         /// <summary>Appends the positions of another document.</summary>
         public bool AddBelegPositionen(int belegHandle, bool mitVorgangspositionsReferenzen)
         {
-            EnsureTables();
             foreach (var position in LoadPositions(belegHandle))
             {
                 position.Handle = 0;
@@ -376,10 +306,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             return true;
         }
 
-        /// <summary>Deletes the document.</summary>
         public void Delete()
         {
-            EnsureTables();
             foreach (var table in new[] { Header, Prefix + "Positionen", Prefix + "Zuschlaege", Prefix + "ZKD" })
             {
                 _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
@@ -404,15 +332,14 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             Belegart = new Belegart
             {
                 Kennzeichen = belegkennzeichen,
-                FibuUebergabe = _mandant.Db.Try(0, "SELECT MitFibuUebergabe FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen) != 0,
-                GleichgewichtsStatistik = _mandant.Db.Try((short)0, "SELECT Gleichgewichtsstatistik FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen),
+                FibuUebergabe = _mandant.Db.Value(0, "SELECT MitFibuUebergabe FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen) != 0,
+                GleichgewichtsStatistik = _mandant.Db.Value((short)0, "SELECT Gleichgewichtsstatistik FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen),
             };
         }
 
         /// <summary>Loads a document; false when missing.</summary>
         public bool Load(int handle)
         {
-            EnsureTables();
             var rows = _mandant.Db.Rows("SELECT * FROM " + Header + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, handle);
             if (rows.Count == 0)
             {
@@ -421,13 +348,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
             Reset();
             var row = rows[0];
-            foreach (var property in Simple(GetType()))
-            {
-                if (row.TryGetValue(property.Name, out var value) && value != null)
-                {
-                    property.SetValue(this, StandInConnection.ConvertTo(value, property.PropertyType));
-                }
-            }
+            StandInConnection.Assign(this, row, Simple(GetType()));
 
             Handle = handle;
             Kennzeichen = row.TryGetValue("Belegkennzeichen", out var kz) ? kz as string : Kennzeichen;
@@ -463,15 +384,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             _mandant.Db.Rows("SELECT * FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1 ORDER BY Position", _mandant.Id, handle)
                 .Select(r =>
                 {
-                    var position = new BelegPosition(this);
-                    foreach (var property in Simple(typeof(BelegPosition)))
-                    {
-                        if (r.TryGetValue(property.Name, out var value) && value != null)
-                        {
-                            property.SetValue(position, StandInConnection.ConvertTo(value, property.PropertyType));
-                        }
-                    }
-
+                    var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
                     return position;
                 }).ToList();
@@ -537,7 +450,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 return false;
             }
 
-            EnsureTables();
             var db = _mandant.Db;
             var connection = _mandant.MainDevice.GenericConnection;
             connection.BeginTransaction();
@@ -604,24 +516,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             }
         }
 
-        private void Write(string table, Dictionary<string, object> values, bool insert)
-        {
-            var columns = _mandant.Db.Columns(table);
-            var names = values.Keys.Where(columns.Contains).ToList();
-            var args = names.Select(n => Db(values[n])).ToArray();
-            if (insert)
-            {
-                _mandant.Db.Execute("INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES (" + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", args);
-            }
-            else
-            {
-                var set = names.Where(n => n != "Mandant" && n != "BelID").ToList();
-                _mandant.Db.Execute("UPDATE " + table + " SET " + string.Join(", ", set.Select((n, i) => n + " = @p" + i)) + " WHERE Mandant = @p" + set.Count + " AND BelID = @p" + (set.Count + 1),
-                    set.Select(n => Db(values[n])).Concat(new object[] { _mandant.Id, Handle }).ToArray());
-            }
-        }
-
-        private static object Db(object value) => value is bool b ? (short)(b ? -1 : 0) : value is Enum e ? (object)Convert.ToInt32(e, CultureInfo.InvariantCulture) : value;
+        private void Write(string table, Dictionary<string, object> values, bool insert) => _mandant.Db.Save(table, values, new[] { "Mandant", "BelID" }, insert);
 
         internal static IEnumerable<PropertyInfo> Simple(Type type) => type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
             .Where(p => p.CanWrite && p.SetMethod.IsPublic && p.GetIndexParameters().Length == 0 && !_headerSkip.Contains(p.Name)
@@ -659,7 +554,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             }
         }
 
-        /// <summary>Sets the process.</summary>
         public void SetVorgangsHandle(int vorgangsHandle) => VorgangsHandle = vorgangsHandle;
 
         /// <summary>Sets the payment term.</summary>
@@ -707,13 +601,11 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             return Errors.Count == 0;
         }
 
-        /// <summary>Releases the document.</summary>
         public void Dispose()
         {
         }
     }
 
-    /// <summary>Helpers filling document collections.</summary>
     public static class BelegManager
     {
         /// <summary>Reads the payment terms of a document.</summary>
@@ -721,7 +613,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         {
             var table = (Beleg.HeaderTable(erfassungsart) == "KHKEKBelege" ? "KHKEKBelege" : "KHKVKBelege") + "ZKD";
             zkds = new BelegZkdCollection();
-            var datum = mandant.Db.Try(DateTime.Today, "SELECT Belegdatum FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
+            var datum = mandant.Db.Value(DateTime.Today, "SELECT Belegdatum FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
             foreach (var row in mandant.Db.Rows("SELECT Zahlungskond FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
             {
                 zkds.Items.Add(new BelegZkd { Zkd = row["Zahlungskond"] as string, Faelligkeit = datum });
@@ -733,7 +625,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         /// <summary>Reads the surcharges of a document.</summary>
         public static bool FillZuschlagsCollection(Sagede.OfficeLine.Engine.Mandant mandant, Beleg beleg, int belegHandle, bool flag, int n, ref BelegZuschlagCollection zuschlaege)
         {
-            beleg.EnsureTables();
             zuschlaege = new BelegZuschlagCollection();
             var table = (beleg.IstEinkauf ? "KHKEKBelege" : "KHKVKBelege") + "Zuschlaege";
             foreach (var row in mandant.Db.Rows("SELECT * FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
@@ -746,14 +637,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         private static BelegZuschlag StandInZuschlag(Beleg beleg, Dictionary<string, object> row)
         {
-            var zuschlag = new BelegZuschlag(beleg);
-            foreach (var property in Beleg.Simple(typeof(BelegZuschlag)))
-            {
-                if (row.TryGetValue(property.Name, out var value) && value != null)
-                {
-                    property.SetValue(zuschlag, StandInConnection.ConvertTo(value, property.PropertyType));
-                }
-            }
+            var zuschlag = StandInConnection.Assign(new BelegZuschlag(beleg), row, Beleg.Simple(typeof(BelegZuschlag)));
 
             zuschlag.ZuschlagsbetragIntern = zuschlag.Zuschlagsbetrag;
             return zuschlag;
@@ -780,7 +664,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         }
     }
 
-    /// <summary>A document position.</summary>
     public class BelegPosition
     {
         private readonly Beleg _beleg;
@@ -871,7 +754,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 return;
             }
 
-            Bezeichnung1 = mandant.Db.Try(article["Bezeichnung1"] as string, "SELECT Bezeichnung1 FROM KHKArtikelBezeichnung WHERE Mandant = @p0 AND Artikelnummer = @p1 AND Sprache = @p2", mandant.Id, artikelnummer, _beleg.Sprache ?? string.Empty);
+            Bezeichnung1 = mandant.Db.Value(article["Bezeichnung1"] as string, "SELECT Bezeichnung1 FROM KHKArtikelBezeichnung WHERE Mandant = @p0 AND Artikelnummer = @p1 AND Sprache = @p2", mandant.Id, artikelnummer, _beleg.Sprache ?? string.Empty);
             Steuerklasse = Convert.ToInt16(article["Steuerklasse"] ?? 1, CultureInfo.InvariantCulture);
             Preiseinheit = Convert.ToInt32(article.TryGetValue("PreiseinheitVK", out var pe) ? pe ?? 1 : 1, CultureInfo.InvariantCulture);
             VKUmrechnungsfaktorVerpackungsME = Convert.ToDecimal(article.TryGetValue("UmrechnungsfaktorVPVK", out var f) ? f ?? 1m : 1m, CultureInfo.InvariantCulture);
@@ -880,25 +763,15 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         }
     }
 
-    /// <summary>Positions of a document.</summary>
-    public class BelegPositionCollection : IEnumerable<BelegPosition>
+    public class BelegPositionCollection : StandInCollection<BelegPosition>
     {
-        private readonly List<BelegPosition> _items = new List<BelegPosition>();
-
         internal BelegPositionCollection()
         {
         }
 
-        /// <summary>Appends a position.</summary>
-        public void Add(BelegPosition position) => _items.Add(position);
-
-        /// <summary>Enumerates the positions.</summary>
-        public IEnumerator<BelegPosition> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public void Add(BelegPosition position) => Items.Add(position);
     }
 
-    /// <summary>A scaled discount.</summary>
     public class BelegStaffelrabatt
     {
         internal BelegStaffelrabatt()
@@ -912,21 +785,13 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
     }
 
     /// <summary>Scaled discounts of a document.</summary>
-    public class BelegStaffelrabattCollection : IEnumerable<BelegStaffelrabatt>
+    public class BelegStaffelrabattCollection : StandInCollection<BelegStaffelrabatt>
     {
-        private readonly List<BelegStaffelrabatt> _items = new List<BelegStaffelrabatt>();
-
         internal BelegStaffelrabattCollection()
         {
         }
 
-        /// <summary>Count.</summary>
-        public int Count => _items.Count;
-
-        /// <summary>Enumerates.</summary>
-        public IEnumerator<BelegStaffelrabatt> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public int Count => Items.Count;
     }
 
     /// <summary>A tax line of a document.</summary>
@@ -942,24 +807,15 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
     }
 
     /// <summary>Tax lines of a document.</summary>
-    public class BelegSteuerCollection : IEnumerable<BelegSteuer>
+    public class BelegSteuerCollection : StandInCollection<BelegSteuer>
     {
-        internal readonly List<BelegSteuer> Items = new List<BelegSteuer>();
-
         internal BelegSteuerCollection()
         {
         }
 
-        /// <summary>Count.</summary>
         public int Count => Items.Count;
-
-        /// <summary>Enumerates.</summary>
-        public IEnumerator<BelegSteuer> GetEnumerator() => Items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>A bill-of-material element.</summary>
     public class BelegStueckliste
     {
         internal BelegStueckliste()
@@ -974,25 +830,16 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public decimal MengeFaktor { get; set; }
         public decimal MittlererEKPreis { get; set; }
 
-        /// <summary>Sub elements.</summary>
         public BelegStuecklisteCollection Stuecklisten { get; } = new BelegStuecklisteCollection();
 
         public Stuecklistentyp Stuecklistentyp { get; set; }
     }
 
-    /// <summary>A bill of materials.</summary>
-    public class BelegStuecklisteCollection : IEnumerable<BelegStueckliste>
+    public class BelegStuecklisteCollection : StandInCollection<BelegStueckliste>
     {
-        private readonly List<BelegStueckliste> _items = new List<BelegStueckliste>();
-
         internal BelegStuecklisteCollection()
         {
         }
-
-        /// <summary>Enumerates.</summary>
-        public IEnumerator<BelegStueckliste> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>A payment term of a document.</summary>
@@ -1015,10 +862,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         {
         }
 
-        /// <summary>Count.</summary>
         public int Count => Items.Count;
 
-        /// <summary>By index.</summary>
         public BelegZkd this[int index] => Items[index];
     }
 
@@ -1062,25 +907,15 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         }
     }
 
-    /// <summary>Surcharges of a document.</summary>
-    public class BelegZuschlagCollection : IEnumerable<BelegZuschlag>
+    public class BelegZuschlagCollection : StandInCollection<BelegZuschlag>
     {
-        private readonly List<BelegZuschlag> _items = new List<BelegZuschlag>();
-
         internal BelegZuschlagCollection()
         {
         }
 
-        /// <summary>Count.</summary>
-        public int Count => _items.Count;
+        public int Count => Items.Count;
 
-        /// <summary>Appends a surcharge.</summary>
-        public void Add(BelegZuschlag zuschlag) => _items.Add(zuschlag);
-
-        /// <summary>Enumerates.</summary>
-        public IEnumerator<BelegZuschlag> GetEnumerator() => _items.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public void Add(BelegZuschlag zuschlag) => Items.Add(zuschlag);
     }
 
     /// <summary>Process position references of a position.</summary>
@@ -1090,7 +925,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         {
         }
 
-        /// <summary>Removes all references.</summary>
         public void Clear()
         {
         }
