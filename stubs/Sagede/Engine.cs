@@ -154,17 +154,19 @@ namespace Sagede.OfficeLine.Engine
     /// <summary>Client settings read from KHKMandanten (Mandant, Eigenschaft, Wert; Jahr 0); see the ids below.</summary>
     public class MandantProperties
     {
-        internal const int IdLaenderkennzeichen = 1;
-        internal const int IdEigenwaehrung = 2;
-        internal const int IdFormatierungKunde = 3;
-        internal const int IdFormatierungLieferant = 4;
-        internal const int IdKulanzMaxTage = 5;
-        internal const int IdKulanzMaxProzent = 6;
-        internal const int IdKulanzMaxBetrag = 7;
-        internal const int IdRechnungsuebergabe = 8;
-        internal const int IdSprache = 9;
-        internal const int IdBelegerfassungAltNeu = 10;
-        internal const int IdPresetKundenanlage = 11;
+        // The client language has the id the add-on uses (Mandantensprache); the others are the
+        // stand-in's own, clear of the add-on's ids (1, 22 and 367151000 on).
+        internal const int IdLaenderkennzeichen = 101;
+        internal const int IdEigenwaehrung = 102;
+        internal const int IdFormatierungKunde = 103;
+        internal const int IdFormatierungLieferant = 104;
+        internal const int IdKulanzMaxTage = 105;
+        internal const int IdKulanzMaxProzent = 106;
+        internal const int IdKulanzMaxBetrag = 107;
+        internal const int IdRechnungsuebergabe = 108;
+        internal const int IdSprache = 22;
+        internal const int IdBelegerfassungAltNeu = 110;
+        internal const int IdPresetKundenanlage = 111;
         private readonly StandInConnection _connection;
         private readonly short _mandant;
 
@@ -178,10 +180,10 @@ namespace Sagede.OfficeLine.Engine
         public string Laenderkennzeichen => Get(IdLaenderkennzeichen, "D");
 
         /// <summary>Number format of customer accounts.</summary>
-        public string FormatierungKunde => Get(IdFormatierungKunde, "D{0:00000}");
+        public string FormatierungKunde => Get(IdFormatierungKunde, "\"Mask\":=\"99999\"; \"Presets\":=\"D\"");
 
         /// <summary>Number format of supplier accounts.</summary>
-        public string FormatierungLieferant => Get(IdFormatierungLieferant, "K{0:00000}");
+        public string FormatierungLieferant => Get(IdFormatierungLieferant, "\"Mask\":=\"99999\"; \"Presets\":=\"K\"");
 
         /// <summary>Tolerated days for cash discount.</summary>
         public int KulanzMaxTageBeiSkontoabzug => GetInt32(IdKulanzMaxTage, 0);
