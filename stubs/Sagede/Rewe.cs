@@ -252,9 +252,12 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                     {
                         errors.Add($"Open item '{op.OPNummer}' not found.");
                     }
-                }
 
-                _mandant.Db.Execute("UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND SRechnung <> 0 AND SRechnung - SZahlung - SSkonto = 0", _mandant.Id);
+                    // An item whose open balance the offset brought to zero is settled (invoices and payments alike).
+                    _mandant.Db.Execute(
+                        "UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND (@p2 IS NULL OR KtoKo = @p2) AND SRechnung - SZahlung - SSkonto = 0",
+                        _mandant.Id, op.OPNummer, op.KontokorrentNummer);
+                }
                 if (errors.Count > 0)
                 {
                     connection.RollbackTransaction();

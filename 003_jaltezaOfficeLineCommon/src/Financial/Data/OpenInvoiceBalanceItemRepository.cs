@@ -21,7 +21,7 @@ namespace jalteza.OfficeLine.Common.Financial.Data
             var excludedCustomerGroups = GetExcludedCustomerGroups();
             return _clientContext.DataContext.GetResultList<BalanceItem>(
                 GetOpenInvoicesByEqualAmountsQuery(excludedCustomerGroups),
-                new { MandantId = _clientContext.ClientId, Journal = journal });
+                new { ClientId = _clientContext.ClientId, Journal = journal });
         }
 
         public IList<BalanceItem> GetOpenInvoicesWithZeroBalance(short journal)
@@ -29,7 +29,7 @@ namespace jalteza.OfficeLine.Common.Financial.Data
             var excludedCustomerGroups = GetExcludedCustomerGroups();
             return _clientContext.DataContext.GetResultList<BalanceItem>(
                 GetOpenInvoicesWithZeroBalanceQuery(excludedCustomerGroups),
-                new { MandantId = _clientContext.ClientId, Journal = journal });
+                new { ClientId = _clientContext.ClientId, Journal = journal });
         }
 
         public IList<BalanceItem> GetSplitPaymentBalanceItems(short journal)
@@ -37,7 +37,7 @@ namespace jalteza.OfficeLine.Common.Financial.Data
             var excludedCustomerGroups = GetExcludedCustomerGroups();
             return _clientContext.DataContext.GetResultList<BalanceItem>(
                 GetSplitPaymentBalanceItemsQuery(excludedCustomerGroups),
-                new { MandantId = _clientContext.ClientId, Journal = journal });
+                new { ClientId = _clientContext.ClientId, Journal = journal });
         }
 
         protected abstract string GetOpenInvoicesByEqualAmountsQuery(IReadOnlyCollection<string> excludedCustomerGroups);
