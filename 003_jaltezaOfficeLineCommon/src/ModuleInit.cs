@@ -46,6 +46,7 @@ namespace jalteza.OfficeLine.Common
             registrar.RegisterType<IDocumentPrintRecordRepository, DocumentPrintRecordRepository>();
             registrar.RegisterType<IReportRepository, ReportRepository>();
             registrar.RegisterType<IDocumentPdfExportEk, DocumentPdfExportEk>();
+            registrar.RegisterType<IDocumentPdfExportVk, DocumentPdfExportVk>();
 
             registrar.RegisterType<IGpsrAddressRepository, GpsrAddressRepository>();
 
