@@ -2,6 +2,7 @@ using System;
 using jalteza.Common.Composition;
 using jalteza.Common.GPSR.Data;
 using jalteza.Common.Import.Data;
+using jalteza.Common.Mapping;
 using jalteza.Common.Utilities;
 using jalteza.OfficeLine.Common.Client;
 using jalteza.OfficeLine.Common.Data;
@@ -20,7 +21,7 @@ namespace jalteza.OfficeLine.Common
     /// Registers the types of this assembly with the IoC container; abstract repositories are
     /// bound to their subclass in the data access namespace (e.g. Sql.SqlPrintingRepository).
     /// </summary>
-    internal class ModuleInit : IModuleInit
+    internal class ModuleInit : IModuleInit, IModuleMappingProfileInit
     {
         public void InitializeComposition(IModuleRegistrar registrar)
         {
@@ -67,6 +68,16 @@ namespace jalteza.OfficeLine.Common
         /// named with the namespace as prefix (e.g. Data.Sql.SqlAccountingRepository); null when
         /// there is none.
         /// </summary>
+        /// <summary>
+        /// The encoding name stored with an import definition becomes its <see cref="System.Text.Encoding"/>
+        /// (none when empty); the other members map by name.
+        /// </summary>
+        public void InitializeModuleMappingProfile(ModuleProfile moduleProfile)
+        {
+            moduleProfile.CreateMap<Import.Entities.ImportDefinition, jalteza.Common.Import.Models.ImportDefinition>()
+                .ForMember(d => d.Encoding, o => o.MapFrom(s => string.IsNullOrWhiteSpace(s.Encoding) ? null : System.Text.Encoding.GetEncoding(s.Encoding.Trim())));
+        }
+
         private static Type GetConcreteDataAccessType(Type baseType, string dataAccessNamespace)
         {
             return Type.GetType(baseType.Namespace + "." + dataAccessNamespace + "." + dataAccessNamespace + baseType.Name, false, true);

@@ -327,8 +327,8 @@ namespace Sagede.OfficeLine.Engine
             return rate;
         }
 
-        /// <summary>The rate to the own currency.</summary>
-        public double UmrechnungskursZurEigenwaehrung(short mandant, int periode, WaehrungskursTyp typ) => GetRate(mandant, periode, typ);
+        /// <summary>The factor from this currency to the own currency (the inverse of the stored rate).</summary>
+        public double UmrechnungskursZurEigenwaehrung(short mandant, int periode, WaehrungskursTyp typ) => 1d / GetRate(mandant, periode, typ);
     }
 
     /// <summary>Thrown for an unknown currency.</summary>

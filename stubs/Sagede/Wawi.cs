@@ -164,9 +164,9 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         internal Sagede.OfficeLine.Engine.Mandant Mandant => _mandant;
 
-        internal bool IstEinkauf => Erfassungsart == Erfassungsart.Einkauf || Erfassungsart == Erfassungsart.EkFibu;
+        internal bool IstEinkauf => HeaderTable(Erfassungsart) == "KHKEKBelege";
 
-        internal static string HeaderTable(Erfassungsart art) => art == Erfassungsart.Einkauf || art == Erfassungsart.EkFibu ? "KHKEKBelege" : "KHKVKBelege";
+        internal static string HeaderTable(Erfassungsart art) => art == Erfassungsart.Einkauf || art == Erfassungsart.EkFibu || (short)art == 4100 ? "KHKEKBelege" : "KHKVKBelege";
 
         private string Header => HeaderTable(Erfassungsart);
 
@@ -369,16 +369,15 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 Positionen.Add(position);
             }
 
-            BelegManager.FillZuschlagsCollection(_mandant, this, handle, false, 0, ref _zuschlaege);
-            Zuschlaege = _zuschlaege;
+            var zuschlaege = Zuschlaege;
+            BelegManager.FillZuschlagsCollection(_mandant, this, handle, false, 0, ref zuschlaege);
+            Zuschlaege = zuschlaege;
             var zkds = ZKDs;
             BelegManager.FillZkdCollection(_mandant, Erfassungsart, handle, false, 0, ref zkds);
             ZKDs = zkds;
             RefreshMehrwertsteuer(false);
             return true;
         }
-
-        private BelegZuschlagCollection _zuschlaege;
 
         private List<BelegPosition> LoadPositions(int handle) =>
             _mandant.Db.Rows("SELECT * FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1 ORDER BY Position", _mandant.Id, handle)
@@ -563,7 +562,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             ZKDs.Items.Add(new BelegZkd { Zkd = zahlungskondition, Faelligkeit = Belegdatum });
         }
 
-        /// <summary>Creates a follow-up document from another one.</summary>
+        /// <summary>Creates a follow-up document from another one: header only; positions, surcharges and payment terms are added by the caller.</summary>
         public bool Transform(int quellBelegHandle, string belegkennzeichen, DateTime belegdatum, short belegjahr, bool b1, bool b2)
         {
             if (!Load(quellBelegHandle))
@@ -573,14 +572,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             }
 
             var userValues = UserProperties.ToDictionary(f => f.Name, f => f.Value);
-            var positions = Positionen.ToList();
-            var zuschlaege = Zuschlaege.ToList();
-            var zkds = ZKDs;
             Initialize(belegkennzeichen, belegdatum, belegjahr);
             HandleReferenzbeleg = quellBelegHandle;
-            positions.ForEach(p => { p.Handle = 0; Positionen.Add(p); });
-            zuschlaege.ForEach(Zuschlaege.Add);
-            ZKDs = zkds;
             foreach (var pair in userValues)
             {
                 UserProperties[pair.Key].Value = pair.Value;
@@ -608,11 +601,11 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
     public static class BelegManager
     {
-        /// <summary>Reads the payment terms of a document.</summary>
+        /// <summary>Reads the payment terms of a document into the given collection.</summary>
         public static bool FillZkdCollection(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, int belegHandle, bool flag, int n, ref BelegZkdCollection zkds)
         {
             var table = (Beleg.HeaderTable(erfassungsart) == "KHKEKBelege" ? "KHKEKBelege" : "KHKVKBelege") + "ZKD";
-            zkds = new BelegZkdCollection();
+            zkds = zkds ?? new BelegZkdCollection();
             var datum = mandant.Db.Value(DateTime.Today, "SELECT Belegdatum FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
             foreach (var row in mandant.Db.Rows("SELECT Zahlungskond FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
             {
@@ -622,10 +615,10 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             return true;
         }
 
-        /// <summary>Reads the surcharges of a document.</summary>
+        /// <summary>Reads the surcharges of a document into the given collection.</summary>
         public static bool FillZuschlagsCollection(Sagede.OfficeLine.Engine.Mandant mandant, Beleg beleg, int belegHandle, bool flag, int n, ref BelegZuschlagCollection zuschlaege)
         {
-            zuschlaege = new BelegZuschlagCollection();
+            zuschlaege = zuschlaege ?? new BelegZuschlagCollection();
             var table = (beleg.IstEinkauf ? "KHKEKBelege" : "KHKVKBelege") + "Zuschlaege";
             foreach (var row in mandant.Db.Rows("SELECT * FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
             {

@@ -81,7 +81,7 @@ namespace jalteza.OfficeLine.Common.Import.Data
                         InvoiceTypeCH = reader.GetNullableInt16("InvoiceTypeCH"),
                         EInvoiceBank = reader.GetNullableString("EInvoiceBank"),
                         EInvoiceCustomerId = reader.GetNullableString("EInvoiceCustomerId"),
-                        EInvoiceCreditNote = reader.GetString("CurrencyCode") == "1"
+                        EInvoiceCreditNote = reader.GetNullableString("EInvoiceCreditNote") == "1"
                     };
             // Postal address parts beyond the constructor's street, postal code and city are set
             // after construction.

@@ -42,7 +42,7 @@ namespace jalteza.Common.Data.Generic
                 var property = mappedProperties.FirstOrDefault(p => string.Equals(p.PropertyName, value.Key, StringComparison.OrdinalIgnoreCase))
                                ?? mappedProperties.FirstOrDefault(p => string.Equals(p.Column.ColumnName, value.Key, StringComparison.OrdinalIgnoreCase));
                 // The same property filtered twice (e.g. a range) needs two parameter names.
-                var name = property?.PropertyName ?? value.Key;
+                var name = value.Key;
                 if (result.Any(p => p.Name == name))
                     name += "_" + result.Count;
                 result.Add(property != null
