@@ -158,8 +158,7 @@ namespace jalteza.OfficeLine.Common
                         // lines up with its value.
                         if (!exclusionList.Contains(column.ColumnName))
                         {
-                            strArgumentFields += ", " + column.ColumnName;
-                            strValueFields += ", @" + column.ColumnName;
+                            var parameterCount = cmd.Parameters.Count;
 
                             // The parameter type follows the runtime type of the value, not the
                             // column type, so a DBNull value matches no branch.
@@ -196,6 +195,12 @@ namespace jalteza.OfficeLine.Common
                             else if (type == typeof(double))
                             {
                                 cmd.AppendDoubleParameter(column.ColumnName, Converter.ToDouble(table.Rows[0][column.ColumnName]));
+                            }
+
+                            if (cmd.Parameters.Count > parameterCount)
+                            {
+                                strArgumentFields += ", " + column.ColumnName;
+                                strValueFields += ", @" + column.ColumnName;
                             }
                         }
                     }

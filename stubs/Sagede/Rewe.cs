@@ -114,6 +114,18 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 var id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
                 foreach (var op in OPPositionen)
                 {
+                    // A position on an existing open item is a payment on it (with its discount);
+                    // any other position opens a new item.
+                    if (db.Execute("UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND KtoKo = @p4",
+                            op.Betrag, op.SkontoBetrag, mandant.Id, op.OPNummer, op.KontokorrentNummer) > 0)
+                    {
+                        db.Execute("INSERT INTO KHKOpNebensatz (Mandant, OpNr, KtoKo, IstZahlung, Zahlung) VALUES (@p0, @p1, @p2, -1, @p3)",
+                            mandant.Id, op.OPNummer, op.KontokorrentNummer, op.Betrag);
+                        db.Execute("UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND KtoKo = @p2 AND SRechnung - SZahlung - SSkonto = 0",
+                            mandant.Id, op.OPNummer, op.KontokorrentNummer);
+                        continue;
+                    }
+
                     var isDebtor = op.KontoTyp != (short)AccountType.Creditor;
                     db.Execute("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Belegnummer, Journal, OpDatum, Zahlungskond, SRechnung) "
                         + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",

@@ -74,7 +74,7 @@ namespace jalteza.Common.Interop
 		/// </summary>
 		private static string[] ArrayListToStringArray(ArrayList arrList)
 		{
-			return arrList.AsQueryable().Cast<string>().ToArray();
+			return arrList.Cast<string>().ToArray();
 		}
 	}
 }

@@ -71,25 +71,69 @@ namespace jalteza.OfficeLine.Common.Data
 		public OpHauptsatzItem GetOpenInvoiceMainItem(string accountNumber, string openInvoiceNumber)
 		{
 			using (new OpenConnectionContainer(_clientContext.DbConnection))
-			using (DbCommand command = CreateCommand("SELECT OpNr, KtoKo, OpDatum, Zahlungskond FROM KHKOpHauptsatz WHERE Mandant=@ClientId AND KtoKo=@AccountNumber AND OpNr=@OpenInvoiceNumber"))
 			{
-				command.AppendStringParameter("AccountNumber", accountNumber);
-				command.AppendStringParameter("OpenInvoiceNumber", openInvoiceNumber);
-				using (DbDataReader reader = command.ExecuteReader())
+				OpHauptsatzItem item;
+				using (DbCommand command = CreateCommand("SELECT * FROM KHKOpHauptsatz WHERE Mandant=@ClientId AND KtoKo=@AccountNumber AND OpNr=@OpenInvoiceNumber"))
 				{
-					if (!reader.Read())
+					command.AppendStringParameter("AccountNumber", accountNumber);
+					command.AppendStringParameter("OpenInvoiceNumber", openInvoiceNumber);
+					using (DbDataReader reader = command.ExecuteReader())
 					{
-						return null;
-					}
+						if (!reader.Read())
+						{
+							return null;
+						}
 
-					return new OpHauptsatzItem
-					{
-						OpNr = reader.GetString("OpNr"),
-						KtoKo = reader.GetString("KtoKo"),
-						OpDatumValue = reader.GetNullableDateTime("OpDatum") ?? DateTime.MinValue,
-						ZahlungskondValue = reader.GetNullableString("Zahlungskond")
-					};
+						// The nullable members keep NULL, their ...Value counterparts read it as the default.
+						item = new OpHauptsatzItem
+						{
+							OpNr = reader.GetString("OpNr"),
+							KtoKo = reader.GetString("KtoKo"),
+							IstAnzahlung = (reader.GetNullableInt16("IstAnzahlung") ?? 0) != 0,
+							OpDatumValue = reader.GetNullableDateTime("OpDatum") ?? DateTime.MinValue,
+							FaelligkeitValue = reader.GetNullableDateTime("Faelligkeit") ?? DateTime.MinValue,
+							SkontoFaelligkeit1 = reader.GetNullableDateTime("SkontoFaelligkeit1"),
+							SkontoFaelligkeit2 = reader.GetNullableDateTime("SkontoFaelligkeit2"),
+							ZahlungskondValue = reader.GetNullableString("Zahlungskond"),
+							InkassoartValue = reader.GetNullableString("Inkassoart"),
+							NettobedingungValue = reader.GetNullableInt16("Nettobedingung") ?? 0,
+							Skontobedingung1Value = reader.GetNullableInt16("Skontobedingung1") ?? 0,
+							Skontobedingung2Value = reader.GetNullableInt16("Skontobedingung2") ?? 0,
+							Skontoprozent1 = reader.GetNullableDecimal("Skontoprozent1"),
+							Skontoprozent2 = reader.GetNullableDecimal("Skontoprozent2"),
+							Steuercode = reader.GetNullableInt16("Steuercode"),
+							Mahnstufe = reader.GetNullableInt16("Mahnstufe"),
+							SRechnung = reader.GetNullableDecimal("SRechnung"),
+							SZahlungValue = reader.GetNullableDecimal("SZahlung") ?? 0,
+							SSkontoValue = reader.GetNullableDecimal("SSkonto") ?? 0
+						};
+						item.SkontoFaelligkeit1Value = item.SkontoFaelligkeit1 ?? DateTime.MinValue;
+						item.SkontoFaelligkeit2Value = item.SkontoFaelligkeit2 ?? DateTime.MinValue;
+						item.Skontoprozent1Value = item.Skontoprozent1 ?? 0;
+						item.Skontoprozent2Value = item.Skontoprozent2 ?? 0;
+						item.SRechnungValue = item.SRechnung ?? 0;
+					}
 				}
+
+				// The sub-items of the open item: its payments and other movements.
+				using (DbCommand command = CreateCommand("SELECT IstZahlung, Zahlung FROM KHKOpNebensatz WHERE Mandant=@ClientId AND KtoKo=@AccountNumber AND OpNr=@OpenInvoiceNumber"))
+				{
+					command.AppendStringParameter("AccountNumber", accountNumber);
+					command.AppendStringParameter("OpenInvoiceNumber", openInvoiceNumber);
+					using (DbDataReader reader = command.ExecuteReader())
+					{
+						while (reader.Read())
+						{
+							item.RelatedOpNebensatz.Add(new OpNebensatzItem
+							{
+								IstZahlung = (reader.GetNullableInt16("IstZahlung") ?? 0) != 0,
+								ZahlungValue = reader.GetNullableDecimal("Zahlung") ?? 0
+							});
+						}
+					}
+				}
+
+				return item;
 			}
 		}
 
