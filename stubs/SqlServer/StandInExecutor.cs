@@ -140,7 +140,7 @@ namespace SqlServerStandIn
             }
             if (head == "INSERT" || head == "UPDATE" || head == "DELETE")
             {
-                int o = FindTop(toks, 1, "OUTPUT");
+                int o = TSqlRewriter.FindTop(toks, 1, "OUTPUT");
                 if (o > 0) { ExecOutput(toks, o, head); return; }
             }
             List<string> assignVars = null;
@@ -148,7 +148,7 @@ namespace SqlServerStandIn
             if (head == "SELECT") toks = AnalyzeSelect(toks, out assignVars, out forced);
             var sql = TSqlRewriter.Rewrite(toks, out bool catalog);
             if (catalog) StandInCatalog.Refresh(Inner);
-            if (head == "SELECT" || head == "WITH" || head == "VALUES" || FindTop(sql, 0, "RETURNING") >= 0)
+            if (head == "SELECT" || head == "WITH" || head == "VALUES" || TSqlRewriter.FindTop(sql, 0, "RETURNING") >= 0)
             {
                 var rs = RunQuery(sql, forced);
                 _rowCount = rs.Rows.Count;
@@ -270,7 +270,7 @@ namespace SqlServerStandIn
                 if (k > 0) outList.Add(Tok.S(","));
                 outList.AddRange(it);
                 var expr = it;
-                int asIdx = FindTop(it, 0, "AS");
+                int asIdx = TSqlRewriter.FindTop(it, 0, "AS");
                 if (asIdx > 0) expr = it.Take(asIdx).ToList();
                 else if (it.Count > 1 && it[it.Count - 1].IsName && !it[it.Count - 2].IsSym(".") && !it[it.Count - 1].IsWord("END")) expr = it.Take(it.Count - 1).ToList();
                 forced[k] = ForcedType(expr);
@@ -376,18 +376,6 @@ namespace SqlServerStandIn
             foreach (var ov in outVars)
                 if (outputs.TryGetValue(ov.Key, out var v)) Assign(ov.Var, v);
             if (retVar != null) Assign(retVar, ret);
-        }
-
-        private static int FindTop(List<Tok> t, int from, string word)
-        {
-            int depth = 0;
-            for (int i = from; i < t.Count; i++)
-            {
-                if (t[i].IsSym("(")) depth++;
-                else if (t[i].IsSym(")")) depth--;
-                else if (depth == 0 && t[i].IsWord(word)) return i;
-            }
-            return -1;
         }
 
         private object EvalScalar(List<Tok> expr)

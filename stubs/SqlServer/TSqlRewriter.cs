@@ -316,7 +316,8 @@ namespace SqlServerStandIn
             return -1;
         }
 
-        private static int FindTop(List<Tok> t, int from, string word)
+        /// <summary>The index of <paramref name="word"/> outside parentheses from <paramref name="from"/> on; -1 when missing.</summary>
+        internal static int FindTop(List<Tok> t, int from, string word)
         {
             int depth = 0;
             for (int i = from; i < t.Count; i++)
