@@ -36,35 +36,29 @@ namespace jalteza.Tests.Jobs
         /// <summary>Runs a parameterised statement; parameters are given as name/value pairs.</summary>
         public int Exec(string sql, params object[] nameValues)
         {
-            using (var cmd = Connection.CreateCommand())
-            {
-                cmd.CommandText = sql;
-                for (var i = 0; i < nameValues.Length; i += 2)
-                {
-                    var p = cmd.CreateParameter();
-                    p.ParameterName = (string)nameValues[i];
-                    p.Value = nameValues[i + 1] ?? DBNull.Value;
-                    cmd.Parameters.Add(p);
-                }
+            using (var cmd = Command(sql, nameValues))
                 return cmd.ExecuteNonQuery();
-            }
         }
 
         /// <summary>Reads one value.</summary>
         public object Scalar(string sql, params object[] nameValues)
         {
-            using (var cmd = Connection.CreateCommand())
-            {
-                cmd.CommandText = sql;
-                for (var i = 0; i < nameValues.Length; i += 2)
-                {
-                    var p = cmd.CreateParameter();
-                    p.ParameterName = (string)nameValues[i];
-                    p.Value = nameValues[i + 1] ?? DBNull.Value;
-                    cmd.Parameters.Add(p);
-                }
+            using (var cmd = Command(sql, nameValues))
                 return cmd.ExecuteScalar();
+        }
+
+        private System.Data.Common.DbCommand Command(string sql, object[] nameValues)
+        {
+            var cmd = Connection.CreateCommand();
+            cmd.CommandText = sql;
+            for (var i = 0; i < nameValues.Length; i += 2)
+            {
+                var p = cmd.CreateParameter();
+                p.ParameterName = (string)nameValues[i];
+                p.Value = nameValues[i + 1] ?? DBNull.Value;
+                cmd.Parameters.Add(p);
             }
+            return cmd;
         }
 
         public void Dispose()

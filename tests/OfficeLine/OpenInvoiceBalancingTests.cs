@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using jalteza.Common;
-using jalteza.Common.Composition;
 using jalteza.OfficeLine.Common;
 using jalteza.OfficeLine.Common.Financial;
-using SqlServerStandIn;
 using Xunit;
 
 namespace jalteza.Tests.OfficeLine
@@ -15,30 +12,20 @@ namespace jalteza.Tests.OfficeLine
         [Fact]
         public void ZeroBalanceAccountIsOffsetAndOthersStayOpen()
         {
-            IocFactory.TestAssemblyPath = Path.GetDirectoryName(new Uri(typeof(OpenInvoiceBalancingTests).Assembly.CodeBase).LocalPath);
-            string file = Path.Combine(Path.GetTempPath(), "balancing-" + Guid.NewGuid().ToString("N") + ".db");
-            try
+            using (var db = new ErpDb(3))
             {
-                using (StandInConnection connection = StandInDatabase.Create(file))
-                {
-                    // Account D1: invoice 100, payment 97, discount 3 (balance 0); account D2: invoice only.
-                    connection.ExecuteScript(
-                        "INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Journal, OpDatum, SRechnung, SZahlung, SSkonto) VALUES " +
+                // Account D1: invoice 100, payment 97, discount 3 (balance 0); account D2: invoice only.
+                db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Journal, OpDatum, SRechnung, SZahlung, SSkonto) VALUES " +
                         "(3, 'R1', 'D1', 'D', 'EUR', 1, 1, '2026-11-02', 100, 0, 0), (3, 'Z1', 'D1', 'D', 'EUR', 1, 1, '2026-11-20', 0, 97, 3), " +
                         "(3, 'R2', 'D2', 'D', 'EUR', 2, 1, '2026-11-03', 50, 0, 0)");
-                    using (var context = new OfficeLineClientContext(new Sagede.OfficeLine.Engine.Mandant(3, "tester", connection), Modules.LBReweBasis, "test"))
-                    {
-                        var balancing = context.IocContainer.Resolve<IOpenInvoiceBalancing>();
+                using (var context = new OfficeLineClientContext(db.Client, Modules.LBReweBasis, "test"))
+                {
+                    var balancing = context.IocContainer.Resolve<IOpenInvoiceBalancing>();
 
-                        Assert.Equal(1, balancing.HandleOpenInvoicesWithZeroBalance(new DateTime(2026, 12, 1), 1, "AUSGL-1", "Ausgleich"));
-                        Assert.Equal(0, context.DataContext.LookupInt32("COUNT(*)", "KHKOpHauptsatz", "KtoKo = 'D1' AND IstAusgebucht = 0"));
-                        Assert.Equal(1, context.DataContext.LookupInt32("COUNT(*)", "KHKOpHauptsatz", "KtoKo = 'D2' AND IstAusgebucht = 0"));
-                    }
+                    Assert.Equal(1, balancing.HandleOpenInvoicesWithZeroBalance(new DateTime(2026, 12, 1), 1, "AUSGL-1", "Ausgleich"));
+                    Assert.Equal(0, context.DataContext.LookupInt32("COUNT(*)", "KHKOpHauptsatz", "KtoKo = 'D1' AND IstAusgebucht = 0"));
+                    Assert.Equal(1, context.DataContext.LookupInt32("COUNT(*)", "KHKOpHauptsatz", "KtoKo = 'D2' AND IstAusgebucht = 0"));
                 }
-            }
-            finally
-            {
-                File.Delete(file);
             }
         }
     }
