@@ -24,7 +24,7 @@ namespace jalteza.Common.Data.Generic
             ExpressionType.GreaterThan, ExpressionType.GreaterThanOrEqual
         };
 
-        private readonly List<MethodInfo> _extensionMethods;
+        private readonly List<(MethodInfo Method, ParserExtensionMethodAttribute Attribute)> _extensionMethods;
 
         /// <summary>
         /// Initializes the parser and collects the extension methods of the derived class.
@@ -34,10 +34,9 @@ namespace jalteza.Common.Data.Generic
             EntityMetadataRepository = entityMetadataRepository;
             _extensionMethods = GetType()
                 .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Select(m => new { Method = m, Attribute = m.GetCustomAttribute<ParserExtensionMethodAttribute>(true) })
+                .Select(m => (Method: m, Attribute: m.GetCustomAttribute<ParserExtensionMethodAttribute>(true)))
                 .Where(m => m.Attribute != null)
                 .OrderBy(m => m.Attribute.Order)
-                .Select(m => m.Method)
                 .ToList();
         }
 
@@ -86,7 +85,7 @@ namespace jalteza.Common.Data.Generic
         protected string ParseExpression(Expression expression, ExpressionMetaData expressionMetadata,
             ICollection<ParameterExpression> parameterExpressions, EntityMetadata entityMetadata)
         {
-            foreach (var method in _extensionMethods.Where(m => m.GetCustomAttribute<ParserExtensionMethodAttribute>(true).ExpressionType.IsInstanceOfType(expression)))
+            foreach (var method in _extensionMethods.Where(m => m.Attribute.ExpressionType.IsInstanceOfType(expression)).Select(m => m.Method))
             {
                 var arguments = new object[] { expression, expressionMetadata, parameterExpressions, entityMetadata };
                 if (method.Invoke(this, arguments) is string result)
