@@ -116,13 +116,10 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 {
                     // A position on an existing open item is a payment on it (with its discount);
                     // any other position opens a new item.
-                    if (db.Execute("UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND KtoKo = @p4",
-                            op.Betrag, op.SkontoBetrag, mandant.Id, op.OPNummer, op.KontokorrentNummer) > 0)
+                    if (op.KontokorrentNummer != null && op.PostToOpenItem(db, mandant.Id) > 0)
                     {
                         db.Execute("INSERT INTO KHKOpNebensatz (Mandant, OpNr, KtoKo, IstZahlung, Zahlung) VALUES (@p0, @p1, @p2, -1, @p3)",
                             mandant.Id, op.OPNummer, op.KontokorrentNummer, op.Betrag);
-                        db.Execute("UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND KtoKo = @p2 AND SRechnung - SZahlung - SSkonto = 0",
-                            mandant.Id, op.OPNummer, op.KontokorrentNummer);
                         continue;
                     }
 
@@ -206,6 +203,21 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
         public short SteuerCode { get; set; }
         public short Mahnstufe { get; set; }
         public string Memo { get; set; }
+
+        /// <summary>
+        /// Adds the amount and discount to the open item (of any account when none is set) and
+        /// settles it once its open balance is zero; the number of items found.
+        /// </summary>
+        internal int PostToOpenItem(Sagede.OfficeLine.Data.StandInConnection db, short mandant)
+        {
+            var found = db.Execute(
+                "UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND (@p4 IS NULL OR KtoKo = @p4)",
+                Betrag, SkontoBetrag, mandant, OPNummer, KontokorrentNummer);
+            db.Execute(
+                "UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND (@p2 IS NULL OR KtoKo = @p2) AND SRechnung - SZahlung - SSkonto = 0",
+                mandant, OPNummer, KontokorrentNummer);
+            return found;
+        }
     }
 
     public class OPPositionCollection : StandInCollection<OPPosition>
@@ -257,18 +269,10 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
             {
                 foreach (var op in positions)
                 {
-                    var changed = _mandant.Db.Execute(
-                        "UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND (@p4 IS NULL OR KtoKo = @p4)",
-                        op.Betrag, op.SkontoBetrag, _mandant.Id, op.OPNummer, op.KontokorrentNummer);
-                    if (changed == 0)
+                    if (op.PostToOpenItem(_mandant.Db, _mandant.Id) == 0)
                     {
                         errors.Add($"Open item '{op.OPNummer}' not found.");
                     }
-
-                    // An item whose open balance the offset brought to zero is settled (invoices and payments alike).
-                    _mandant.Db.Execute(
-                        "UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND (@p2 IS NULL OR KtoKo = @p2) AND SRechnung - SZahlung - SSkonto = 0",
-                        _mandant.Id, op.OPNummer, op.KontokorrentNummer);
                 }
                 if (errors.Count > 0)
                 {
