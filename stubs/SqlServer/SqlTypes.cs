@@ -23,6 +23,8 @@ namespace SqlServerStandIn
             var s = declared.Trim().ToLowerInvariant();
             int p = s.IndexOf('(');
             if (p >= 0) s = s.Substring(0, p).Trim();
+            p = s.IndexOf(' ');
+            if (p >= 0) s = s.Substring(0, p); // "MONEY REAL": amounts as the stand-in declares them (TSqlRewriter.RewriteCreateTable)
             s = s.Trim('[', ']');
             return s == "integer" ? "int" : s;
         }
@@ -38,6 +40,14 @@ namespace SqlServerStandIn
             for (int i = 0; i < parts.Length; i++)
                 res[i] = parts[i].Trim().Equals("MAX", StringComparison.OrdinalIgnoreCase) ? -1 : int.TryParse(parts[i].Trim(), out var v) ? v : 0;
             return res;
+        }
+
+        /// <summary>Decimal places of a declared MONEY/DECIMAL/NUMERIC type ("DECIMAL(18,4)" → 4, MONEY → 4), -1 for other types.</summary>
+        public static int Scale(string declared)
+        {
+            if (ClrType(declared) != typeof(decimal)) return -1;
+            var args = Args(declared);
+            return args.Length > 1 ? args[1] : Base(declared).EndsWith("money", StringComparison.Ordinal) ? 4 : 0;
         }
 
         /// <summary>True for character types.</summary>

@@ -350,6 +350,9 @@ namespace SqlServerStandIn
         {
             var v = Row[ordinal];
             if (v is DBNull) throw new InvalidCastException("Data is Null. This method or property cannot be called on Null values.");
+            var declared = Current.Declared[ordinal];
+            if (declared != null && declared != typeof(T))
+                throw new InvalidCastException("Unable to cast object of type '" + declared.FullName + "' to type '" + typeof(T).FullName + "'.");
             return v is T t ? t : (T)SqlTypes.ToClr(v, typeof(T));
         }
 

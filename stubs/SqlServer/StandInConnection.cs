@@ -85,7 +85,7 @@ namespace SqlServerStandIn
                 _inner.Open();
                 using (var cmd = _inner.CreateCommand())
                 {
-                    cmd.CommandText = (IsInMemory ? "" : "PRAGMA journal_mode=WAL;") + "PRAGMA busy_timeout=15000; PRAGMA foreign_keys=OFF;";
+                    cmd.CommandText = (IsInMemory ? "" : "PRAGMA journal_mode=WAL;") + "PRAGMA busy_timeout=15000; PRAGMA foreign_keys=ON;";
                     cmd.ExecuteNonQuery();
                 }
             }

@@ -15,6 +15,9 @@ namespace SqlServerStandIn
         public string[] Names;
         public Type[] Types;
         public string[] TypeNames;
+
+        /// <summary>CLR type of each column's declared type (null for expressions): the typed getters check it as SqlDataReader does.</summary>
+        public Type[] Declared;
         public List<object[]> Rows = new List<object[]>();
     }
 
@@ -468,15 +471,18 @@ namespace SqlServerStandIn
             using (var r = cmd.ExecuteReader())
             {
                 int n = r.FieldCount;
-                var rs = new ResultSet { Names = new string[n], Types = new Type[n], TypeNames = new string[n] };
+                var rs = new ResultSet { Names = new string[n], Types = new Type[n], TypeNames = new string[n], Declared = new Type[n] };
                 var declared = new Type[n];
+                var scale = new int[n];
                 for (int i = 0; i < n; i++)
                 {
                     rs.Names[i] = r.GetName(i) ?? "";
                     string decl;
                     try { decl = r.GetDataTypeName(i) ?? ""; } catch (Exception) { decl = ""; }
                     if (decl.Length == 0 && !System.Text.RegularExpressions.Regex.IsMatch(rs.Names[i], @"^[\p{L}_#][\p{L}\p{N}_#$@]*$")) rs.Names[i] = "";
-                    declared[i] = forced != null && i < forced.Length && forced[i] != null ? forced[i] : SqlTypes.ClrType(decl);
+                    rs.Declared[i] = SqlTypes.ClrType(decl);
+                    scale[i] = SqlTypes.Scale(decl);
+                    declared[i] = forced != null && i < forced.Length && forced[i] != null ? forced[i] : rs.Declared[i];
                     rs.TypeNames[i] = decl.Length > 0 ? SqlTypes.Base(decl) : null;
                 }
                 while (r.Read())
@@ -491,6 +497,7 @@ namespace SqlServerStandIn
                             try { v = r.GetString(i); } catch (Exception) { v = DBNull.Value; }
                         }
                         if (declared[i] != null) v = SqlTypes.ToClr(v, declared[i]);
+                        if (v is decimal m && scale[i] >= 0) v = Math.Round(m, scale[i], MidpointRounding.AwayFromZero);
                         else if (v is long l && l >= int.MinValue && l <= int.MaxValue) v = (int)l;
                         else if (v is double d && !double.IsInfinity(d) && !double.IsNaN(d) && Math.Abs(d) < 7.9e27) v = (decimal)d;
                         else if (v is string s && SqlTypes.LooksLikeDate(s) && SqlTypes.TryParseDate(s, out var dt)) v = dt;

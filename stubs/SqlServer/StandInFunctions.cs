@@ -187,6 +187,33 @@ namespace SqlServerStandIn
             public override object Invoke(object[] a) => IsNull(a[0]) ? (object)DBNull.Value : (long)ObjectId(Convert.ToString(a[0], CultureInfo.InvariantCulture));
         }
 
+        /// <summary>SUM as SQL Server adds MONEY/DECIMAL: exactly, in System.Decimal; a sum of integers stays an integer.</summary>
+        [SqliteFunction(Name = "SUM", Arguments = 1, FuncType = FunctionType.Aggregate)]
+        private sealed class Sum : SqliteFunction
+        {
+            private sealed class Total { public decimal Value; public bool IsReal; }
+
+            public override void Step(object[] a, int stepNumber, ref object contextData)
+            {
+                if (IsNull(a[0])) return;
+                var total = (Total)(contextData ?? (contextData = new Total()));
+                total.IsReal |= !(a[0] is long);
+                total.Value += a[0] is double d ? (decimal)d : a[0] is long l ? l
+                    : decimal.TryParse(Convert.ToString(a[0], CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var m) ? m : 0m;
+            }
+
+            public override object Final(object contextData) =>
+                contextData is Total t ? (t.IsReal ? (object)(double)t.Value : (long)t.Value) : DBNull.Value;
+        }
+
+        /// <summary>A REAL value rounded to the money scale (4 places), other values unchanged: the rewriter compares arithmetic over amounts with it.</summary>
+        [SqliteFunction(Name = "sa_money", Arguments = 1, FuncType = FunctionType.Scalar)]
+        private sealed class Money : SqliteFunction
+        {
+            public override object Invoke(object[] a) =>
+                a[0] is double d && Math.Abs(d) < 7.9e27 ? (double)Math.Round((decimal)d, 4, MidpointRounding.AwayFromZero) : a[0];
+        }
+
         /// <summary>The object id the stand-in catalog gives a name ("[dbo].[T]", "dbo.T" and "T" are the same object).</summary>
         public static int ObjectId(string name)
         {

@@ -24,6 +24,10 @@ namespace SqlServerStandIn
             "RETURNING", "OUTPUT", "ESCAPE", "COLLATE", "USING", "NATURAL", "APPLY"
         };
 
+        private static readonly HashSet<string> Comparisons = new HashSet<string> { "=", "<>", "!=", "<", ">", "<=", ">=" };
+
+        private static readonly HashSet<string> Arithmetic = new HashSet<string> { "+", "-", "*", "/" };
+
         private static readonly HashSet<string> StringFunctions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             "sa_left", "sa_right", "substr", "substring", "upper", "lower", "ltrim", "rtrim", "trim", "replace", "replicate", "space", "str"
@@ -94,6 +98,7 @@ namespace SqlServerStandIn
             RewriteTop(t);
             RewriteOffsetFetch(t);
             RewritePlus(t);
+            if (!isDdl) RewriteAmountComparisons(t);
             if (t.Count > 0 && t[0].IsWord("DELETE")) t = RewriteDelete(t);
             else if (t.Count > 0 && t[0].IsWord("UPDATE")) t = RewriteUpdate(t);
             else if (t.Count > 1 && t[0].IsWord("INSERT") && !t[1].IsWord("INTO")) t.Insert(1, Tok.W("INTO"));
@@ -264,6 +269,43 @@ namespace SqlServerStandIn
                     foreach (var pi in pluses) t[pi] = Tok.S("||");
                 i = pluses.Max();
             }
+        }
+
+        /// <summary>
+        /// An arithmetic operand of a comparison ("SUM(a)-SUM(b)=0") is compared at the money scale through sa_money, since SQL Server
+        /// computes MONEY/DECIMAL exactly where SQLite's REAL arithmetic leaves a remainder. The assignments of an UPDATE's SET list stay.
+        /// </summary>
+        private static void RewriteAmountComparisons(List<Tok> t)
+        {
+            var skip = new HashSet<Tok>();
+            int set = t.Count > 0 && t[0].IsWord("UPDATE") ? FindTop(t, 1, "SET") : -1;
+            if (set > 0)
+            {
+                int end = new[] { "FROM", "WHERE", "OUTPUT" }.Select(w => FindTop(t, set, w)).Where(x => x > 0).DefaultIfEmpty(t.Count).Min();
+                foreach (var assignment in TSqlText.SplitCommas(t, set + 1, end)) skip.Add(assignment.FirstOrDefault(x => x.IsSym("=")));
+            }
+            for (int i = 0; i < t.Count; i++)
+            {
+                if (t[i].Kind != TokKind.Sym || !Comparisons.Contains(t[i].Text) || skip.Contains(t[i])) continue;
+                int end = ArithmeticEnd(t, i + 1);
+                if (end > 0) { t.Insert(end + 1, Tok.S(")")); t.InsertRange(i + 1, new[] { Tok.W("sa_money"), Tok.S("(") }); }
+                int start = ArithmeticStart(t, i - 1);
+                if (start >= 0) { t.Insert(i, Tok.S(")")); t.InsertRange(start, new[] { Tok.W("sa_money"), Tok.S("(") }); i += 3; }
+            }
+        }
+
+        private static int ArithmeticEnd(List<Tok> t, int s)
+        {
+            int e = OperandEnd(t, s), operators = 0;
+            while (e >= 0 && e + 2 < t.Count && t[e + 1].Kind == TokKind.Sym && Arithmetic.Contains(t[e + 1].Text) && OperandEnd(t, e + 2) is int next && next >= 0) { e = next; operators++; }
+            return operators > 0 ? e : -1;
+        }
+
+        private static int ArithmeticStart(List<Tok> t, int e)
+        {
+            int s = OperandStart(t, e), operators = 0;
+            while (s >= 2 && t[s - 1].Kind == TokKind.Sym && Arithmetic.Contains(t[s - 1].Text) && OperandStart(t, s - 2) is int previous && previous >= 0) { s = previous; operators++; }
+            return operators > 0 ? s : -1;
         }
 
         private static bool IsStringy(List<Tok> t, int s, int e)
@@ -482,6 +524,8 @@ namespace SqlServerStandIn
                 else
                 {
                     col.AddRange(typeToks);
+                    // amounts are declared "MONEY REAL": SQLite keeps them REAL even when whole, so their aggregates read back as decimal
+                    if (SqlTypes.ClrType(typeName) == typeof(decimal)) col.Insert(2, Tok.W("REAL"));
                     if (!hasCollate && SqlTypes.IsText(typeName)) { rest.Add(Tok.W("COLLATE")); rest.Add(Tok.W("NOCASE")); }
                 }
                 col.AddRange(rest);

@@ -52,12 +52,14 @@ namespace jalteza.Tests.Jobs
                 var key = new InternalReferenceKey();
                 key.Add("Beleg", "4711");
                 repo.UpdateOrInsert(new DataIssue(JobFixture.Client, Modules.None, "Price", key, "Preis") { Description = "no price" });
-                repo.UpdateOrInsert(new DataIssue(JobFixture.Client, Modules.None, "Price", key, "Preis") { Description = "still no price" });
+                repo.UpdateOrInsert(new DataIssue(JobFixture.Client, Modules.None, "Price", key, "Preis") { Description = "still no price", Severity = SeverityType.Warning });
                 var issue = repo.GetAllIssues(Modules.None, key).Single();
                 Assert.Equal("still no price", issue.Description);
                 Assert.Equal(1, issue.UpdateCount);
+                Assert.Equal(SeverityType.Warning, issue.Severity);
                 repo.Delete(JobFixture.Client, Modules.None, key);
                 Assert.Null(repo.GetIssue(Modules.None, "Price", key));
+                Assert.Equal(0, f.Scalar("SELECT COUNT(*) FROM LBSysDataIssuesParts"));
             }
         }
 

@@ -50,11 +50,12 @@ namespace jalteza.Tests.Jobs
                 var info = new ShippingInfo { ClientId = JobFixture.Client, PackageIdentcode = "PKG-1", DocumentId = 7, Shipper = "DHL", Weight = 1.5m, Country = "DE", DailyClosed = true };
                 repo.Save(info);
                 Assert.Equal(2, info.Id);
-                var again = new ShippingInfo { ClientId = JobFixture.Client, PackageIdentcode = "PKG-1", DocumentId = 7, Shipper = "UPS" };
+                var again = new ShippingInfo { ClientId = JobFixture.Client, PackageIdentcode = "PKG-1", DocumentId = 7, Shipper = "UPS", ReturnId = "RT-77" };
                 repo.Save(again);
                 Assert.Equal(info.Id, again.Id);
                 var saved = repo.GetByDocumentId(7).Single();
                 Assert.Equal("UPS", saved.Shipper);
+                Assert.Equal("RT-77", saved.ReturnId);
                 Assert.Equal("PKG-1", repo.Get(info.Id).PackageIdentcode);
             }
         }

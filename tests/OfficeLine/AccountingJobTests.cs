@@ -117,16 +117,16 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKKontokorrent (Mandant, Kto, KtoArt, Adresse) VALUES (@m, 'D10001', 'D', 1)", "@m", ClientId);
             _db.Exec("INSERT INTO KHKVKBelegarten (Kennzeichen, MitFibuUebergabe, FibuUebergabeMode) VALUES ('VFR', -1, 0)");
             _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Belegjahr, Belegnummer, Belegdatum, Rechnungsempfaenger, Referenznummer, Wkz, Bruttobetrag) "
-                     + "VALUES (@m, 1, 'VFR', 2026, 1, @d, 'D10001', 'RE-778', 'EUR', 100)", "@m", ClientId, "@d", DateTime.Now);
-            _db.Exec("INSERT INTO KHKVKBelegeZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@m, 1, 'Z14', 100)", "@m", ClientId);
-            // 2 % discount until 15.03.; the payment of 98 on 12.03. is within the deadline.
+                     + "VALUES (@m, 1, 'VFR', 2026, 1, @d, 'D10001', 'RE-778', 'EUR', 119)", "@m", ClientId, "@d", DateTime.Now);
+            _db.Exec("INSERT INTO KHKVKBelegeZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@m, 1, 'Z14', 119)", "@m", ClientId);
+            // 2 % discount until 15.03.; the payment of 116.62 on 12.03. is within the deadline.
             _db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Zahlungskond, SRechnung, Skontoprozent1, SkontoFaelligkeit1) "
-                     + "VALUES (@m, '2026-1', 'D10001', 'D', 'EUR', 'Z14', 100, 2, @f)", "@m", ClientId, "@f", new DateTime(2026, 3, 15));
+                     + "VALUES (@m, '2026-1', 'D10001', 'D', 'EUR', 'Z14', 119, 2, @f)", "@m", ClientId, "@f", new DateTime(2026, 3, 15));
 
-            Assert.True(new Accounting(_context).Booking("tester", 1, "RE-778", new DateTime(2026, 3, 12), "Zahlungen", "Zahlung", "Memo", 98m, "EUR", "1200", "1590", false));
+            Assert.True(new Accounting(_context).Booking("tester", 1, "RE-778", new DateTime(2026, 3, 12), "Zahlungen", "Zahlung", "Memo", 116.62m, "EUR", "1200", "1590", false));
 
             const string item = " FROM KHKOpHauptsatz WHERE Mandant = @m AND OpNr = '2026-1'";
-            Assert.Equal(2m, Convert.ToDecimal(_db.Scalar("SELECT SSkonto" + item, "@m", ClientId)));
+            Assert.Equal(2.38m, Convert.ToDecimal(_db.Scalar("SELECT SSkonto" + item, "@m", ClientId)));
             Assert.Equal(-1, Convert.ToInt32(_db.Scalar("SELECT IstAusgebucht" + item, "@m", ClientId)));
         }
 

@@ -14,9 +14,9 @@ namespace jalteza.Tests.OfficeLine
         {
             using (var db = new ErpDb(3))
             {
-                // Account D1: invoice 100, payment 97, discount 3 (balance 0); account D2: invoice only.
+                // Account D1: invoice 119.00, payment 116.62, discount 2.38 (balance exactly 0); account D2: invoice only.
                 db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Journal, OpDatum, SRechnung, SZahlung, SSkonto) VALUES " +
-                        "(3, 'R1', 'D1', 'D', 'EUR', 1, 1, '2026-11-02', 100, 0, 0), (3, 'Z1', 'D1', 'D', 'EUR', 1, 1, '2026-11-20', 0, 97, 3), " +
+                        "(3, 'R1', 'D1', 'D', 'EUR', 1, 1, '2026-11-02', 119.00, 0, 0), (3, 'Z1', 'D1', 'D', 'EUR', 1, 1, '2026-11-20', 0, 116.62, 2.38), " +
                         "(3, 'R2', 'D2', 'D', 'EUR', 2, 1, '2026-11-03', 50, 0, 0)");
                 using (var context = new OfficeLineClientContext(db.Client, Modules.LBReweBasis, "test"))
                 {
