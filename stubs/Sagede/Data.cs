@@ -6,6 +6,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Sagede.OfficeLine.Data.Entities.Main;
 
 namespace Sagede.OfficeLine.Data
@@ -366,13 +367,20 @@ namespace Sagede.OfficeLine.Data
         internal static object[] KeyValues(object item, string[] keys) =>
             keys.Select(k => ToDb(Mapped(item.GetType()).First(p => p.Name == k).GetValue(item))).ToArray();
 
+        /// <summary>Saves the stored (auto-implemented) properties of an entity; computed ones such as aliases are left out.</summary>
         internal void Save(string table, object item, string[] keys, bool insert) =>
-            Save(table, Mapped(item.GetType()).Where(p => p.CanRead).ToDictionary(p => p.Name, p => p.GetValue(item), StringComparer.OrdinalIgnoreCase), keys, insert);
+            Save(table, Mapped(item.GetType()).Where(p => p.GetMethod?.IsDefined(typeof(CompilerGeneratedAttribute), false) == true)
+                .ToDictionary(p => p.Name, p => p.GetValue(item), StringComparer.OrdinalIgnoreCase), keys, insert);
 
+        /// <summary>
+        /// Inserts or updates a row. A value without a column is left out while unset (null or the type's default); a set one
+        /// goes into the statement, so that the database rejects it and the gap shows.
+        /// </summary>
         internal void Save(string table, IDictionary<string, object> values, string[] keys, bool insert)
         {
             var columns = Columns(table);
-            var names = values.Keys.Where(columns.Contains).ToList();
+            var names = values.Keys.Where(n => columns.Contains(n) || !(values[n] == null || values[n] is DBNull
+                || (values[n].GetType().IsValueType && values[n].Equals(Activator.CreateInstance(values[n].GetType()))))).ToList();
             if (insert)
             {
                 Execute("INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES ("

@@ -346,9 +346,13 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         }
 
         public decimal? UmrechnungsfaktorVPVK { get; set; }
-        public decimal LetzterEKValue { get; set; }
-        public decimal MittlererEKValue { get; set; }
-        public decimal KalkulatorischerEKValue { get; set; }
+        public decimal LetzterEKValue => LetzterEK ?? 0m;
+        public decimal MittlererEKValue => MittlererEK ?? 0m;
+        public decimal KalkulatorischerEKValue => KalkulatorischerEK ?? 0m;
+
+        internal decimal? LetzterEK { get; set; }
+        internal decimal? MittlererEK { get; set; }
+        internal decimal? KalkulatorischerEK { get; set; }
     }
 
     public class DruckbelegeEntities : EntitySet<DruckbelegeItem>

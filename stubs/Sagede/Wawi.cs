@@ -149,7 +149,12 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
     /// <summary>A sales or purchase document: header in KHKVKBelege/KHKEKBelege, positions, surcharges and payment terms in KHK{VK,EK}BelegePositionen/Zuschlaege/ZKD.</summary>
     public class Beleg : IDisposable
     {
-        private static readonly string[] _headerSkip = { nameof(Handle), nameof(Positionen) };
+        /// <summary>Properties saved under other columns (or derived on load), not under their own names.</summary>
+        private static readonly string[] _headerSkip =
+        {
+            nameof(Handle), nameof(Positionen), nameof(Erfassungsart), nameof(Kennzeichen), nameof(VKA0AdressNummer), nameof(VKRechnungsempfaenger),
+            nameof(BelegnummerFormatiert), nameof(Kontogruppe), nameof(HatBruttopreise),
+        };
         private readonly Sagede.OfficeLine.Engine.Mandant _mandant;
         private short _belegjahr;
         private int _belegnummer;
@@ -356,6 +361,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             _belegnummer = Convert.ToInt32(row.TryGetValue("Belegnummer", out var nummer) ? nummer ?? 0 : 0, CultureInfo.InvariantCulture);
             VKA0AdressNummer = Convert.ToInt32(row.TryGetValue("A0AdressNr", out var adr) ? adr ?? 0 : 0, CultureInfo.InvariantCulture);
             VKRechnungsempfaenger = row.TryGetValue("Rechnungsempfaenger", out var re) ? re as string : null;
+            Kontogruppe = row.TryGetValue("Kundengruppe", out var gruppe) ? gruppe as string : null;
+            HatBruttopreise = row.TryGetValue("Preiskennzeichen", out var brutto) && Convert.ToInt16(brutto ?? 0, CultureInfo.InvariantCulture) != 0;
             Belegart = new Belegart { Kennzeichen = Kennzeichen };
             BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
             foreach (var field in UserProperties)
@@ -471,6 +478,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 values["Belegart"] = Belegart?.Kennzeichen;
                 values["A0AdressNr"] = VKA0AdressNummer;
                 values["Rechnungsempfaenger"] = VKRechnungsempfaenger;
+                values["Kundengruppe"] = Kontogruppe;
                 values["Preiskennzeichen"] = (short)(HatBruttopreise ? -1 : 0);
                 foreach (var field in UserProperties)
                 {
