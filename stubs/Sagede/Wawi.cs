@@ -533,10 +533,11 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         /// <summary>Sets a different invoice account.</summary>
         public void SetAbweichendesRechnungsKonto(string konto, bool b1, bool b2) => VKRechnungsempfaenger = konto;
 
-        /// <summary>Sets the account and takes over its address.</summary>
+        /// <summary>Sets the account (also as invoice recipient until a different one is set) and takes over its address.</summary>
         public void SetKonto(string konto, bool flag)
         {
             A0Konto = konto;
+            VKRechnungsempfaenger = konto;
             var account = _mandant.Db.Rows("SELECT Adresse, Gruppe, Besteuerung FROM KHKKontokorrent WHERE Mandant = @p0 AND Kto = @p1", _mandant.Id, konto).FirstOrDefault();
             if (account == null)
             {

@@ -2,7 +2,7 @@
 -- and columns the add-on's code uses (docs/sql.md §5.2). Run through the stand-in's T-SQL rewrite.
 CREATE TABLE [dbo].[KHKAdressen] (Mandant SMALLINT NOT NULL, Adresse INT NOT NULL, Anrede VARCHAR(50) NULL, Ansprache VARCHAR(255) NULL, Matchcode VARCHAR(50) NULL,
   Name1 VARCHAR(50) NULL, Name2 VARCHAR(50) NULL, EMail VARCHAR(255) NULL, Homepage VARCHAR(255) NULL, Telefon VARCHAR(50) NULL, Gruppe VARCHAR(10) NULL, Sprache VARCHAR(10) NULL,
-  LieferLand VARCHAR(6) NULL, LieferOrt VARCHAR(50) NULL, LieferPLZ VARCHAR(10) NULL, LieferStrasse VARCHAR(50) NULL, LieferZusatz VARCHAR(50) NULL,
+  LieferLand VARCHAR(6) NULL, LieferOrt VARCHAR(50) NULL, LieferPLZ VARCHAR(24) NULL, LieferStrasse VARCHAR(64) NULL, LieferZusatz VARCHAR(64) NULL,
   PostLand VARCHAR(6) NULL, PostOrt VARCHAR(50) NULL, PostPLZ VARCHAR(10) NULL, PostStrasse VARCHAR(50) NULL, PostZusatz VARCHAR(50) NULL,
   Erstkontakt DATETIME NULL, Mobilfunk VARCHAR(50) NULL, Telefax VARCHAR(50) NULL,
   CONSTRAINT PK_KHKAdressen PRIMARY KEY (Mandant, Adresse))
@@ -10,7 +10,7 @@ GO
 CREATE TABLE [dbo].[KHKAnsprechpartner] (Mandant SMALLINT NOT NULL, Nummer INT NOT NULL, Anrede VARCHAR(50) NULL, EMail VARCHAR(255) NULL, PRIMARY KEY (Mandant, Nummer))
 CREATE TABLE [dbo].[KHKAnsprechpartnerZuordnung] (Mandant SMALLINT NOT NULL, Adresse INT NOT NULL, Ansprechpartner INT NOT NULL, Typ SMALLINT NOT NULL)
 CREATE TABLE [dbo].[KHKArtikel] (Mandant SMALLINT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, Matchcode VARCHAR(50) NULL, Bezeichnung1 VARCHAR(50) NULL, Variante VARCHAR(20) NULL,
-  Steuerklasse SMALLINT NULL, PreiseinheitVK SMALLINT NOT NULL DEFAULT 1, UmrechnungsfaktorVPVK DECIMAL(18,6) NULL, USER_Versandklasse VARCHAR(20) NULL,
+  Steuerklasse SMALLINT NULL, PreiseinheitVK SMALLINT NOT NULL DEFAULT 1, UmrechnungsfaktorVPVK DECIMAL(18,6) NULL, USER_Versandklasse INT NULL,
   PRIMARY KEY (Mandant, Artikelnummer))
 CREATE TABLE [dbo].[KHKArtikelBezeichnung] (Mandant SMALLINT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, Sprache VARCHAR(10) NOT NULL, Bezeichnung1 VARCHAR(50) NULL, Bezeichnung2 VARCHAR(50) NULL,
   PRIMARY KEY (Mandant, Artikelnummer, Sprache))
@@ -28,13 +28,15 @@ CREATE TABLE [dbo].[KHKDruckbelegeKennzeichen] (BelID INT NOT NULL, Druckbeleg S
 CREATE TABLE [dbo].[KHKDruckprozesse2] (TAN INT NOT NULL PRIMARY KEY, Mandant SMALLINT NOT NULL, Typ SMALLINT NULL)
 CREATE TABLE [dbo].[KHKDruckprozesseBelegarten] (Druckprozess INT NOT NULL, Typ SMALLINT NULL, Belegkennzeichen VARCHAR(3) NOT NULL, Standard SMALLINT NOT NULL DEFAULT 0)
 CREATE TABLE [dbo].[KHKDruckprozesseBelegarten2] (DruckprozessTAN INT NOT NULL, Belegkennzeichen VARCHAR(3) NOT NULL, IstStandard SMALLINT NOT NULL DEFAULT 0)
-CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege] (Druckprozess INT NOT NULL, Druckbeleg INT NOT NULL, Typ SMALLINT NULL)
+CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege] (Druckprozess INT NOT NULL, Druckbeleg INT NOT NULL, Typ SMALLINT NULL, Druckindex SMALLINT NOT NULL DEFAULT 0,
+  Warten SMALLINT NOT NULL DEFAULT 0, Exemplare SMALLINT NULL, Druckmodus SMALLINT NOT NULL DEFAULT 0)
 CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege2] (DruckprozessTAN INT NOT NULL, BerichtName VARCHAR(255) NULL, Druckindex INT NOT NULL DEFAULT 0,
-  IstHauptbeleg SMALLINT NOT NULL DEFAULT 0, IstErstesExemplarEinOriginal SMALLINT NOT NULL DEFAULT 0)
+  IstHauptbeleg SMALLINT NOT NULL DEFAULT 0, IstErstesExemplarEinOriginal SMALLINT NOT NULL DEFAULT 0, Warten SMALLINT NOT NULL DEFAULT 0,
+  Exemplare SMALLINT NOT NULL DEFAULT 1, Druckmodus SMALLINT NOT NULL DEFAULT 0, TAN INT NULL)
 CREATE TABLE [dbo].[KHKEKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KEY, Erfassungsart SMALLINT NULL, BezeichnungReport VARCHAR(255) NULL,
   MitFibuUebergabe SMALLINT NOT NULL DEFAULT 0, Gleichgewichtsstatistik SMALLINT NOT NULL DEFAULT 0)
 CREATE TABLE [dbo].[KHKEKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
-  Belegdatum DATETIME NULL, Liefertermin DATETIME NULL, Sprache VARCHAR(10) NULL, SaveStatus SMALLINT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL, StatusBearbeiter VARCHAR(50) NULL, Druckprozess INT NULL,
+  Belegdatum DATETIME NULL, Liefertermin DATETIME NULL, Sprache VARCHAR(10) NULL, SaveStatus INT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL, StatusBearbeiter VARCHAR(128) NULL, Druckprozess INT NULL,
   A0AdressNr INT NULL, Rechnungsempfaenger VARCHAR(20) NULL, Kundengruppe VARCHAR(10) NULL, Referenznummer VARCHAR(50) NULL, Wkz VARCHAR(3) NULL, Bruttobetrag MONEY NULL,
   Preiskennzeichen SMALLINT NULL, HandleReferenzbeleg INT NULL, HauptvorgangsMatchcode VARCHAR(50) NULL, Matchcode VARCHAR(50) NULL,
   A0Anrede VARCHAR(50) NULL, A0Name1 VARCHAR(50) NULL, A0Name2 VARCHAR(50) NULL, A0Zusatz VARCHAR(50) NULL, A0Strasse VARCHAR(50) NULL, A0Postleitzahl VARCHAR(10) NULL, A0Ort VARCHAR(50) NULL, A0Land VARCHAR(6) NULL, A0Konto VARCHAR(20) NULL,
@@ -95,8 +97,8 @@ CREATE TABLE [dbo].[KHKVKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KE
   IstLieferschein SMALLINT NOT NULL DEFAULT 0, IstRechnung SMALLINT NOT NULL DEFAULT 0, IstAuftragsbestaetigung SMALLINT NOT NULL DEFAULT 0, Belegart SMALLINT NULL)
 CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
   Belegdatum DATETIME NULL, A0AdressNr INT NULL, Rechnungsempfaenger VARCHAR(20) NULL, Kundengruppe VARCHAR(10) NULL, Referenznummer VARCHAR(50) NULL, Wkz VARCHAR(3) NULL,
-  Bruttobetrag MONEY NULL, Preiskennzeichen SMALLINT NULL, Sprache VARCHAR(10) NULL, SaveStatus SMALLINT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL,
-  StatusBearbeiter VARCHAR(50) NULL, Druckprozess INT NULL, Liefertermin DATETIME NULL,
+  Bruttobetrag MONEY NULL, Preiskennzeichen SMALLINT NULL, Sprache VARCHAR(10) NULL, SaveStatus INT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL,
+  StatusBearbeiter VARCHAR(128) NULL, Druckprozess INT NULL, Liefertermin DATETIME NULL,
   HandleReferenzbeleg INT NULL, HauptvorgangsMatchcode VARCHAR(50) NULL, Matchcode VARCHAR(50) NULL,
   A0Anrede VARCHAR(50) NULL, A0Name1 VARCHAR(50) NULL, A0Name2 VARCHAR(50) NULL, A0Zusatz VARCHAR(50) NULL, A0Strasse VARCHAR(50) NULL, A0Postleitzahl VARCHAR(10) NULL, A0Ort VARCHAR(50) NULL, A0Land VARCHAR(6) NULL, A0Konto VARCHAR(20) NULL,
   A0AnsprechpartnerHandle INT NULL, A1Anrede VARCHAR(50) NULL, A1Name1 VARCHAR(50) NULL, A1Name2 VARCHAR(50) NULL, A1Zusatz VARCHAR(50) NULL, A1Strasse VARCHAR(50) NULL, A1Postleitzahl VARCHAR(10) NULL, A1Ort VARCHAR(50) NULL, A1Land VARCHAR(6) NULL,
@@ -109,7 +111,10 @@ CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL,
   HatAbsolutrabatt3 SMALLINT NULL, Rabatt3 DECIMAL(9,4) NULL, Rabattbasis3 MONEY NULL, Rabattbetrag3 MONEY NULL, Rabatttext3 VARCHAR(50) NULL,
   Journal SMALLINT NULL, Lieferbedingung VARCHAR(10) NULL, Lieferwoche INT NULL, Memo NVARCHAR(MAX) NULL, Periode INT NULL, Steuerperiode INT NULL, Referenzzeichen VARCHAR(50) NULL,
   Versand VARCHAR(10) NULL, USER_BelegjahrBelegnummer VARCHAR(20) NULL, USER_Bezahlt SMALLINT NULL, USER_Mahnstufe SMALLINT NULL,
-  USER_ModulID INT NULL, USER_Zahlungsreferenz VARCHAR(50) NULL, PRIMARY KEY (Mandant, BelID))
+  USER_ModulID INT NULL, USER_Zahlungsreferenz VARCHAR(50) NULL,
+  USER_MailAuftrag SMALLINT NULL, USER_MailKaufabwicklung SMALLINT NULL, USER_MailTeilzahlung SMALLINT NULL, USER_MailZahlungseingang SMALLINT NULL,
+  USER_MailRechnung SMALLINT NULL, USER_MailVersand SMALLINT NULL, USER_MailRetoure SMALLINT NULL, USER_Kaufabwicklung SMALLINT NULL, USER_Herkunftsland VARCHAR(6) NULL,
+  USER_GrundText NVARCHAR(MAX) NULL, USER_Zahlungsinformation NVARCHAR(255) NULL, PRIMARY KEY (Mandant, BelID))
 CREATE TABLE [dbo].[KHKVKBelegeVorgaenge] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, VorID INT NOT NULL)
 CREATE TABLE [dbo].[KHKVKBelegePositionen] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL,
   Positionstyp SMALLINT NOT NULL DEFAULT 0, Artikelnummer VARCHAR(20) NULL, AuspraegungsHandle INT NOT NULL DEFAULT 0, Bezeichnung1 VARCHAR(50) NULL, Bezeichnung2 VARCHAR(50) NULL,
@@ -130,7 +135,7 @@ CREATE TABLE [dbo].[KHKZahlungskonditionen] (Zahlungskond VARCHAR(10) NOT NULL, 
 CREATE TABLE [dbo].[KHKZuschlagsarten] (Mandant SMALLINT NOT NULL, ZuschlagID INT NOT NULL, Artikelnummer VARCHAR(20) NULL, Bezeichnung VARCHAR(50) NULL,
   Zuschlagsart VARCHAR(20) NULL, Kontocode VARCHAR(20) NULL, Sachkonto VARCHAR(20) NULL, PRIMARY KEY (Mandant, ZuschlagID))
 CREATE TABLE [dbo].[USysPrinters] (Mandant SMALLINT NOT NULL, Bericht VARCHAR(255) NOT NULL, UserName VARCHAR(50) NOT NULL, ComputerName VARCHAR(50) NOT NULL,
-  Drucker VARCHAR(255) NULL, Papierschacht1 INT NULL, Drucker2 VARCHAR(255) NULL, Papierschacht2 INT NULL, Drucker3 VARCHAR(255) NULL, Papierschacht3 INT NULL,
-  RandLinks INT NULL, RandRechts INT NULL, RandOben INT NULL, RandUnten INT NULL, Kopien SMALLINT NULL)
+  Drucker VARCHAR(255) NULL, Papierschacht1 VARCHAR(50) NULL, Drucker2 VARCHAR(255) NULL, Papierschacht2 VARCHAR(50) NULL, Drucker3 VARCHAR(255) NULL,
+  Papierschacht3 VARCHAR(50) NULL, RandLinks DECIMAL(18,4) NULL, RandRechts DECIMAL(18,4) NULL, RandOben DECIMAL(18,4) NULL, RandUnten DECIMAL(18,4) NULL, Kopien SMALLINT NULL)
 CREATE TABLE [dbo].[USysTan] (Mandant SMALLINT NOT NULL, Tabelle VARCHAR(64) NOT NULL, Tan INT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, Tabelle))
 GO

@@ -54,7 +54,7 @@ namespace jalteza.Tests.OfficeLine
         [Fact]
         public void CalculateForDocument_PricesMainClassPerItemPlusSecondaryClassAddition()
         {
-            _db.Exec("INSERT INTO KHKArtikel (Mandant, Artikelnummer, USER_Versandklasse) VALUES (@m, 'A3', '3'), (@m, 'A1', '1')", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKArtikel (Mandant, Artikelnummer, USER_Versandklasse) VALUES (@m, 'A3', 3), (@m, 'A1', 1)", "@m", ClientId);
             const string rates = "INSERT INTO LBVersandklassenZuordnung (Mandant, Versandklasse, Land, Versand, Lieferbedingung, Preis, Zusatzkosten, ZuschlagID, IstStandard) VALUES ";
             _db.Exec(rates + "(@m, '3', 'D', 'DHL', 'STD', 4.90, 1.00, 12, 0), (@m, '3', 'D', 'UPS', 'EXP', 9.90, 2.00, 13, -1), (@m, '3', NULL, 'DHL', 'STD', 99, 9, 14, 0), "
                            + "(@m, '1', 'D', 'DHL', 'STD', 3.00, 0.50, 15, 0)", "@m", ClientId);
