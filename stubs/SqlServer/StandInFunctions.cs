@@ -1,5 +1,6 @@
 // Stands in for Microsoft SQL Server: the T-SQL built-in functions SQLite lacks, registered with
-// Mono.Data.Sqlite (GETDATE, DATEADD, DATEDIFF, CHARINDEX, CHECKSUM, LEN, LEFT, RIGHT, NEWID, T-SQL LIKE, …).
+// Mono.Data.Sqlite (GETDATE, DATEADD, DATEDIFF, CHARINDEX, CHECKSUM, LEN, LEFT, RIGHT, NEWID, T-SQL LIKE, …),
+// and SUM in System.Decimal over SQLite's own.
 using System;
 using System.Collections.Concurrent;
 using System.Globalization;

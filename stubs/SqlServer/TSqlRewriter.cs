@@ -1,6 +1,6 @@
 // Stands in for Microsoft SQL Server: rewrites the T-SQL idioms of one statement into SQL that
 // SQLite understands (hints, TOP, OFFSET/FETCH, ISNULL, '+' concatenation, dbo., catalog names,
-// UPDATE/DELETE joins, DDL types). String literals are never touched.
+// UPDATE/DELETE joins, DDL types, arithmetic compared at the money scale). String literals are never touched.
 using System;
 using System.Collections.Generic;
 using System.Linq;
