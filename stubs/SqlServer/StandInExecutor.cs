@@ -496,8 +496,11 @@ namespace SqlServerStandIn
                         {
                             try { v = r.GetString(i); } catch (Exception) { v = DBNull.Value; }
                         }
-                        if (declared[i] != null) v = SqlTypes.ToClr(v, declared[i]);
-                        if (v is decimal m && scale[i] >= 0) v = Math.Round(m, scale[i], MidpointRounding.AwayFromZero);
+                        if (declared[i] != null)
+                        {
+                            v = SqlTypes.ToClr(v, declared[i]);
+                            if (v is decimal m && scale[i] >= 0) v = Math.Round(m, scale[i], MidpointRounding.AwayFromZero);
+                        }
                         else if (v is long l && l >= int.MinValue && l <= int.MaxValue) v = (int)l;
                         else if (v is double d && !double.IsInfinity(d) && !double.IsNaN(d) && Math.Abs(d) < 7.9e27) v = (decimal)d;
                         else if (v is string s && SqlTypes.LooksLikeDate(s) && SqlTypes.TryParseDate(s, out var dt)) v = dt;
