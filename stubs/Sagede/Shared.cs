@@ -1,9 +1,12 @@
-// Stands in for the ERP SDK (Sagede.OfficeLine.Shared*, Sagede.Shared.*): shared value objects, report catalogue, report viewer.
+// Stands in for the ERP SDK (Sagede.OfficeLine.Shared*, Sagede.Shared.*): shared value objects, report catalogue, report viewer
+// (which prints a blank one-page placeholder PDF: the ERP's report engine is a host part and not rebuilt).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security;
+using System.Text;
 using Sagede.Core.Tools;
 using Sagede.Shared.RealTimeData.Common;
 using Sagede.Shared.RealTimeData.Common.Enumerations;
@@ -288,7 +291,10 @@ namespace Sagede.Shared.RealTimeData.Common
 
 namespace Sagede.Shared.ReportViewerControl
 {
-    /// <summary>Report viewer; there is no report server here, so printing ends with an error.</summary>
+    /// <summary>
+    /// Report viewer; there is no report engine here, so printing writes a blank one-page placeholder PDF
+    /// into the file that the named parameter <c>$StandardPrinter</c> points at (a file URI).
+    /// </summary>
     public class ReportViewerViewModel : IDisposable
     {
         /// <summary>Raised when printing fails.</summary>
@@ -303,15 +309,29 @@ namespace Sagede.Shared.ReportViewerControl
 
         public bool Printing { get; private set; }
 
-        /// <summary>Prints the report set up in the properties.</summary>
-        public void PrintReport() => Fail(ReportName);
+        /// <summary>Prints the report set up in the properties (the placeholder PDF to the standard printer's file).</summary>
+        public void PrintReport()
+        {
+            var printer = ReportNamedParameters?.FirstOrDefault(p => string.Equals(p.Name, "$StandardPrinter", StringComparison.OrdinalIgnoreCase))?.Value;
+            if (string.IsNullOrEmpty(printer))
+            {
+                Fail(ReportName);
+                return;
+            }
 
-        /// <summary>Prints a report from a report server.</summary>
+            File.WriteAllBytes(new Uri(printer).LocalPath, BlankPdf());
+            Printed = true;
+        }
+
+        /// <summary>Prints a report from a report server (at once unless <see cref="WaitForPrintCommand"/> is set).</summary>
         public void PrintReport(string endpoint, string user, SecureString password, string applicationId, string key, NamedParameters namedParameters, string language)
         {
             ReportName = key;
             ReportNamedParameters = namedParameters;
-            Fail(key);
+            if (!WaitForPrintCommand)
+            {
+                PrintReport();
+            }
         }
 
         public void Dispose()
@@ -322,7 +342,26 @@ namespace Sagede.Shared.ReportViewerControl
         {
             Printing = false;
             HasErrors = true;
-            OnError?.Invoke(this, new EventArgs<Exception>(new InvalidOperationException($"No report server is available to print '{report}'.")));
+            OnError?.Invoke(this, new EventArgs<Exception>(new InvalidOperationException($"No standard printer is set to print '{report}'.")));
+        }
+
+        // A minimal valid PDF: catalogue, page tree and one empty A4 page, with the cross-reference table.
+        private static byte[] BlankPdf()
+        {
+            var objects = new[] { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << >> >>" };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (var i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+            }
+
+            var xref = pdf.Length;
+            pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+            offsets.ForEach(offset => pdf.Append($"{offset:D10} 00000 n \n"));
+            pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
         }
     }
 }

@@ -230,18 +230,17 @@ namespace jalteza.Tests.OfficeLine
         }
 
         [Fact]
-        public void ExportByReportName_ReturnsTheFailedExportWithTheCaptionWhenTheReportViewerFails()
+        public void ExportByReportName_ReturnsThePrintedPdfNamedByCaptionAndNumber()
         {
             _db.Exec("INSERT INTO KHKVKBelegarten (Kennzeichen, Erfassungsart, BezeichnungReport) VALUES ('VRE', 0, 'Rechnung')");
             _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Sprache, USER_BelegjahrBelegnummer) VALUES (@m, 4, 'VRE', 'D', '2024-0042')", "@m", ClientId);
             using (var context = Context())
             using (var pdf = context.IocContainer.Resolve<IDocumentPdfExportVk>().Export(4, "rptVKRechnung.P1.L1"))
             {
+                Assert.Null(pdf.Exception);
                 Assert.Equal(4, pdf.DocumentId);
                 Assert.Equal("Rechnung 2024-0042.pdf", pdf.FileName);
-                Assert.True(pdf.HasError);
-                Assert.IsType<InvalidOperationException>(pdf.Exception);
-                Assert.Null(pdf.DocumentFileStream);
+                Assert.StartsWith("%PDF", new System.IO.StreamReader(pdf.DocumentFileStream).ReadToEnd());
                 Assert.Null(pdf.XmlFileName);
             }
         }
