@@ -115,7 +115,8 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 foreach (var op in OPPositionen)
                 {
                     // A position on an existing open item is a payment on it (with its discount);
-                    // any other position opens a new item.
+                    // any other position opens a new item with the payment (the bookings post payments)
+                    // on its payment side, keeping its down-payment flag.
                     if (op.KontokorrentNummer != null && op.PostToOpenItem(db, mandant.Id) > 0)
                     {
                         db.Execute("INSERT INTO KHKOpNebensatz (Mandant, OpNr, KtoKo, IstZahlung, Zahlung) VALUES (@p0, @p1, @p2, -1, @p3)",
@@ -124,10 +125,10 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                     }
 
                     var isDebtor = op.KontoTyp != (short)AccountType.Creditor;
-                    db.Execute("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Belegnummer, Journal, OpDatum, Zahlungskond, SRechnung) "
-                        + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",
+                    db.Execute("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Belegnummer, Journal, OpDatum, Zahlungskond, SZahlung, IstAnzahlung) "
+                        + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)",
                         mandant.Id, op.OPNummer ?? BelegNummer, op.KontokorrentNummer, isDebtor ? "D" : "K", Wkz, AdressHandle, belegnummer, (int)Journal,
-                        op.OPDatum == default(DateTime) ? BelegDatum : op.OPDatum, op.Zahlungskondition.Schluessel, op.Betrag != 0m ? op.Betrag : BuchungsBetrag);
+                        op.OPDatum == default(DateTime) ? BelegDatum : op.OPDatum, op.Zahlungskondition.Schluessel, op.Betrag != 0m ? op.Betrag : BuchungsBetrag, (short)(op.IstAnzahlung ? -1 : 0));
                 }
 
                 connection.CommitTransaction();
@@ -206,7 +207,7 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
 
         /// <summary>
         /// Adds the amount and discount to the open item (of any account when none is set) and
-        /// settles it once its open balance is zero; the number of items found.
+        /// settles it once its open balance is zero (to the cent); the number of items found.
         /// </summary>
         internal int PostToOpenItem(Sagede.OfficeLine.Data.StandInConnection db, short mandant)
         {
@@ -214,7 +215,7 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 "UPDATE KHKOpHauptsatz SET SZahlung = SZahlung + @p0, SSkonto = SSkonto + @p1 WHERE Mandant = @p2 AND OpNr = @p3 AND (@p4 IS NULL OR KtoKo = @p4)",
                 Betrag, SkontoBetrag, mandant, OPNummer, KontokorrentNummer);
             db.Execute(
-                "UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND (@p2 IS NULL OR KtoKo = @p2) AND SRechnung - SZahlung - SSkonto = 0",
+                "UPDATE KHKOpHauptsatz SET IstAusgebucht = -1 WHERE Mandant = @p0 AND OpNr = @p1 AND (@p2 IS NULL OR KtoKo = @p2) AND ROUND(SRechnung - SZahlung - SSkonto, 2) = 0",
                 mandant, OPNummer, KontokorrentNummer);
             return found;
         }

@@ -105,22 +105,29 @@ namespace jalteza.Tests.OfficeLine
         }
 
         [Fact]
-        public void CalculatePrepayment_FlagsPaidUnderpaidAndOverpaidOrdersWithinTolerances()
+        public void CalculatePrepayment_FlagsOrdersPaidUnderpaidAndOverpaidByPrepaymentsBookedWithinTolerances()
         {
             _db.SetProperty(367161102, "VK;VK2");   // prepaid payment conditions
             _db.SetProperty(367161108, "2");        // underpayment tolerance
             _db.SetProperty(367161109, "3");        // overpayment tolerance
+            _db.Exec("INSERT INTO KHKSachkonten (Mandant, SaKto, WKz, Aktiv) VALUES (@m, '1200', 'EUR', -1), (@m, '1590', NULL, -1)", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKKontokorrent (Mandant, Kto, KtoArt, Adresse) VALUES (@m, 'D10001', 'D', 1)", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKZahlungskonditionen (Zahlungskond, Mandant) VALUES ('VK', @m), ('VK2', @m), ('BAR', @m)", "@m", ClientId);
             // Order id, price flag (0 = net, tolerance not applied without a tax-free addition), payment.
             var orders = new[] { (1, 1, 98m), (2, 1, 97m), (3, 1, 104m), (4, 0, 99m) };
+            using (var context = new OfficeLineClientContext(_db.Client, Modules.LBReweBasis, "test"))
             foreach (var (id, priceFlag, paid) in orders)
             {
-                var op = "OP" + id;
+                var op = "2026-" + id;
                 _db.Exec("INSERT INTO KHKVKVorgaenge (Mandant, VorID, GGErfuellt) VALUES (@m, @id, 0)", "@m", ClientId, "@id", id);
                 _db.Exec("INSERT INTO KHKVKBelegeVorgaenge (Mandant, BelID, VorID) VALUES (@m, @id, @id)", "@m", ClientId, "@id", id);
-                _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Rechnungsempfaenger, Wkz, Bruttobetrag, Preiskennzeichen, SaveStatus, USER_BelegjahrBelegnummer) VALUES (@m, @id, 'D10001', 'EUR', 100, @pk, 2, @op)",
-                    "@m", ClientId, "@id", id, "@pk", (short)priceFlag, "@op", op);
+                _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Belegjahr, Belegnummer, Rechnungsempfaenger, Wkz, Bruttobetrag, Preiskennzeichen, SaveStatus, USER_BelegjahrBelegnummer) "
+                    + "VALUES (@m, @id, 'VVA', 2026, @id, 'D10001', 'EUR', 100, @pk, 2, @op)", "@m", ClientId, "@id", id, "@pk", (short)priceFlag, "@op", op);
                 _db.Exec("INSERT INTO KHKVKBelegeZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@m, @id, 'VK', 60), (@m, @id, 'VK2', 40), (@m, @id, 'BAR', 500)", "@m", ClientId, "@id", id);
-                _db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, SZahlung) VALUES (@m, @op, 'D10001', 'D', 'EUR', @paid)", "@m", ClientId, "@op", op, "@paid", paid);
+                // The prepayment is booked (J51) to the order found by its number, which opens its open item.
+                var search = new BookingAssignmentOptions(paid, "EUR") { SearchForOrderWithBelegnummer = true, BelegnummerSearchTerm = op, UnderpaymentTolerance = 5, OverpaymentTolerance = 5 };
+                Assert.True(new Accounting(context).Booking("tester", 1, op, new DateTime(2026, 3, 12), "Zahlungen", "Anzahlung", "Memo", paid, "EUR", "1200", "1590", true, op, null, search,
+                    jalteza.Common.Accounting.BookToDifferentPeriod.No));
             }
             var utilities = new Interop.Utilities();
             utilities.Initialize(_db.Mandant);
