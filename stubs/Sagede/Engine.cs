@@ -429,7 +429,7 @@ namespace Sagede.OfficeLine.Engine
         public bool TeilnahmeKostenrechnung { get; set; }
     }
 
-    /// <summary>Accounts: KHKKontokorrent (customers/suppliers) and KHKSachkonten (ledger).</summary>
+    /// <summary>Accounts: KHKKontokorrent (customers/suppliers) and KHKSachkonten (ledger, with tax code and cost accounting).</summary>
     public class KontenManager
     {
         private readonly StandInConnection _connection;
@@ -460,12 +460,17 @@ namespace Sagede.OfficeLine.Engine
                 return konto;
             }
 
-            if (_connection.Value(0, "SELECT COUNT(*) FROM KHKSachkonten WHERE Mandant = @p0 AND SaKto = @p1", _mandant, kontonummer) > 0)
+            var ledger = _connection.Rows("SELECT Steuercode, Kostenstelle, Kostentraeger, TeilnahmeKostenrechnung FROM KHKSachkonten WHERE Mandant = @p0 AND SaKto = @p1", _mandant, kontonummer).FirstOrDefault();
+            return ledger == null ? null : new Konto
             {
-                return new Konto { Kontonummer = kontonummer, Art = "S", Typ = kontoTyp };
-            }
-
-            return null;
+                Kontonummer = kontonummer,
+                Art = "S",
+                Typ = kontoTyp,
+                Steuercode = Convert.ToInt16(ledger["Steuercode"] ?? 0, CultureInfo.InvariantCulture),
+                Kostenstelle = ledger["Kostenstelle"] as string,
+                Kostentraeger = ledger["Kostentraeger"] as string,
+                TeilnahmeKostenrechnung = Convert.ToInt32(ledger["TeilnahmeKostenrechnung"] ?? 0, CultureInfo.InvariantCulture) != 0,
+            };
         }
     }
 

@@ -107,10 +107,12 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
             connection.BeginTransaction();
             try
             {
-                const string insert = "INSERT INTO KHKBuchungsjournal (Mandant, Journal, Periode, Buchungsdatum, Belegnummer, KtoArt, Kto, GegenKto, SollHaben, Betrag, Buchungstext) "
-                    + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)";
-                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText);
-                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText);
+                // The tax part goes with the side that the booking marks as its tax position (credit unless debit is marked).
+                var taxDebit = (Attribut & (1 << (int)Transaktion.BuchungsMimik.IstSollSteuerposition)) != 0;
+                const string insert = "INSERT INTO KHKBuchungsjournal (Mandant, Journal, Periode, Buchungsdatum, Belegnummer, KtoArt, Kto, GegenKto, SollHaben, Betrag, Buchungstext, Steuercode, Steuerbetrag) "
+                    + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)";
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText, SteuerCode, taxDebit ? SteuerBetrag : 0m);
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText, SteuerCode, taxDebit ? 0m : SteuerBetrag);
                 var id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
                 foreach (var op in OPPositionen)
                 {
