@@ -297,6 +297,24 @@ namespace Sagede.OfficeLine.Data
             return columns;
         }
 
+        /// <summary>The next number of a counter of the client, drawn as the ERP does through its procedure spSysTan.</summary>
+        internal int NextTan(string counter, short mandant)
+        {
+            using (var command = Command("spSysTan"))
+            {
+                command.CommandType = CommandType.StoredProcedure;
+                AddParameter(command, "@Table", counter);
+                AddParameter(command, "@Mandant", mandant);
+                AddParameter(command, "@Increment", 1);
+                var tan = command.CreateParameter();
+                tan.ParameterName = "@Tan";
+                tan.Direction = ParameterDirection.Output;
+                command.Parameters.Add(tan);
+                command.ExecuteNonQuery();
+                return Convert.ToInt32(tan.Value, CultureInfo.InvariantCulture);
+            }
+        }
+
         internal int NextId(string table, string column, short mandant)
         {
             var where = Columns(table).Contains("Mandant") ? " WHERE Mandant = @p0" : string.Empty;

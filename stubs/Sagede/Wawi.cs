@@ -355,6 +355,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             _belegjahr = Convert.ToInt16(row.TryGetValue("Belegjahr", out var jahr) ? jahr ?? 0 : 0, CultureInfo.InvariantCulture);
             _belegnummer = Convert.ToInt32(row.TryGetValue("Belegnummer", out var nummer) ? nummer ?? 0 : 0, CultureInfo.InvariantCulture);
             VKA0AdressNummer = Convert.ToInt32(row.TryGetValue("A0AdressNr", out var adr) ? adr ?? 0 : 0, CultureInfo.InvariantCulture);
+            VorgangsHandle = Convert.ToInt32(row["VorID"] ?? 0, CultureInfo.InvariantCulture);
             VKRechnungsempfaenger = row.TryGetValue("Rechnungsempfaenger", out var re) ? re as string : null;
             Belegart = new Belegart { Kennzeichen = Kennzeichen };
             BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
@@ -385,6 +386,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 {
                     var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
+                    position.VorgangspositionsHandleNew = Convert.ToInt32(r["VorPosID"] ?? 0, CultureInfo.InvariantCulture);
                     return position;
                 }).ToList();
 
@@ -460,6 +462,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                     Handle = db.NextId(Header, "BelID", _mandant.Id);
                     _belegnummer = Convert.ToInt32(db.Scalar("SELECT ISNULL(MAX(Belegnummer), 0) + 1 FROM " + Header + " WHERE Mandant = @p0 AND Belegkennzeichen = @p1 AND Belegjahr = @p2", _mandant.Id, Kennzeichen, _belegjahr), CultureInfo.InvariantCulture);
                     BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
+                    VorgangsHandle = VorgangsHandle == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaenge" : "KHKVKVorgaenge", _mandant.Id) : VorgangsHandle;
                 }
 
                 var values = Simple(GetType()).ToDictionary(p => p.Name, p => p.GetValue(this), StringComparer.OrdinalIgnoreCase);
@@ -470,6 +473,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 values["Belegnummer"] = _belegnummer;
                 values["Belegart"] = Belegart?.Kennzeichen;
                 values["A0AdressNr"] = VKA0AdressNummer;
+                values["VorID"] = VorgangsHandle;
                 values["Rechnungsempfaenger"] = VKRechnungsempfaenger;
                 values["Preiskennzeichen"] = (short)(HatBruttopreise ? -1 : 0);
                 foreach (var field in UserProperties)
@@ -483,10 +487,12 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 foreach (var position in Positionen)
                 {
                     position.Handle = position.Handle == 0 ? db.NextId(Prefix + "Positionen", "BelPosID", _mandant.Id) : position.Handle;
+                    position.VorgangspositionsHandleNew = position.VorgangspositionsHandleNew == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaengePositionen" : "KHKVKVorgaengePositionen", _mandant.Id) : position.VorgangspositionsHandleNew;
                     var pv = Simple(typeof(BelegPosition)).ToDictionary(p => p.Name, p => p.GetValue(position), StringComparer.OrdinalIgnoreCase);
                     pv["Mandant"] = _mandant.Id;
                     pv["BelID"] = Handle;
                     pv["BelPosID"] = position.Handle;
+                    pv["VorPosID"] = position.VorgangspositionsHandleNew;
                     pv["Position"] = ++index;
                     Write(Prefix + "Positionen", pv, true);
                 }

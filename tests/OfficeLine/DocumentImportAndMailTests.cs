@@ -49,6 +49,8 @@ namespace jalteza.Tests.OfficeLine
                 Assert.Equal((long)result.AddressId, Convert.ToInt64(Q(string.Format(header, "A0AdressNr"), "@m", ClientId, "@b", doc)));  // the imported customer's address
                 Assert.Equal(0L, Convert.ToInt64(Q(string.Format(header, "Preiskennzeichen"), "@m", ClientId, "@b", doc)));        // HasNetPrice: no gross prices
                 Assert.Equal("R-4711", Q(string.Format(header, "Referenznummer"), "@m", ClientId, "@b", doc));
+                Assert.NotEqual(0, result.BusinessCaseId);   // a process of its own, stored with the document
+                Assert.Equal((long)result.BusinessCaseId, Convert.ToInt64(Q(string.Format(header, "VorID"), "@m", ClientId, "@b", doc)));
                 Assert.Equal(0L, Convert.ToInt64(Q(string.Format(header, "USER_Bezahlt"), "@m", ClientId, "@b", doc)));
                 Assert.Equal("VK", Q("SELECT Zahlungskond FROM KHKVKBelegeZKD WHERE Mandant = @m AND BelID = @b", "@m", ClientId, "@b", doc));
                 // One position per staged line, in order, with quantity and unit price; the line discount is cleared.
