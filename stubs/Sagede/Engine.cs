@@ -548,21 +548,23 @@ namespace Sagede.OfficeLine.Engine
         public bool IgnoreEmptyTranslation { get; set; }
     }
 
-    /// <summary>Translation service (no translation tables: texts come back unchanged).</summary>
+    /// <summary>Translation service: the texts' translations per language in USysUebersetzungen (Sprache, Text, Uebersetzung) of the global database.</summary>
     public class TranslationService
     {
-        public TranslationService(GenericDevice mainDevice, GenericDevice globalDevice, MultiUserService multiUserService)
-        {
-        }
+        private readonly StandInConnection _connection;
+
+        public TranslationService(GenericDevice mainDevice, GenericDevice globalDevice, MultiUserService multiUserService) => _connection = globalDevice.Connection;
 
         /// <summary>Raised before a text is translated.</summary>
         public event EventHandler<QueryTranslationEventArgs> QueryTranslation;
 
-        /// <summary>Translates a text (returns it unchanged).</summary>
+        /// <summary>Translates a text into a language; the text itself when no translation is stored (or an empty one that is to be ignored).</summary>
         public string GetTranslation(string language, string text)
         {
-            QueryTranslation?.Invoke(this, new QueryTranslationEventArgs());
-            return text;
+            var args = new QueryTranslationEventArgs();
+            QueryTranslation?.Invoke(this, args);
+            var translation = _connection.Value<string>(null, "SELECT Uebersetzung FROM USysUebersetzungen WHERE Sprache = @p0 AND Text = @p1", language, text);
+            return translation == null || (translation.Length == 0 && args.IgnoreEmptyTranslation) ? text : translation;
         }
     }
 

@@ -99,5 +99,6 @@ CREATE TABLE [dbo].[KHKZuschlagsarten] (Mandant SMALLINT NOT NULL, ZuschlagID IN
 CREATE TABLE [dbo].[USysPrinters] (Mandant SMALLINT NOT NULL, Bericht VARCHAR(255) NOT NULL, UserName VARCHAR(50) NOT NULL, ComputerName VARCHAR(50) NOT NULL,
   Drucker VARCHAR(255) NULL, Papierschacht1 INT NULL, Drucker2 VARCHAR(255) NULL, Papierschacht2 INT NULL, Drucker3 VARCHAR(255) NULL, Papierschacht3 INT NULL,
   RandLinks INT NULL, RandRechts INT NULL, RandOben INT NULL, RandUnten INT NULL, Kopien SMALLINT NULL)
+CREATE TABLE [dbo].[USysUebersetzungen] (Sprache VARCHAR(10) NOT NULL, Text NVARCHAR(255) NOT NULL, Uebersetzung NVARCHAR(MAX) NULL, PRIMARY KEY (Sprache, Text))
 CREATE TABLE [dbo].[USysTan] (Mandant SMALLINT NOT NULL, Tabelle VARCHAR(64) NOT NULL, Tan INT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, Tabelle))
 GO

@@ -215,8 +215,9 @@ namespace jalteza.Tests.OfficeLine
         {
             const string labels = "INSERT INTO LBSysSetupEMailBeleguebersicht (Mandant, Sprache, ID, Bezeichnung) VALUES ";
             _db.Exec(labels + "(@m, 'D', 1, 'Pos'), (@m, 'D', 5, 'Zwischensumme'), (@m, 'E', 1, 'Item'), (@m, 'E', 5, '')", "@m", ClientId);
+            _db.Exec("INSERT INTO USysUebersetzungen (Sprache, Text, Uebersetzung) VALUES ('E', 'Stk', 'pcs'), ('F', 'Stk', 'pce')");   // the ERP's translations (J19)
             var document = new Beleg(_db.Client, Erfassungsart.Verkauf) { Sprache = "E", Wkz = "EUR", Bruttobetrag = 90 };
-            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
+            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Mengeneinheit = "Stk", Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
             document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikel, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
 
             string html;
@@ -226,6 +227,7 @@ namespace jalteza.Tests.OfficeLine
             Assert.Contains("<th width=\"5%\" align=\"left\">Item</th>", html);
             Assert.Contains($"<td colspan=\"3\" align=\"right\">Zwischensumme</td><td align=\"right\">{90m:n2} EUR</td>", html);
             Assert.Contains("<td>Tisch</td>", html);
+            Assert.Contains(">2 pcs</td>", html);
             Assert.DoesNotContain("Unsichtbar", html);
         }
 
