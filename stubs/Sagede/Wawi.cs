@@ -33,15 +33,16 @@ namespace Sagede.OfficeLine.Wawi.Tools
         EkFibu = 5,
     }
 
+    /// <summary>Position kinds; the code names one kind by several names (articles, texts), which share one value.</summary>
     public enum Positionstyp
     {
         DefaultPosition = 0,
-        Artikel = 1,
-        Artikelposition = 2,
-        HandelsWare = 3,
+        Artikel = DefaultPosition,
+        Artikelposition = DefaultPosition,
+        HandelsWare = DefaultPosition,
         NichtBestandsgefuehrteHandelsWare = 4,
         Text = 5,
-        Textposition = 6,
+        Textposition = Text,
         Zubehoer = 7,
     }
 

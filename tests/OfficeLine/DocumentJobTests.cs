@@ -218,7 +218,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO USysUebersetzungen (Sprache, Text, Uebersetzung) VALUES ('E', 'Stk', 'pcs'), ('F', 'Stk', 'pce')");   // the ERP's translations (J19)
             var document = new Beleg(_db.Client, Erfassungsart.Verkauf) { Sprache = "E", Wkz = "EUR", Bruttobetrag = 90 };
             document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Mengeneinheit = "Stk", Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
-            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikel, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
+            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Zubehoer, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
 
             string html;
             using (var context = Context())
