@@ -388,6 +388,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                     var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
                     position.VorgangspositionsHandleNew = Convert.ToInt32(r["VorPosID"] ?? 0, CultureInfo.InvariantCulture);
+                    position.RabattBetrag = position.LineDiscount();
                     return position;
                 }).ToList();
 
@@ -400,7 +401,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public void RefreshMehrwertsteuer(bool flag)
         {
             Steuern = new BelegSteuerCollection();
-            var bases = Positionen.Select(p => new { p.Steuercode, Betrag = p.Gesamtpreis })
+            var bases = Positionen.Select(p => new { p.Steuercode, Betrag = p.Gesamtpreis - p.RabattBetrag })
                 .Concat(Zuschlaege.Select(z => new { z.Steuercode, Betrag = z.Zuschlagsbetrag }))
                 .GroupBy(x => x.Steuercode);
             decimal net = 0m, tax = 0m;
@@ -713,17 +714,21 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public int VorgangspositionsHandleNew { get; set; }
         public VorgangspositionsReferenzCollection VorgangspositionsReferenzen { get; } = new VorgangspositionsReferenzCollection();
 
-        /// <summary>Prices the position: quantity × unit price ÷ price unit, less discount.</summary>
+        /// <summary>
+        /// Prices the position: quantity × unit price ÷ price unit is <see cref="Gesamtpreis"/> (before the line discount),
+        /// the line discount is <see cref="RabattBetrag"/>, the internal amounts are net of it.
+        /// </summary>
         public void Calculate()
         {
-            var brutto = Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit);
-            RabattBetrag = Math.Round(brutto * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
-            Gesamtpreis = Math.Round(brutto, 2, MidpointRounding.AwayFromZero) - RabattBetrag;
-            GesamtpreisIntern = Gesamtpreis;
-            GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? Gesamtpreis : Math.Round(Gesamtpreis / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
+            Gesamtpreis = Math.Round(Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit), 2, MidpointRounding.AwayFromZero);
+            RabattBetrag = LineDiscount();
+            GesamtpreisIntern = Gesamtpreis - RabattBetrag;
+            GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? GesamtpreisIntern : Math.Round(GesamtpreisIntern / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
             var satz = _beleg.Mandant.UmsatzsteuerManager.GetUmsatzsteuer(Steuercode, _beleg.Wkz).GetSteuersatz(_beleg.Steuerperiode);
-            GesamtpreisInternBrutto = _beleg.HatBruttopreise ? Gesamtpreis : Math.Round(Gesamtpreis * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
+            GesamtpreisInternBrutto = _beleg.HatBruttopreise ? GesamtpreisIntern : Math.Round(GesamtpreisIntern * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
         }
+
+        internal decimal LineDiscount() => Math.Round(Gesamtpreis * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
 
         /// <summary>Starts the position as a type.</summary>
         public void Initialize(Positionstyp positionstyp)
