@@ -33,15 +33,16 @@ namespace Sagede.OfficeLine.Wawi.Tools
         EkFibu = 5,
     }
 
+    /// <summary>Position kinds; the code names one kind by several names (articles, texts), which share one value.</summary>
     public enum Positionstyp
     {
         DefaultPosition = 0,
-        Artikel = 1,
-        Artikelposition = 2,
-        HandelsWare = 3,
+        Artikel = DefaultPosition,
+        Artikelposition = DefaultPosition,
+        HandelsWare = DefaultPosition,
         NichtBestandsgefuehrteHandelsWare = 4,
         Text = 5,
-        Textposition = 6,
+        Textposition = Text,
         Zubehoer = 7,
     }
 
@@ -153,7 +154,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         private static readonly string[] _headerSkip =
         {
             nameof(Handle), nameof(Positionen), nameof(Erfassungsart), nameof(Kennzeichen), nameof(VKA0AdressNummer), nameof(VKRechnungsempfaenger),
-            nameof(BelegnummerFormatiert), nameof(Kontogruppe), nameof(HatBruttopreise),
+            nameof(BelegnummerFormatiert), nameof(Kontogruppe), nameof(HatBruttopreise), nameof(VorgangsHandle), nameof(BelegPosition.VorgangspositionsHandleNew),
         };
         private readonly Sagede.OfficeLine.Engine.Mandant _mandant;
         private short _belegjahr;
@@ -360,6 +361,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             _belegjahr = Convert.ToInt16(row.TryGetValue("Belegjahr", out var jahr) ? jahr ?? 0 : 0, CultureInfo.InvariantCulture);
             _belegnummer = Convert.ToInt32(row.TryGetValue("Belegnummer", out var nummer) ? nummer ?? 0 : 0, CultureInfo.InvariantCulture);
             VKA0AdressNummer = Convert.ToInt32(row.TryGetValue("A0AdressNr", out var adr) ? adr ?? 0 : 0, CultureInfo.InvariantCulture);
+            VorgangsHandle = Convert.ToInt32(row["VorID"] ?? 0, CultureInfo.InvariantCulture);
             VKRechnungsempfaenger = row.TryGetValue("Rechnungsempfaenger", out var re) ? re as string : null;
             Kontogruppe = row.TryGetValue("Kundengruppe", out var gruppe) ? gruppe as string : null;
             HatBruttopreise = row.TryGetValue("Preiskennzeichen", out var brutto) && Convert.ToInt16(brutto ?? 0, CultureInfo.InvariantCulture) != 0;
@@ -392,6 +394,8 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 {
                     var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
+                    position.VorgangspositionsHandleNew = Convert.ToInt32(r["VorPosID"] ?? 0, CultureInfo.InvariantCulture);
+                    position.RabattBetrag = position.LineDiscount();
                     return position;
                 }).ToList();
 
@@ -404,7 +408,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public void RefreshMehrwertsteuer(bool flag)
         {
             Steuern = new BelegSteuerCollection();
-            var bases = Positionen.Select(p => new { p.Steuercode, Betrag = p.Gesamtpreis })
+            var bases = Positionen.Select(p => new { p.Steuercode, Betrag = p.Gesamtpreis - p.RabattBetrag })
                 .Concat(Zuschlaege.Select(z => new { z.Steuercode, Betrag = z.Zuschlagsbetrag }))
                 .GroupBy(x => x.Steuercode);
             decimal net = 0m, tax = 0m;
@@ -467,6 +471,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                     Handle = db.NextId(Header, "BelID", _mandant.Id);
                     _belegnummer = Convert.ToInt32(db.Scalar("SELECT ISNULL(MAX(Belegnummer), 0) + 1 FROM " + Header + " WHERE Mandant = @p0 AND Belegkennzeichen = @p1 AND Belegjahr = @p2", _mandant.Id, Kennzeichen, _belegjahr), CultureInfo.InvariantCulture);
                     BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
+                    VorgangsHandle = VorgangsHandle == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaenge" : "KHKVKVorgaenge", _mandant.Id) : VorgangsHandle;
                 }
 
                 var values = Simple(GetType()).ToDictionary(p => p.Name, p => p.GetValue(this), StringComparer.OrdinalIgnoreCase);
@@ -477,6 +482,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 values["Belegnummer"] = _belegnummer;
                 values["Belegart"] = Belegart?.Kennzeichen;
                 values["A0AdressNr"] = VKA0AdressNummer;
+                values["VorID"] = VorgangsHandle;
                 values["Rechnungsempfaenger"] = VKRechnungsempfaenger;
                 values["Kundengruppe"] = Kontogruppe;
                 values["Preiskennzeichen"] = (short)(HatBruttopreise ? -1 : 0);
@@ -491,10 +497,12 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 foreach (var position in Positionen)
                 {
                     position.Handle = position.Handle == 0 ? db.NextId(Prefix + "Positionen", "BelPosID", _mandant.Id) : position.Handle;
+                    position.VorgangspositionsHandleNew = position.VorgangspositionsHandleNew == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaengePositionen" : "KHKVKVorgaengePositionen", _mandant.Id) : position.VorgangspositionsHandleNew;
                     var pv = Simple(typeof(BelegPosition)).ToDictionary(p => p.Name, p => p.GetValue(position), StringComparer.OrdinalIgnoreCase);
                     pv["Mandant"] = _mandant.Id;
                     pv["BelID"] = Handle;
                     pv["BelPosID"] = position.Handle;
+                    pv["VorPosID"] = position.VorgangspositionsHandleNew;
                     pv["Position"] = ++index;
                     Write(Prefix + "Positionen", pv, true);
                 }
@@ -715,17 +723,21 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public int VorgangspositionsHandleNew { get; set; }
         public VorgangspositionsReferenzCollection VorgangspositionsReferenzen { get; } = new VorgangspositionsReferenzCollection();
 
-        /// <summary>Prices the position: quantity × unit price ÷ price unit, less discount.</summary>
+        /// <summary>
+        /// Prices the position: quantity × unit price ÷ price unit is <see cref="Gesamtpreis"/> (before the line discount),
+        /// the line discount is <see cref="RabattBetrag"/>, the internal amounts are net of it.
+        /// </summary>
         public void Calculate()
         {
-            var brutto = Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit);
-            RabattBetrag = Math.Round(brutto * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
-            Gesamtpreis = Math.Round(brutto, 2, MidpointRounding.AwayFromZero) - RabattBetrag;
-            GesamtpreisIntern = Gesamtpreis;
-            GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? Gesamtpreis : Math.Round(Gesamtpreis / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
+            Gesamtpreis = Math.Round(Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit), 2, MidpointRounding.AwayFromZero);
+            RabattBetrag = LineDiscount();
+            GesamtpreisIntern = Gesamtpreis - RabattBetrag;
+            GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? GesamtpreisIntern : Math.Round(GesamtpreisIntern / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
             var satz = _beleg.Mandant.UmsatzsteuerManager.GetUmsatzsteuer(Steuercode, _beleg.Wkz).GetSteuersatz(_beleg.Steuerperiode);
-            GesamtpreisInternBrutto = _beleg.HatBruttopreise ? Gesamtpreis : Math.Round(Gesamtpreis * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
+            GesamtpreisInternBrutto = _beleg.HatBruttopreise ? GesamtpreisIntern : Math.Round(GesamtpreisIntern * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
         }
+
+        internal decimal LineDiscount() => Math.Round(Gesamtpreis * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
 
         /// <summary>Starts the position as a type.</summary>
         public void Initialize(Positionstyp positionstyp)

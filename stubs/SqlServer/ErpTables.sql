@@ -19,7 +19,8 @@ CREATE TABLE [dbo].[KHKArtikelVarianten] (Mandant SMALLINT NOT NULL, Artikelnumm
 CREATE TABLE [dbo].[KHKBuchungserfassungSitzungen] (Mandant SMALLINT NOT NULL, Sitzung INT NOT NULL, Typ SMALLINT NOT NULL, Periode INT NULL, Benutzer VARCHAR(50) NULL,
   Bezeichnung VARCHAR(255) NULL, Buchungsdatum DATETIME NULL, Belegnummer INT NULL, Journal INT NULL, Dialog SMALLINT NULL, Datum DATETIME NULL, PRIMARY KEY (Mandant, Sitzung))
 CREATE TABLE [dbo].[KHKBuchungsjournal] (Mandant SMALLINT NOT NULL, BuchungsID INT IDENTITY(1,1) NOT NULL, Journal INT NULL, Periode INT NULL, Buchungsdatum DATETIME NULL,
-  Belegnummer INT NULL, KtoArt CHAR(1) NOT NULL, Kto VARCHAR(20) NOT NULL, GegenKto VARCHAR(20) NULL, SollHaben CHAR(1) NOT NULL, Betrag MONEY NOT NULL DEFAULT 0, Buchungstext VARCHAR(255) NULL)
+  Belegnummer INT NULL, KtoArt CHAR(1) NOT NULL, Kto VARCHAR(20) NOT NULL, GegenKto VARCHAR(20) NULL, SollHaben CHAR(1) NOT NULL, Betrag MONEY NOT NULL DEFAULT 0, Buchungstext VARCHAR(255) NULL,
+  Steuercode SMALLINT NULL, Steuerbetrag MONEY NOT NULL DEFAULT 0)
 CREATE TABLE [dbo].[KHKBuchungsmatrix] (SollKto VARCHAR(1) NOT NULL, SollArt VARCHAR(1) NOT NULL, HabenKto VARCHAR(1) NOT NULL, HabenArt VARCHAR(1) NOT NULL, Steuervorschlag SMALLINT NULL)
 CREATE TABLE [dbo].[KHKDruckbelege] (Druckbeleg INT NOT NULL PRIMARY KEY, Typ SMALLINT NULL, Bezeichnung VARCHAR(255) NULL, Report VARCHAR(255) NULL, PartnerId VARCHAR(50) NULL, LoesungId VARCHAR(50) NULL)
 CREATE TABLE [dbo].[KHKDruckbelegeKennzeichen] (BelID INT NOT NULL, Druckbeleg SMALLINT NOT NULL, Mandant SMALLINT NOT NULL, Typ SMALLINT NOT NULL, Druckindex SMALLINT NOT NULL,
@@ -35,7 +36,7 @@ CREATE TABLE [dbo].[KHKDruckprozesseDruckbelege2] (DruckprozessTAN INT NOT NULL,
   Exemplare SMALLINT NOT NULL DEFAULT 1, Druckmodus SMALLINT NOT NULL DEFAULT 0, TAN INT NULL)
 CREATE TABLE [dbo].[KHKEKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KEY, Erfassungsart SMALLINT NULL, BezeichnungReport VARCHAR(255) NULL,
   MitFibuUebergabe SMALLINT NOT NULL DEFAULT 0, Gleichgewichtsstatistik SMALLINT NOT NULL DEFAULT 0)
-CREATE TABLE [dbo].[KHKEKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
+CREATE TABLE [dbo].[KHKEKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, VorID INT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
   Belegdatum DATETIME NULL, Liefertermin DATETIME NULL, Sprache VARCHAR(10) NULL, SaveStatus INT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL, StatusBearbeiter VARCHAR(128) NULL, Druckprozess INT NULL,
   A0AdressNr INT NULL, Rechnungsempfaenger VARCHAR(20) NULL, Kundengruppe VARCHAR(10) NULL, Referenznummer VARCHAR(50) NULL, Wkz VARCHAR(3) NULL, Bruttobetrag MONEY NULL,
   Preiskennzeichen SMALLINT NULL, HandleReferenzbeleg INT NULL, HauptvorgangsMatchcode VARCHAR(50) NULL, Matchcode VARCHAR(50) NULL,
@@ -50,7 +51,7 @@ CREATE TABLE [dbo].[KHKEKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL,
   HatAbsolutrabatt3 SMALLINT NULL, Rabatt3 DECIMAL(9,4) NULL, Rabattbasis3 MONEY NULL, Rabattbetrag3 MONEY NULL, Rabatttext3 VARCHAR(50) NULL,
   Journal SMALLINT NULL, Lieferbedingung VARCHAR(10) NULL, Lieferwoche INT NULL, Memo NVARCHAR(MAX) NULL, Periode INT NULL, Steuerperiode INT NULL, Referenzzeichen VARCHAR(50) NULL,
   Versand VARCHAR(10) NULL, USER_BelegjahrBelegnummer VARCHAR(20) NULL, PRIMARY KEY (Mandant, BelID))
-CREATE TABLE [dbo].[KHKEKBelegePositionen] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL,
+CREATE TABLE [dbo].[KHKEKBelegePositionen] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, VorPosID INT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL,
   Positionstyp SMALLINT NOT NULL DEFAULT 0, Artikelnummer VARCHAR(20) NULL, AuspraegungsHandle INT NOT NULL DEFAULT 0, Bezeichnung1 VARCHAR(50) NULL, Bezeichnung2 VARCHAR(50) NULL,
   Langtext NVARCHAR(MAX) NULL, Menge DECIMAL(18,4) NOT NULL DEFAULT 0, Mengeneinheit VARCHAR(10) NULL, Einzelpreis MONEY NOT NULL DEFAULT 0, Preiseinheit INT NOT NULL DEFAULT 1,
   Rabatt DECIMAL(9,4) NOT NULL DEFAULT 0, Gesamtpreis MONEY NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0,
@@ -81,7 +82,8 @@ CREATE TABLE [dbo].[KHKPerioden] (Mandant SMALLINT NOT NULL, Periode INT NOT NUL
 CREATE TABLE [dbo].[KHKPreislisten] (Mandant SMALLINT NOT NULL, ID INT NOT NULL, Bezeichnung VARCHAR(50) NULL, PRIMARY KEY (Mandant, ID))
 CREATE TABLE [dbo].[KHKPreislistenArtikel] (Mandant SMALLINT NOT NULL, ListeID INT NOT NULL, Artikelnummer VARCHAR(20) NOT NULL, AuspraegungID INT NOT NULL DEFAULT 0,
   AbMenge DECIMAL(18,4) NOT NULL DEFAULT 0, Einzelpreis MONEY NULL)
-CREATE TABLE [dbo].[KHKSachkonten] (Mandant SMALLINT NOT NULL, SaKto VARCHAR(20) NOT NULL, WKz VARCHAR(3) NULL, Aktiv SMALLINT NOT NULL DEFAULT -1, PRIMARY KEY (Mandant, SaKto))
+CREATE TABLE [dbo].[KHKSachkonten] (Mandant SMALLINT NOT NULL, SaKto VARCHAR(20) NOT NULL, WKz VARCHAR(3) NULL, Aktiv SMALLINT NOT NULL DEFAULT -1,
+  Steuercode SMALLINT NULL, Kostenstelle VARCHAR(20) NULL, Kostentraeger VARCHAR(20) NULL, TeilnahmeKostenrechnung SMALLINT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, SaKto))
 CREATE TABLE [dbo].[KHKSteuerklassenLaender] (Land VARCHAR(6) NOT NULL, Steuerklasse SMALLINT NOT NULL, SteuercodeLieferung SMALLINT NULL, PRIMARY KEY (Land, Steuerklasse))
 CREATE TABLE [dbo].[KHKSteuertabelle] (Steuercode SMALLINT NOT NULL PRIMARY KEY, Bezeichnung VARCHAR(50) NULL, Steuersatz DECIMAL(9,4) NULL, Steuerberechnung SMALLINT NULL,
   GueltigAb DATETIME NULL, AltBuchenAuf SMALLINT NULL, AltBuchenVariante SMALLINT NULL, ZM SMALLINT NOT NULL DEFAULT 0)
@@ -95,7 +97,7 @@ CREATE TABLE [dbo].[KHKVKBelegarten] (Kennzeichen VARCHAR(3) NOT NULL PRIMARY KE
   MitFibuUebergabe SMALLINT NOT NULL DEFAULT 0, FibuUebergabeMode SMALLINT NOT NULL DEFAULT 0, Gleichgewichtsstatistik SMALLINT NOT NULL DEFAULT 0,
   IstSammelbeleg SMALLINT NOT NULL DEFAULT 0, Projekt SMALLINT NULL, Aktiv SMALLINT NOT NULL DEFAULT -1, Richtung SMALLINT NULL, IstAngebot SMALLINT NOT NULL DEFAULT 0,
   IstLieferschein SMALLINT NOT NULL DEFAULT 0, IstRechnung SMALLINT NOT NULL DEFAULT 0, IstAuftragsbestaetigung SMALLINT NOT NULL DEFAULT 0, Belegart SMALLINT NULL)
-CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
+CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, VorID INT NULL, Belegkennzeichen VARCHAR(3) NULL, Belegjahr SMALLINT NULL, Belegnummer INT NULL, Belegart VARCHAR(50) NULL,
   Belegdatum DATETIME NULL, A0AdressNr INT NULL, Rechnungsempfaenger VARCHAR(20) NULL, Kundengruppe VARCHAR(10) NULL, Referenznummer VARCHAR(50) NULL, Wkz VARCHAR(3) NULL,
   Bruttobetrag MONEY NULL, Preiskennzeichen SMALLINT NULL, Sprache VARCHAR(10) NULL, SaveStatus INT NULL, Status SMALLINT NULL, StatusDatum DATETIME NULL,
   StatusBearbeiter VARCHAR(128) NULL, Druckprozess INT NULL, Liefertermin DATETIME NULL,
@@ -116,7 +118,7 @@ CREATE TABLE [dbo].[KHKVKBelege] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL,
   USER_MailRechnung SMALLINT NULL, USER_MailVersand SMALLINT NULL, USER_MailRetoure SMALLINT NULL, USER_Kaufabwicklung SMALLINT NULL, USER_Herkunftsland VARCHAR(6) NULL,
   USER_GrundText NVARCHAR(MAX) NULL, USER_Zahlungsinformation NVARCHAR(255) NULL, PRIMARY KEY (Mandant, BelID))
 CREATE TABLE [dbo].[KHKVKBelegeVorgaenge] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, VorID INT NOT NULL)
-CREATE TABLE [dbo].[KHKVKBelegePositionen] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL,
+CREATE TABLE [dbo].[KHKVKBelegePositionen] (Mandant SMALLINT NOT NULL, BelID INT NOT NULL, BelPosID INT NOT NULL, VorPosID INT NULL, Position INT NOT NULL, Positionsnummer VARCHAR(20) NULL,
   Positionstyp SMALLINT NOT NULL DEFAULT 0, Artikelnummer VARCHAR(20) NULL, AuspraegungsHandle INT NOT NULL DEFAULT 0, Bezeichnung1 VARCHAR(50) NULL, Bezeichnung2 VARCHAR(50) NULL,
   Langtext NVARCHAR(MAX) NULL, Menge DECIMAL(18,4) NOT NULL DEFAULT 0, Mengeneinheit VARCHAR(10) NULL, Einzelpreis MONEY NOT NULL DEFAULT 0, Preiseinheit INT NOT NULL DEFAULT 1,
   Rabatt DECIMAL(9,4) NOT NULL DEFAULT 0, Gesamtpreis MONEY NOT NULL DEFAULT 0, Steuercode SMALLINT NOT NULL DEFAULT 0, Steuerklasse SMALLINT NOT NULL DEFAULT 0,
@@ -137,5 +139,6 @@ CREATE TABLE [dbo].[KHKZuschlagsarten] (Mandant SMALLINT NOT NULL, ZuschlagID IN
 CREATE TABLE [dbo].[USysPrinters] (Mandant SMALLINT NOT NULL, Bericht VARCHAR(255) NOT NULL, UserName VARCHAR(50) NOT NULL, ComputerName VARCHAR(50) NOT NULL,
   Drucker VARCHAR(255) NULL, Papierschacht1 VARCHAR(50) NULL, Drucker2 VARCHAR(255) NULL, Papierschacht2 VARCHAR(50) NULL, Drucker3 VARCHAR(255) NULL,
   Papierschacht3 VARCHAR(50) NULL, RandLinks DECIMAL(18,4) NULL, RandRechts DECIMAL(18,4) NULL, RandOben DECIMAL(18,4) NULL, RandUnten DECIMAL(18,4) NULL, Kopien SMALLINT NULL)
+CREATE TABLE [dbo].[USysUebersetzungen] (Sprache VARCHAR(10) NOT NULL, Text NVARCHAR(255) NOT NULL, Uebersetzung NVARCHAR(MAX) NULL, PRIMARY KEY (Sprache, Text))
 CREATE TABLE [dbo].[USysTan] (Mandant SMALLINT NOT NULL, Tabelle VARCHAR(64) NOT NULL, Tan INT NOT NULL DEFAULT 0, PRIMARY KEY (Mandant, Tabelle))
 GO

@@ -215,9 +215,10 @@ namespace jalteza.Tests.OfficeLine
         {
             const string labels = "INSERT INTO LBSysSetupEMailBeleguebersicht (Mandant, Sprache, ID, Bezeichnung) VALUES ";
             _db.Exec(labels + "(@m, 'D', 1, 'Pos'), (@m, 'D', 5, 'Zwischensumme'), (@m, 'E', 1, 'Item'), (@m, 'E', 5, '')", "@m", ClientId);
+            _db.Exec("INSERT INTO USysUebersetzungen (Sprache, Text, Uebersetzung) VALUES ('E', 'Stk', 'pcs'), ('F', 'Stk', 'pce')");   // the ERP's translations (J19)
             var document = new Beleg(_db.Client, Erfassungsart.Verkauf) { Sprache = "E", Wkz = "EUR", Bruttobetrag = 90 };
-            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
-            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikel, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
+            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Mengeneinheit = "Stk", Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
+            document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Zubehoer, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
 
             string html;
             using (var context = Context())
@@ -226,22 +227,22 @@ namespace jalteza.Tests.OfficeLine
             Assert.Contains("<th width=\"5%\" align=\"left\">Item</th>", html);
             Assert.Contains($"<td colspan=\"3\" align=\"right\">Zwischensumme</td><td align=\"right\">{90m:n2} EUR</td>", html);
             Assert.Contains("<td>Tisch</td>", html);
+            Assert.Contains(">2 pcs</td>", html);
             Assert.DoesNotContain("Unsichtbar", html);
         }
 
         [Fact]
-        public void ExportByReportName_ReturnsTheFailedExportWithTheCaptionWhenTheReportViewerFails()
+        public void ExportByReportName_ReturnsThePrintedPdfNamedByCaptionAndNumber()
         {
             _db.Exec("INSERT INTO KHKVKBelegarten (Kennzeichen, Erfassungsart, BezeichnungReport) VALUES ('VRE', 0, 'Rechnung')");
             _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Sprache, USER_BelegjahrBelegnummer) VALUES (@m, 4, 'VRE', 'D', '2024-0042')", "@m", ClientId);
             using (var context = Context())
             using (var pdf = context.IocContainer.Resolve<IDocumentPdfExportVk>().Export(4, "rptVKRechnung.P1.L1"))
             {
+                Assert.Null(pdf.Exception);
                 Assert.Equal(4, pdf.DocumentId);
                 Assert.Equal("Rechnung 2024-0042.pdf", pdf.FileName);
-                Assert.True(pdf.HasError);
-                Assert.IsType<InvalidOperationException>(pdf.Exception);
-                Assert.Null(pdf.DocumentFileStream);
+                Assert.StartsWith("%PDF", new System.IO.StreamReader(pdf.DocumentFileStream).ReadToEnd());
                 Assert.Null(pdf.XmlFileName);
             }
         }
