@@ -102,7 +102,6 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
 
             var db = mandant.Db;
             var amount = BuchungsBetragEW != 0m ? BuchungsBetragEW : BuchungsBetrag;
-            int.TryParse(BelegNummer, NumberStyles.Integer, CultureInfo.InvariantCulture, out var belegnummer);
             var connection = (Sagede.OfficeLine.Data.IGenericConnection)mandant.MainDevice.GenericConnection;
             connection.BeginTransaction();
             try
@@ -111,8 +110,8 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 var taxDebit = (Attribut & (1 << (int)Transaktion.BuchungsMimik.IstSollSteuerposition)) != 0;
                 const string insert = "INSERT INTO KHKBuchungsjournal (Mandant, Journal, Periode, Buchungsdatum, Belegnummer, KtoArt, Kto, GegenKto, SollHaben, Betrag, Buchungstext, Steuercode, Steuerbetrag) "
                     + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)";
-                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText, SteuerCode, taxDebit ? SteuerBetrag : 0m);
-                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, belegnummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText, SteuerCode, taxDebit ? 0m : SteuerBetrag);
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, BelegNummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText, SteuerCode, taxDebit ? SteuerBetrag : 0m);
+                db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, BelegNummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText, SteuerCode, taxDebit ? 0m : SteuerBetrag);
                 var id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
                 foreach (var op in OPPositionen)
                 {
@@ -129,7 +128,7 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                     var isDebtor = op.KontoTyp != (short)AccountType.Creditor;
                     db.Execute("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Belegnummer, Journal, OpDatum, Zahlungskond, SZahlung, IstAnzahlung) "
                         + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)",
-                        mandant.Id, op.OPNummer ?? BelegNummer, op.KontokorrentNummer, isDebtor ? "D" : "K", Wkz, AdressHandle, belegnummer, (int)Journal,
+                        mandant.Id, op.OPNummer ?? BelegNummer, op.KontokorrentNummer, isDebtor ? "D" : "K", Wkz, AdressHandle, BelegNummer, (int)Journal,
                         op.OPDatum == default(DateTime) ? BelegDatum : op.OPDatum, op.Zahlungskondition.Schluessel, op.Betrag != 0m ? op.Betrag : BuchungsBetrag, (short)(op.IstAnzahlung ? -1 : 0));
                 }
 
