@@ -49,7 +49,7 @@ namespace jalteza.Tests.Common
                     client.Initialize("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, false, null, null, false);
                     client.Timeout = 10000;
 
-                    var status = client.Send("f@example.org", List("a@example.org", ""), List(), List(), "Absender", List(), "Hallo Welt", "Betreff\r\nzwei", false);
+                    var status = client.Send("f@example.org", List("a@example.org", ""), List(), List(), "Absender", List(), "Hallo Welt", "Betreff\r\nzwei", false, MailSendEncoding.UTF8);
 
                     Assert.True(status.Code == MailSendStatusCode.Success, status.ErrorDescription);
                 }

@@ -62,8 +62,8 @@ namespace jalteza.Tests.OfficeLine
             var task = new SampleTask();
             var execution = new TaskExecution();
 
-            // Arguments "limit=5" plus the client select the overload (client, limit).
-            Assert.True(execution.ExecuteTaskWithConcurrencyCheck(typeof(SampleTask), task, nameof(SampleTask.Run), "T", "A", _db.Client, Modules.LBAbfBasis, "limit=5"));
+            // Arguments "limit=5" plus the client select the overload (client, limit); the host's COM client is converted.
+            Assert.True(execution.ExecuteTaskWithConcurrencyCheck(typeof(SampleTask), task, nameof(SampleTask.Run), "T", "A", _db.Mandant, Modules.LBAbfBasis, "limit=5"));
             Assert.Equal(new[] { "limit=5" }, task.Calls);
 
             // The client lock is name "A:T.Run" with the client id as atom; held, the run is skipped and logged.

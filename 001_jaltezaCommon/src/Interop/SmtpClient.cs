@@ -30,10 +30,8 @@ namespace jalteza.Common.Interop
 
 		public Mail.MailSendStatusCode Send(ArrayList to, ArrayList cc, ArrayList bcc, string from, string displayName, ArrayList attachments, string body, string subject, bool isBodyHtml, Mail.MailSendEncoding encoding)
 		{
-			// The enum member name is passed as the encoding name, so each MailSendEncoding member
-			// must be named after a name that Encoding.GetEncoding accepts. Otherwise an exception
-			// is thrown.
-			return Send(ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), from, displayName, ArrayListToStringArray(attachments), body, subject, isBodyHtml, Encoding.GetEncoding(encoding.ToString()));
+			// The enum value is passed as the code page; None (0) gives the system's default encoding.
+			return Send(ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), from, displayName, ArrayListToStringArray(attachments), body, subject, isBodyHtml, Encoding.GetEncoding((int)encoding));
 		}
 
 		public Mail.MailSendStatusCode Send(ArrayList to, ArrayList cc, ArrayList bcc, string from, string displayName, ArrayList attachments, AlternateViews body, string subject)
@@ -43,7 +41,7 @@ namespace jalteza.Common.Interop
 
 		public Mail.MailSendStatusCode Send(ArrayList to, ArrayList cc, ArrayList bcc, string from, string displayName, ArrayList attachments, AlternateViews body, string subject, Mail.MailSendEncoding encoding)
 		{
-			return Send(ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), from, displayName, ArrayListToStringArray(attachments), body, subject, Encoding.GetEncoding(encoding.ToString()));
+			return Send(ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), from, displayName, ArrayListToStringArray(attachments), body, subject, Encoding.GetEncoding((int)encoding));
 		}
 
 		public MailSendStatus Send(string from, ArrayList to, ArrayList cc, ArrayList bcc, string displayName, ArrayList attachments, string body, string subject, bool isBodyHtml)
@@ -53,7 +51,7 @@ namespace jalteza.Common.Interop
 
 		public MailSendStatus Send(string from, ArrayList to, ArrayList cc, ArrayList bcc, string displayName, ArrayList attachments, string body, string subject, bool isBodyHtml, Mail.MailSendEncoding encoding)
 		{
-			return new MailSendStatus(Send(from, ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), displayName, ArrayListToStringArray(attachments), body, subject, isBodyHtml, Encoding.GetEncoding(encoding.ToString())));
+			return new MailSendStatus(Send(from, ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), displayName, ArrayListToStringArray(attachments), body, subject, isBodyHtml, Encoding.GetEncoding((int)encoding)));
 		}
 
 		public MailSendStatus Send(string from, ArrayList to, ArrayList cc, ArrayList bcc, string displayName, ArrayList attachments, AlternateViews body, string subject)
@@ -63,7 +61,7 @@ namespace jalteza.Common.Interop
 
 		public MailSendStatus Send(string from, ArrayList to, ArrayList cc, ArrayList bcc, string displayName, ArrayList attachments, AlternateViews body, string subject, Mail.MailSendEncoding encoding)
 		{
-			return new MailSendStatus(Send(from, ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), displayName, ArrayListToStringArray(attachments), body, subject, Encoding.GetEncoding(encoding.ToString())));
+			return new MailSendStatus(Send(from, ArrayListToStringArray(to), ArrayListToStringArray(cc), ArrayListToStringArray(bcc), displayName, ArrayListToStringArray(attachments), body, subject, Encoding.GetEncoding((int)encoding)));
 		}
 
 		#endregion

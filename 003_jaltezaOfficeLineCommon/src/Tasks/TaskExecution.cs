@@ -57,7 +57,7 @@ namespace jalteza.OfficeLine.Common.Tasks
                         if (!semaphoreJobClientLock.Failed)
                         {
 
-                            return ExecuteTask(type, target, methodName, client, methodArguments,
+                            return ExecuteTask(type, target, methodName, clientBase, methodArguments,
                                 (description, exception) => { logger.LogTaskException(eventLog, typeName, methodName, description, exception); });
                         }
                         else
