@@ -102,8 +102,7 @@ namespace jalteza.OfficeLine.Common
         }
 
         /// <summary>
-        /// Returns true even when the licence check fails, so callers cannot tell a skipped task
-        /// from one that ran.
+        /// Returns false when the licence check fails, without running the task.
         /// </summary>
         private static bool ExecuteTaskAfterLicenseCheck(
             IOfficeLineClientContext clientContext,
@@ -117,7 +116,7 @@ namespace jalteza.OfficeLine.Common
                 return ExecutePerInstanceTask(clientContext, taskAction);
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace jalteza.Tests.OfficeLine
                 const string where = " FROM LBSysEvents WHERE Mandant = @m AND Type = 1 AND Source = 'TaskExecution' AND Reference = 'T.M'";
                 Assert.Equal(1L, Count("SELECT COUNT(*)" + where, "@m", ClientId));
                 Assert.Equal(blocked.LockDescription, _db.Scalar("SELECT Description" + where, "@m", ClientId));
+                Assert.Equal("Plattform", _db.Scalar("SELECT Modul" + where, "@m", ClientId));   // the module passed in
             }
         }
 
@@ -81,8 +82,7 @@ namespace jalteza.Tests.OfficeLine
         {
             var ran = false;
 
-            // The licence overload reports true even when the check fails (ClientExtensions.cs comment).
-            Assert.True(_db.Client.ExecuteTask(Modules.LBAbfBasis, License.Plattform, "test", ctx =>
+            Assert.False(_db.Client.ExecuteTask(Modules.LBAbfBasis, License.Plattform, "test", ctx =>
             {
                 ran = true;
                 _db.Exec("INSERT INTO LBSysStock (Mandant, Artikelnummer, AuspraegungID, Bestand) VALUES (@m, 'X', 0, 1)", "@m", ClientId);

@@ -31,9 +31,7 @@ namespace jalteza.OfficeLine.Common.Interop
         /// <param name="semaphore">The semaphore.</param>
         public void LogLockedTask(Mandant client, string typeName, string methodName, Semaphore semaphore, Modules module)
         {
-            // The module argument is not passed on; the context is always opened for the
-            // OfficeLine module.
-            using (var clientContext = new OfficeLineClientContext(client.GetRealObject, Modules.OfficeLine, "LogLockedTasks"))
+            using (var clientContext = new OfficeLineClientContext(client.GetRealObject, module, "LogLockedTasks"))
             {
                 // Writes to the event log of this context, which is disposed after the call.
                 _innerLogger.LogLockedTask(clientContext.EventLog, typeName, methodName, semaphore.GetRealObject);
