@@ -89,6 +89,22 @@ namespace jalteza.Tests.Common
         }
 
         [Fact]
+        public void PreviewHoldsTheRequestedNumberOfDataRows()
+        {
+            var path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "skip\nName;Price;Qty;Date\nA;1;1;x\nB;2;2;x\nC;3;3;x\n", Encoding.UTF8);
+                Assert.Equal(new[] { "A", "B" }, new TransformHandler().GetPreview(path, 2, Definition(";")).ConvertAll(row => row[0]));
+                Assert.Equal(3, new TransformHandler().GetPreview(path, 0, Definition(";")).Count);   // 0: all rows
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void EmptyQuotedFieldSurvivesTabDelimiter()
         {
             var result = Transform("skip\nName\tPrice\tQty\tDate\nTab\t\"\"\t2\t01.01.2025\n", Definition("\t"));

@@ -194,10 +194,9 @@ namespace jalteza.Common.Import
                         continue;
                     }
 
-                    // Once more than 5 rows are held, further rows are skipped whenever rows is
-                    // non-zero, so the preview has at most 6 rows regardless of rows. With rows 0,
-                    // every data row is returned.
-                    if (rows != 0 && preview.Count > 5)
+                    // Once rows rows are held, further rows are skipped. With rows 0, every data
+                    // row is returned.
+                    if (rows != 0 && preview.Count >= rows)
                     {
                         continue;
                     }
