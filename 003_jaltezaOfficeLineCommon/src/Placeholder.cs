@@ -1146,9 +1146,8 @@ namespace jalteza.OfficeLine.Common
             // Alle Bilderplatzhalter im Text finden.
             foreach (Match match in Regex.Matches(value, @"(\[ArtikelOnlinebezeichnung[A-Za-z]{1,10}.Bild(\d|1\d|2[01234])Url\])", RegexOptions.IgnoreCase))
             {
-                // The pattern allows image numbers 0 to 24, but only 1 to 12 have a configured
-                // path. Any other number leaves the server path empty and uses the stored value as
-                // it is.
+                // The pattern allows image numbers 0 to 24; 1 to 24 have a configured path. Image
+                // 0 leaves the server path empty and uses the stored value as it is.
                 short bildNummer;
                 // Bildnummer aus dem Platzhalter herausziehen.
                 if (short.TryParse(Regex.Match(match.Value, @"(\d+)").Value, out bildNummer))
@@ -1197,6 +1196,42 @@ namespace jalteza.OfficeLine.Common
                                 break;
                             case 12:
                                 serverPfad = ClientContext.PropertyManager.Plattform.Bild12Link;
+                                break;
+                            case 13:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild13Link;
+                                break;
+                            case 14:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild14Link;
+                                break;
+                            case 15:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild15Link;
+                                break;
+                            case 16:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild16Link;
+                                break;
+                            case 17:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild17Link;
+                                break;
+                            case 18:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild18Link;
+                                break;
+                            case 19:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild19Link;
+                                break;
+                            case 20:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild20Link;
+                                break;
+                            case 21:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild21Link;
+                                break;
+                            case 22:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild22Link;
+                                break;
+                            case 23:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild23Link;
+                                break;
+                            case 24:
+                                serverPfad = ClientContext.PropertyManager.Plattform.Bild24Link;
                                 break;
                         }
                     }

@@ -57,17 +57,17 @@ namespace jalteza.Tests.OfficeLine
             // Client country D (default); goods stored in AT and delivered within AT to a customer without VAT id; the client is registered in AT.
             _db.Exec("INSERT INTO KHKKontokorrent (Mandant, Kto, KtoArt, Adresse) VALUES (@m, 'D10001', 'D', 1)", "@m", ClientId);
             _db.Exec("INSERT INTO LBSysEuSteuernummer (Mandant, Herkunftsland, UStID) VALUES (@m, 'AT', 'ATU12345678')", "@m", ClientId);
-            _db.Exec("INSERT INTO KHKSteuerklassenLaender (Land, Steuerklasse, SteuercodeLieferung) VALUES ('AT', 1, 20), ('AT', 2, 21), ('*', 1, 1)");
-            // Code 21 only starts after the booking date, so its predecessor 22 is used.
-            _db.Exec("INSERT INTO KHKSteuertabelle (Steuercode, GueltigAb, AltBuchenAuf, AltBuchenVariante) VALUES (20, NULL, NULL, NULL), (21, @d, 22, 2), (22, NULL, NULL, NULL)",
-                "@d", DateTime.Today.AddYears(1));
+            _db.Exec("INSERT INTO KHKSteuerklassenLaender (Land, Steuerklasse, SteuercodeLieferung) VALUES ('AT', 1, 20), ('AT', 2, 21), ('AT', 3, 23), ('*', 1, 1)");
+            // Code 21 only starts after the booking date, so its predecessor 22 is used; code 23 starts on it and is used.
+            _db.Exec("INSERT INTO KHKSteuertabelle (Steuercode, GueltigAb, AltBuchenAuf, AltBuchenVariante) VALUES (20, NULL, NULL, NULL), (21, @d, 22, 2), (22, NULL, NULL, NULL), (23, @t, 24, 2), (24, NULL, NULL, NULL)",
+                "@d", DateTime.Today.AddYears(1), "@t", DateTime.Today);
             var taxManager = _context.IocContainer.Resolve<jalteza.OfficeLine.Common.Documents.ITaxManager>();
 
             var result = taxManager.CalculateTaxation("AT", "1010", "D10001", false, false, "AT");
 
             Assert.Equal((short)1, result.Taxiation);   // home-country taxation (of the warehouse country)
             Assert.True(result.HasToSetManualTaxCodes);
-            Assert.Equal(new System.Collections.Generic.Dictionary<short, short> { [1] = 20, [2] = 22 }, result.TaxCodeOfTaxClass);
+            Assert.Equal(new System.Collections.Generic.Dictionary<short, short> { [1] = 20, [2] = 22, [3] = 23 }, result.TaxCodeOfTaxClass);
             Assert.Null(result.EuCountry);
         }
 

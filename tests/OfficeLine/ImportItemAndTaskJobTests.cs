@@ -135,6 +135,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKPreislisten (Mandant, ID, Bezeichnung) VALUES (@m, 1, 'Shop')", "@m", ClientId);
             _db.Exec("INSERT INTO KHKPreislistenArtikel (Mandant, ListeID, Artikelnummer, AuspraegungID, AbMenge, Einzelpreis) VALUES "
                      + "(@m, 1, 'A1', 1, 0, 12.50), (@m, 1, 'A1', 2, 0, 12.50), (@m, 1, 'A1', 2, 10, 1)", "@m", ClientId);
+            _db.SetProperty(367161476, "https://img.example/");   // server path of image 13
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             try
@@ -147,6 +148,8 @@ namespace jalteza.Tests.OfficeLine
                     // Price * factor / 10^(PreiseinheitVK-1): the item's factor 3 without a variant factor, else the variant's 4; AbMenge 10 is ignored.
                     Assert.Equal("3.75", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 1));
                     Assert.Equal("5.00", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 2));
+                    // Image 13 takes its configured server path as images 1-12 do.
+                    Assert.StartsWith("https://img.example/", placeholder.ReplaceBilderUrls("[ArtikelOnlinebezeichnungD.Bild13Url]", "A1", 1));
                 }
             }
             finally

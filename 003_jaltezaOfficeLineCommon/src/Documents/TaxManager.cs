@@ -704,7 +704,7 @@ namespace jalteza.OfficeLine.Common.Documents
 
         /// <summary>
         /// Follows the OldBookingCode chain while a code has OldBookingVariation 2 and is not yet
-        /// valid on the booking date (ValidSince &gt;= bookingDate), so a code that only starts
+        /// valid on the booking date (ValidSince &gt; bookingDate), so a code that only starts
         /// later is replaced by its predecessor. The loop stops at a code that is missing or has
         /// another variation, or that is already valid. A null code at any point yields 0. A cycle
         /// in the chain keeps the loop running.
@@ -730,7 +730,7 @@ namespace jalteza.OfficeLine.Common.Documents
                     continue;
                 }
 
-                if (taxCode.ValidSince >= bookingDate)
+                if (taxCode.ValidSince > bookingDate)
                 {
                     code = taxCode.OldBookingCode;
                     continue;
