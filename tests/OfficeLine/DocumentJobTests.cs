@@ -207,6 +207,8 @@ namespace jalteza.Tests.OfficeLine
 
                 // Empty reference number falls back to the document number; the difference is gross minus payment.
                 Assert.Equal($"Muster GmbH 2024-0042 1234.50 Vorkasse {1184.5m:n2} EUR Danke, Muster GmbH [Unbekannt]", text);
+                // The document's user fields are listed under the names the lookup reads.
+                Assert.Contains("USER_Bezahlt", DynamicPlaceholderHelper.GetAllAvailablePlaceholders(document));
             }
         }
 

@@ -101,7 +101,7 @@ namespace jalteza.OfficeLine.Common.Email
                     {
                         continue;
                     }
-                    userPlaceholderNames.Add("USER_" + userDefinedField.Name);
+                    userPlaceholderNames.Add(userDefinedField.Name);
                 }
             }
 
