@@ -56,6 +56,7 @@ namespace jalteza.OfficeLine.Common
             registrar.RegisterType<Import.IPurchaseDocumentImport, PurchaseDocumentImport>();
             registrar.RegisterType<jalteza.Common.Import.Models.IPurchaseDocumentImport, PurchaseDocumentImport>();
             registrar.RegisterType<ISalesDocumentImport, SalesDocumentImport>();
+            registrar.RegisterType<jalteza.Common.Import.Models.ISalesDocumentImport, SalesDocumentImport>();
             registrar.RegisterType<IImportDefinitionRepository, ImportDefinitionRepository>();
             registrar.RegisterType<IImportSupplierRepository, ImportSupplierRepository>();
             registrar.RegisterType(typeof(IImportAccountRepository), GetConcreteDataAccessType(typeof(ImportAccountRepository), dataAccessNamespace));

@@ -38,7 +38,7 @@ namespace jalteza.Tests.OfficeLine
             using (var context = Context())
             {
                 var data = context.IocContainer.Resolve<IImportSalesDocumentRepository>().Get(id);
-                var result = context.IocContainer.Resolve<jalteza.OfficeLine.Common.Import.ISalesDocumentImport>().Import(data);
+                var result = context.IocContainer.Resolve<ISalesDocumentImport>().Import(data);   // the 001 contract
 
                 Assert.True(result.ResultState == SalesDocumentImportResultState.Success, result.ErrorMessage + " " + result.Exception);
                 Assert.Equal("D00000", result.AccountNumber);
@@ -61,6 +61,23 @@ namespace jalteza.Tests.OfficeLine
                     Assert.Equal(1L, Convert.ToInt64(Q("SELECT COUNT(*) FROM LBSysImportSalesDocumentLine l JOIN KHKVKBelegePositionen p ON p.BelPosID = l.SYS_LineId AND p.BelID = @b AND p.Artikelnummer = l.ItemNumber WHERE l.Id = @l",
                         "@b", doc, "@l", line.ImportedLine.Id.Value)));
                 Assert.Equal(1L, Convert.ToInt64(Q("SELECT COUNT(*) FROM LBSysImportCustomer WHERE Id = @id AND SYS_Processed = 1 AND SYS_AccountNumber = 'D00000'", "@id", customer)));
+            }
+        }
+
+        [Fact]
+        public void SalesDocumentImport_StopsWithTheCustomersAccountFailureAndRollsBackEverything()
+        {
+            var customer = Convert.ToInt32(Q("INSERT INTO LBSysImportCustomer (Mandant, AddressGroup, AccountGroup, AccountNumber, Matchcode, Name1, Street, CountryCode, PostalCode, City, HasNetPrice) "
+                + "VALUES (@m, '', '', 'D99999', 'M', 'N', 'S', 'D', '1', 'O', 1); SELECT SCOPE_IDENTITY();", "@m", ClientId));
+            var id = Convert.ToInt32(Q("INSERT INTO LBSysImportSalesDocument (Mandant, CustomerId, CurrencyCode, DocumentDate, DocumentType, HasNetPrice, IsPlatformSale, UseStandardShippingCosts) "
+                + "VALUES (@m, @c, 'EUR', @d, 'VAU', 1, 0, 0); SELECT SCOPE_IDENTITY();", "@m", ClientId, "@c", customer.ToString(), "@d", new DateTime(2024, 5, 6)));
+            using (var context = Context())
+            {
+                var result = context.IocContainer.Resolve<ISalesDocumentImport>().Import(context.IocContainer.Resolve<IImportSalesDocumentRepository>().Get(id));
+
+                // Account D99999 does not exist: the customer's address, the document and the staging marks are all rolled back.
+                Assert.Equal(SalesDocumentImportResultState.AccountImportFailed, result.ResultState);
+                Assert.Equal(0L, Convert.ToInt64(Q("SELECT (SELECT COUNT(*) FROM KHKAdressen) + (SELECT COUNT(*) FROM KHKVKBelege) + (SELECT SUM(SYS_Processed) FROM LBSysImportSalesDocument) + (SELECT SUM(SYS_Processed) FROM LBSysImportCustomer)")));
             }
         }
 

@@ -342,11 +342,11 @@ namespace jalteza.OfficeLine.Common.Import
       AccountImportResult customerImportResult = _accountImport.ImportCustomer(progressData.DocumentData.Customer, false, false);
       switch (customerImportResult.ResultState)
       {
-        case AccountImportResultState.InitializationError:
-          progressData.ErrorResult = SalesDocumentImportResult.CreateFailureResult(SalesDocumentImportResultState.CustomerInitializationError, progressData.DocumentData, customerImportResult.ErrorMessage, customerImportResult.Exception);
+        case AccountImportResultState.AddressImportFailed:
+          progressData.ErrorResult = SalesDocumentImportResult.CreateFailureResult(SalesDocumentImportResultState.AddressImportFailed, progressData.DocumentData, customerImportResult.ErrorMessage, customerImportResult.Exception);
           break;
-        case AccountImportResultState.ImportError:
-          progressData.ErrorResult = SalesDocumentImportResult.CreateFailureResult(SalesDocumentImportResultState.CustomerImportError, progressData.DocumentData, customerImportResult.ErrorMessage, customerImportResult.Exception);
+        case AccountImportResultState.AccountImportFailed:
+          progressData.ErrorResult = SalesDocumentImportResult.CreateFailureResult(SalesDocumentImportResultState.AccountImportFailed, progressData.DocumentData, customerImportResult.ErrorMessage, customerImportResult.Exception);
           break;
         default:
           // A missing address id becomes 0.

@@ -9,16 +9,6 @@ namespace jalteza.Common.Import.Models
         AddressImportFailed,
         AccountImportFailed,
 
-        /// <summary>
-        /// The import failed for another reason.
-        /// </summary>
-        ImportError,
-
-        /// <summary>
-        /// The import could not be initialised.
-        /// </summary>
-        InitializationError,
-
         /// <summary>Same as <see cref="AddressImportFailed"/>.</summary>
         AddressCreationFailed = AddressImportFailed,
 

@@ -13,16 +13,6 @@ namespace jalteza.Common.Import.Models
         DocumentValidationError,
         DocumentSaveError,
 
-        /// <summary>
-        /// The customer's import could not be initialised.
-        /// </summary>
-        CustomerInitializationError,
-
-        /// <summary>
-        /// The customer's import failed.
-        /// </summary>
-        CustomerImportError,
-
         /// <summary>Same as <see cref="DocumentSaveError"/>.</summary>
         GeneralError = DocumentSaveError,
 
