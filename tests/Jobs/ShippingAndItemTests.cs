@@ -54,7 +54,7 @@ namespace jalteza.Tests.Jobs
                 repo.Save(again);
                 Assert.Equal(info.Id, again.Id);
                 var saved = repo.GetByDocumentId(7).Single();
-                Assert.Equal("UPS", saved.Shipper);
+                Assert.Equal(("UPS", info.Id), (saved.Shipper, saved.Id));
                 Assert.Equal("PKG-1", repo.Get(info.Id).PackageIdentcode);
             }
         }

@@ -38,7 +38,8 @@ namespace jalteza.Common.Data
             EmailProfileRepository.AddMapping(
                 Mapper.CreateMap<EmailProfileDto, jalteza.Common.Mail.EmailProfile>());
 
-            Mapper.CreateMap<ShippingInfo, jalteza.Common.Shipping.Model.ShippingInfo>();
+            Mapper.CreateMap<ShippingInfo, jalteza.Common.Shipping.Model.ShippingInfo>()
+                .ForMember(m => m.Id, o => o.MapFrom(e => e.AutoId));
 
             ProcessStatisticsRepository.AddMapping(
                 Mapper.CreateMap<ProcessStatisticsRow, ProcessStatisticsDto>());
@@ -87,7 +88,8 @@ namespace jalteza.Common.Data
             EmailProfileRepository.AddMapping(
                 moduleProfile.CreateMap<EmailProfileDto, jalteza.Common.Mail.EmailProfile>());
 
-            moduleProfile.CreateMap<ShippingInfo, jalteza.Common.Shipping.Model.ShippingInfo>();
+            moduleProfile.CreateMap<ShippingInfo, jalteza.Common.Shipping.Model.ShippingInfo>()
+                .ForMember(m => m.Id, o => o.MapFrom(e => e.AutoId));
 
             ProcessStatisticsRepository.AddMapping(
                 moduleProfile.CreateMap<ProcessStatisticsRow, ProcessStatisticsDto>());

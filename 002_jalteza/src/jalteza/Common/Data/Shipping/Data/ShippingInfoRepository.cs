@@ -138,8 +138,8 @@ namespace jalteza.Common.Data.Shipping.Data
                 using (new OpenConnectionContainer(DbConnection))
                 {
                     int newId;
-                    // The new Id is taken only when the scalar is a string that parses as an int.
-                    // Otherwise shippingInfo.Id keeps its previous value.
+                    // The new Id is taken only when the scalar's text parses as an int. Otherwise
+                    // shippingInfo.Id keeps its previous value.
                     if (int.TryParse(_insertCommand.ExecuteScalar()?.ToString(), out newId))
                     {
                         shippingInfo.Id = newId;
