@@ -39,6 +39,7 @@ namespace jalteza.Tests.Jobs
                 Assert.Equal(2, id);
                 Assert.Equal("went wrong", f.Scalar("SELECT Description FROM LBSysEvents WHERE ID = 1 AND Mandant = @m AND Reference = 'Ref-1'", "@m", JobFixture.Client));
                 Assert.Contains("boom", (string)f.Scalar("SELECT ExceptionMessage FROM LBSysEvents WHERE ID = 1"));
+                Assert.Equal("jalteza.Tests", f.Scalar("SELECT Namespace FROM LBSysEvents WHERE ID = 1"));   // the caller, not the logging classes
                 Assert.Equal("note", f.Scalar("SELECT Description FROM LBSysEvents WHERE ID = @id", "@id", id));
             }
         }

@@ -81,7 +81,10 @@ namespace jalteza.Common.Data
                     a.fullName != "jalteza.Common.DataAccess.PlatformEvents" &&
                     a.fullName != "jalteza.Common.Data.PlatformEvents" &&      //base class .Net 4.8
                     a.fullName != "jalteza.Common.Data.Sql.PlatformEvents" &&  // .Net 5.0
-                    a.fullName != "jalteza.Common.Events.EventLog")            // .Net 5.0 extension class
+                    a.fullName != "jalteza.Common.Events.EventLog" &&          // .Net 5.0 extension class
+                    a.fullName != "jalteza.Common.Events.EventLogBase" &&
+                    a.fullName != "jalteza.Common.EventLogExtensions" &&
+                    a.fullName != "jalteza.Common.Response.EventLogExtensions")
                 .Select(a => a.method)
                 .Select(m => m.ReflectedType?.Assembly)
                 .FirstOrDefault();
