@@ -59,6 +59,15 @@ namespace jalteza.Tests.Jobs
                 Assert.Equal(1, issue.UpdateCount);
                 repo.Delete(JobFixture.Client, Modules.None, key);
                 Assert.Null(repo.GetIssue(Modules.None, "Price", key));
+
+                // The COM manager keeps key parts of every type: {Order: 100} deletes order 100's issue, not order 300's.
+                foreach (var order in new[] { "100", "300" })
+                    repo.UpdateOrInsert(new DataIssue(JobFixture.Client, Modules.None, "Price", new InternalReferenceKey(new Dictionary<string, string> { ["Order"] = order }), "Preis"));
+                var comKey = new jalteza.Common.Interop.Collections.Dictionary();
+                comKey.AddLong("Order", 100);
+                var client = new Sagede.OfficeLine.Interop90.Mandant(new Sagede.OfficeLine.Engine.Mandant(JobFixture.Client, "tester", f.Connection));
+                new jalteza.OfficeLine.Common.Interop.DataIssueManager().DeleteByCategoryAndReferenceKey(client, Modules.None, "Price", comKey);
+                Assert.Equal(";Order:=\"300\";", repo.GetAllIssues(Modules.None, new List<string> { "Price" }, null).Single().InternalReferenceKey.ToString());
             }
         }
 

@@ -51,14 +51,14 @@ namespace jalteza.OfficeLine.Common.Interop
         }
 
         /// <summary>
-        /// Converts the COM dictionary into a reference key, taking every key with its value as a
-        /// string.
+        /// Converts the COM dictionary into a reference key, taking every key, whatever the type
+        /// of its value, with the value as a string.
         /// </summary>
         private static InternalReferenceKey CreateInternalReferenceKey(jalteza.Common.Interop.Collections.Dictionary keyValuePairs)
         {
             return new InternalReferenceKey(
-                from key in keyValuePairs.GetStringKeys()
-                select new KeyValuePair<string, string>(key, keyValuePairs.GetStringValue(key)));
+                from pair in keyValuePairs.RealObject
+                select new KeyValuePair<string, string>(pair.Key, System.Convert.ToString(pair.Value.Value)));
         }
         #endregion
     }
