@@ -249,8 +249,6 @@ namespace jalteza.OfficeLine.Common
 			_propertyMap.Add(ClientProperty.MaximumEventLogLength, MandantenEigenschaft.PlattformMaximumEventLogLength);
 			_propertyMap.Add(ClientProperty.ModulePlattformFiBuPrepaymentDifferenceUnderpayment, MandantenEigenschaft.FIBUVorauskasseDifferenzUnterzahlung);
 			_propertyMap.Add(ClientProperty.ModulePlattformFiBuPrepaymentDifferenceOverpayment, MandantenEigenschaft.FIBUVorauskasseDifferenzUeberzahlung);
-			// The key name carries an extra suffix, but the stored setting is the plain
-			// reorganisation storage-location setting.
 			_propertyMap.Add(ClientProperty.ModulePlattformMdeRestorageStockBinId, MandantenEigenschaft.PlattformMdeWiedereinlagerungslagerplatz);
 			_propertyMap.Add(ClientProperty.ModulePlattformMdeCancelationDocumentTypes, MandantenEigenschaft.PlattformMdeStornoBelegarten);
 			_propertyMap.Add(ClientProperty.ModulePlattformConsignableDocumentTypes, MandantenEigenschaft.AllgemeinKommisionierbareBelegarten);

@@ -7,7 +7,8 @@ namespace jalteza.Common.Utilities
     {
         public static SystemTypes GetSystemType()
         {
-            // Classifies the system as x64 when the Wow6432Node key exists, otherwise as x86.
+            // Without the Wow6432Node key the system is x86; with it, a 64-bit process gives x64
+            // and a 32-bit process Wow64.
             if (RegistryManager.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node", "") == null)
             {
                 return SystemTypes.x86;
