@@ -39,6 +39,7 @@ namespace jalteza.Tests.Jobs
                 Assert.Equal(2, id);
                 Assert.Equal("went wrong", f.Scalar("SELECT Description FROM LBSysEvents WHERE ID = 1 AND Mandant = @m AND Reference = 'Ref-1'", "@m", JobFixture.Client));
                 Assert.Contains("boom", (string)f.Scalar("SELECT ExceptionMessage FROM LBSysEvents WHERE ID = 1"));
+                Assert.Equal("jalteza.Tests", f.Scalar("SELECT Namespace FROM LBSysEvents WHERE ID = 1"));   // the caller, not the logging classes
                 Assert.Equal("note", f.Scalar("SELECT Description FROM LBSysEvents WHERE ID = @id", "@id", id));
             }
         }
@@ -60,6 +61,15 @@ namespace jalteza.Tests.Jobs
                 repo.Delete(JobFixture.Client, Modules.None, key);
                 Assert.Null(repo.GetIssue(Modules.None, "Price", key));
                 Assert.Equal(0, f.Scalar("SELECT COUNT(*) FROM LBSysDataIssuesParts"));
+
+                // The COM manager keeps key parts of every type: {Order: 100} deletes order 100's issue, not order 300's.
+                foreach (var order in new[] { "100", "300" })
+                    repo.UpdateOrInsert(new DataIssue(JobFixture.Client, Modules.None, "Price", new InternalReferenceKey(new Dictionary<string, string> { ["Order"] = order }), "Preis"));
+                var comKey = new jalteza.Common.Interop.Collections.Dictionary();
+                comKey.AddLong("Order", 100);
+                var client = new Sagede.OfficeLine.Interop90.Mandant(new Sagede.OfficeLine.Engine.Mandant(JobFixture.Client, "tester", f.Connection));
+                new jalteza.OfficeLine.Common.Interop.DataIssueManager().DeleteByCategoryAndReferenceKey(client, Modules.None, "Price", comKey);
+                Assert.Equal(";Order:=\"300\";", repo.GetAllIssues(Modules.None, new List<string> { "Price" }, null).Single().InternalReferenceKey.ToString());
             }
         }
 

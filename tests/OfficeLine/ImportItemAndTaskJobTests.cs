@@ -53,6 +53,7 @@ namespace jalteza.Tests.OfficeLine
                 const string where = " FROM LBSysEvents WHERE Mandant = @m AND Type = 1 AND Source = 'TaskExecution' AND Reference = 'T.M'";
                 Assert.Equal(1L, Count("SELECT COUNT(*)" + where, "@m", ClientId));
                 Assert.Equal(blocked.LockDescription, _db.Scalar("SELECT Description" + where, "@m", ClientId));
+                Assert.Equal("Plattform", _db.Scalar("SELECT Modul" + where, "@m", ClientId));   // the module passed in
             }
         }
 
@@ -62,8 +63,8 @@ namespace jalteza.Tests.OfficeLine
             var task = new SampleTask();
             var execution = new TaskExecution();
 
-            // Arguments "limit=5" plus the client select the overload (client, limit).
-            Assert.True(execution.ExecuteTaskWithConcurrencyCheck(typeof(SampleTask), task, nameof(SampleTask.Run), "T", "A", _db.Client, Modules.LBAbfBasis, "limit=5"));
+            // Arguments "limit=5" plus the client select the overload (client, limit); the host's COM client is converted.
+            Assert.True(execution.ExecuteTaskWithConcurrencyCheck(typeof(SampleTask), task, nameof(SampleTask.Run), "T", "A", _db.Mandant, Modules.LBAbfBasis, "limit=5"));
             Assert.Equal(new[] { "limit=5" }, task.Calls);
 
             // The client lock is name "A:T.Run" with the client id as atom; held, the run is skipped and logged.
@@ -81,8 +82,7 @@ namespace jalteza.Tests.OfficeLine
         {
             var ran = false;
 
-            // The licence overload reports true even when the check fails (ClientExtensions.cs comment).
-            Assert.True(_db.Client.ExecuteTask(Modules.LBAbfBasis, License.Plattform, "test", ctx =>
+            Assert.False(_db.Client.ExecuteTask(Modules.LBAbfBasis, License.Plattform, "test", ctx =>
             {
                 ran = true;
                 _db.Exec("INSERT INTO LBSysStock (Mandant, Artikelnummer, AuspraegungID, Bestand) VALUES (@m, 'X', 0, 1)", "@m", ClientId);
@@ -135,6 +135,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKPreislisten (Mandant, ID, Bezeichnung) VALUES (@m, 1, 'Shop')", "@m", ClientId);
             _db.Exec("INSERT INTO KHKPreislistenArtikel (Mandant, ListeID, Artikelnummer, AuspraegungID, AbMenge, Einzelpreis) VALUES "
                      + "(@m, 1, 'A1', 1, 0, 12.50), (@m, 1, 'A1', 2, 0, 12.50), (@m, 1, 'A1', 2, 10, 1)", "@m", ClientId);
+            _db.SetProperty(367161476, "https://img.example/");   // server path of image 13
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             try
@@ -147,6 +148,8 @@ namespace jalteza.Tests.OfficeLine
                     // Price * factor / 10^(PreiseinheitVK-1): the item's factor 3 without a variant factor, else the variant's 4; AbMenge 10 is ignored.
                     Assert.Equal("3.75", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 1));
                     Assert.Equal("5.00", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 2));
+                    // Image 13 takes its configured server path as images 1-12 do.
+                    Assert.StartsWith("https://img.example/", placeholder.ReplaceBilderUrls("[ArtikelOnlinebezeichnungD.Bild13Url]", "A1", 1));
                 }
             }
             finally
