@@ -136,6 +136,8 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKPreislistenArtikel (Mandant, ListeID, Artikelnummer, AuspraegungID, AbMenge, Einzelpreis) VALUES "
                      + "(@m, 1, 'A1', 1, 0, 12.50), (@m, 1, 'A1', 2, 0, 12.50), (@m, 1, 'A1', 2, 10, 1)", "@m", ClientId);
             _db.SetProperty(367161476, "https://img.example/");   // server path of image 13
+            _db.Exec("INSERT INTO KHKGruppen (Typ, Gruppe, Mandant) VALUES (2, 'D', @m)", "@m", ClientId);
+            _db.Exec("INSERT INTO LBSysArtikelOnlinebezeichnung (Mandant, Artikelnummer, AuspraegungId, Sprache, Bild13) VALUES (@m, 'A1', 1, 'D', 'a1.jpg')", "@m", ClientId);
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             try
@@ -149,7 +151,7 @@ namespace jalteza.Tests.OfficeLine
                     Assert.Equal("3.75", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 1));
                     Assert.Equal("5.00", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 2));
                     // Image 13 takes its configured server path as images 1-12 do.
-                    Assert.StartsWith("https://img.example/", placeholder.ReplaceBilderUrls("[ArtikelOnlinebezeichnungD.Bild13Url]", "A1", 1));
+                    Assert.Equal("https://img.example/a1.jpg", placeholder.ReplaceBilderUrls("[ArtikelOnlinebezeichnungD.Bild13Url]", "A1", 1));
                 }
             }
             finally
