@@ -395,7 +395,6 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                     var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
                     position.VorgangspositionsHandleNew = Convert.ToInt32(r["VorPosID"] ?? 0, CultureInfo.InvariantCulture);
-                    position.RabattBetrag = position.LineDiscount();
                     return position;
                 }).ToList();
 
@@ -730,14 +729,12 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public void Calculate()
         {
             Gesamtpreis = Math.Round(Menge * Einzelpreis / (Preiseinheit <= 0 ? 1 : Preiseinheit), 2, MidpointRounding.AwayFromZero);
-            RabattBetrag = LineDiscount();
+            RabattBetrag = Math.Round(Gesamtpreis * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
             GesamtpreisIntern = Gesamtpreis - RabattBetrag;
             GesamtpreisInternEW = _beleg.Fremdwaehrungskurs == 0d ? GesamtpreisIntern : Math.Round(GesamtpreisIntern / (decimal)_beleg.Fremdwaehrungskurs, 2, MidpointRounding.AwayFromZero);
             var satz = _beleg.Mandant.UmsatzsteuerManager.GetUmsatzsteuer(Steuercode, _beleg.Wkz).GetSteuersatz(_beleg.Steuerperiode);
             GesamtpreisInternBrutto = _beleg.HatBruttopreise ? GesamtpreisIntern : Math.Round(GesamtpreisIntern * (100m + satz) / 100m, 2, MidpointRounding.AwayFromZero);
         }
-
-        internal decimal LineDiscount() => Math.Round(Gesamtpreis * Rabatt / 100m, 2, MidpointRounding.AwayFromZero);
 
         /// <summary>Starts the position as a type.</summary>
         public void Initialize(Positionstyp positionstyp)
