@@ -318,6 +318,11 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             {
                 _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
             }
+
+            if (!IstEinkauf)
+            {
+                _mandant.Db.Execute("DELETE FROM KHKVKBelegeVorgaenge WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+            }
         }
 
         /// <summary>Starts a new document of a kind.</summary>
@@ -470,7 +475,19 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                     Handle = db.NextId(Header, "BelID", _mandant.Id);
                     _belegnummer = Convert.ToInt32(db.Scalar("SELECT ISNULL(MAX(Belegnummer), 0) + 1 FROM " + Header + " WHERE Mandant = @p0 AND Belegkennzeichen = @p1 AND Belegjahr = @p2", _mandant.Id, Kennzeichen, _belegjahr), CultureInfo.InvariantCulture);
                     BelegnummerFormatiert = WawiMethods.Format(_belegjahr, _belegnummer);
-                    VorgangsHandle = VorgangsHandle == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaenge" : "KHKVKVorgaenge", _mandant.Id) : VorgangsHandle;
+                    if (VorgangsHandle == 0)
+                    {
+                        VorgangsHandle = db.NextTan(IstEinkauf ? "KHKEKVorgaenge" : "KHKVKVorgaenge", _mandant.Id);
+                        if (!IstEinkauf)
+                        {
+                            db.Execute("INSERT INTO KHKVKVorgaenge (Mandant, VorID, Matchcode, GGErfuellt) VALUES (@p0, @p1, @p2, 0)", _mandant.Id, VorgangsHandle, Matchcode);
+                        }
+                    }
+
+                    if (!IstEinkauf)
+                    {
+                        db.Execute("INSERT INTO KHKVKBelegeVorgaenge (Mandant, BelID, VorID) VALUES (@p0, @p1, @p2)", _mandant.Id, Handle, VorgangsHandle);
+                    }
                 }
 
                 var values = Simple(GetType()).ToDictionary(p => p.Name, p => p.GetValue(this), StringComparer.OrdinalIgnoreCase);
@@ -532,8 +549,9 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         private void Write(string table, Dictionary<string, object> values, bool insert) => _mandant.Db.Save(table, values, new[] { "Mandant", "BelID" }, insert);
 
-        internal static IEnumerable<PropertyInfo> Simple(Type type) => type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-            .Where(p => p.CanWrite && p.SetMethod.IsPublic && p.GetIndexParameters().Length == 0 && !_headerSkip.Contains(p.Name)
+        /// <summary>The scalar properties; <paramref name="saved"/> leaves out those saved under other names.</summary>
+        internal static IEnumerable<PropertyInfo> Simple(Type type, bool saved = true) => type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .Where(p => p.CanWrite && p.SetMethod.IsPublic && p.GetIndexParameters().Length == 0 && !(saved && _headerSkip.Contains(p.Name))
                 && (p.PropertyType.IsPrimitive || p.PropertyType.IsEnum || p.PropertyType == typeof(string) || p.PropertyType == typeof(decimal) || p.PropertyType == typeof(DateTime)
                     || (Nullable.GetUnderlyingType(p.PropertyType) is Type t && (t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime)))));
 
@@ -646,7 +664,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         private static BelegZuschlag StandInZuschlag(Beleg beleg, Dictionary<string, object> row)
         {
-            var zuschlag = StandInConnection.Assign(new BelegZuschlag(beleg), row, Beleg.Simple(typeof(BelegZuschlag)));
+            var zuschlag = StandInConnection.Assign(new BelegZuschlag(beleg), row, Beleg.Simple(typeof(BelegZuschlag), false));
 
             zuschlag.ZuschlagsbetragIntern = zuschlag.Zuschlagsbetrag;
             return zuschlag;
@@ -664,7 +682,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 return text;
             }
 
-            foreach (var property in Beleg.Simple(typeof(Beleg)))
+            foreach (var property in Beleg.Simple(typeof(Beleg), false))
             {
                 text = text.Replace("[" + property.Name + "]", Convert.ToString(property.GetValue(beleg), CultureInfo.CurrentCulture));
             }

@@ -51,6 +51,9 @@ namespace jalteza.Tests.OfficeLine
                 Assert.Equal("R-4711", Q(string.Format(header, "Referenznummer"), "@m", ClientId, "@b", doc));
                 Assert.NotEqual(0, result.BusinessCaseId);   // a process of its own, stored with the document
                 Assert.Equal((long)result.BusinessCaseId, Convert.ToInt64(Q(string.Format(header, "VorID"), "@m", ClientId, "@b", doc)));
+                // The new process is written and linked as the payment search joins it (J52).
+                Assert.Equal("Shop 4711", Q("SELECT v.Matchcode FROM KHKVKBelegeVorgaenge bv JOIN KHKVKVorgaenge v ON v.Mandant = bv.Mandant AND v.VorID = bv.VorID AND v.GGErfuellt = 0 WHERE bv.Mandant = @m AND bv.BelID = @b AND bv.VorID = @v",
+                    "@m", ClientId, "@b", doc, "@v", result.BusinessCaseId));
                 Assert.Equal(0L, Convert.ToInt64(Q(string.Format(header, "USER_Bezahlt"), "@m", ClientId, "@b", doc)));
                 Assert.Equal("VK", Q("SELECT Zahlungskond FROM KHKVKBelegeZKD WHERE Mandant = @m AND BelID = @b", "@m", ClientId, "@b", doc));
                 // One position per staged line, in order, with quantity and unit price; the line discount is cleared.

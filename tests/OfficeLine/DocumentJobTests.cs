@@ -130,6 +130,10 @@ namespace jalteza.Tests.OfficeLine
                 Assert.Equal(new[] { 5m }, followup.Zuschlaege.Select(z => z.Zuschlagsbetrag).ToArray());
                 Assert.Equal(1, followup.ZKDs.Count);
                 Assert.Equal("VK", followup.ZKDs[0].Zkd);
+
+                // Saved, it is linked to the existing process; no second process is written.
+                Assert.True(followup.Save(false), string.Join(" ", followup.Errors));
+                Assert.Equal("40|1", _db.Scalar("SELECT group_concat(VorID) || '|' || (SELECT COUNT(*) FROM KHKVKVorgaenge) FROM KHKVKBelegeVorgaenge WHERE BelID = @b", "@b", followup.Handle));
             }
         }
 
@@ -189,7 +193,7 @@ namespace jalteza.Tests.OfficeLine
         {
             _db.Exec("INSERT INTO KHKZahlungskonditionen (Zahlungskond, Mandant, Bezeichnung) VALUES ('VK', @m, 'Vorkasse')", "@m", ClientId);
             _db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, SZahlung) VALUES (@m, '2024-0042', 'D10001', 'D', 'EUR', 50)", "@m", ClientId);
-            _db.Exec("INSERT INTO KHKTextbausteine (Mandant, Klasse, Sprache, Textbaustein, Text) VALUES (@m, 1, 'D', 'Gruss', 'Danke, [A0Name1]')", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKTextbausteine (Mandant, Klasse, Sprache, Textbaustein, Text) VALUES (@m, 1, 'D', 'Gruss', 'Danke, [A0Name1] fuer [BelegnummerFormatiert]')", "@m", ClientId);
             using (var context = Context())
             {
                 var document = new Beleg(_db.Client, Erfassungsart.Verkauf);
@@ -206,7 +210,7 @@ namespace jalteza.Tests.OfficeLine
                     "[Kundenname] [Referenznummer] [GesamtbetragDezimal] [Zahlungsbedingung] [ZahlungDifferenz] [D.Gruss] [Unbekannt]", false);
 
                 // Empty reference number falls back to the document number; the difference is gross minus payment.
-                Assert.Equal($"Muster GmbH 2024-0042 1234.50 Vorkasse {1184.5m:n2} EUR Danke, Muster GmbH [Unbekannt]", text);
+                Assert.Equal($"Muster GmbH 2024-0042 1234.50 Vorkasse {1184.5m:n2} EUR Danke, Muster GmbH fuer 2024-0042 [Unbekannt]", text);
                 // The document's user fields are listed under the names the lookup reads.
                 Assert.Contains("USER_Bezahlt", DynamicPlaceholderHelper.GetAllAvailablePlaceholders(document));
             }
@@ -219,6 +223,11 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec(labels + "(@m, 'D', 1, 'Pos'), (@m, 'D', 5, 'Zwischensumme'), (@m, 'E', 1, 'Item'), (@m, 'E', 5, '')", "@m", ClientId);
             _db.Exec("INSERT INTO USysUebersetzungen (Sprache, Text, Uebersetzung) VALUES ('E', 'Stk', 'pcs'), ('F', 'Stk', 'pce')");   // the ERP's translations (J19)
             var document = new Beleg(_db.Client, Erfassungsart.Verkauf) { Sprache = "E", Wkz = "EUR", Bruttobetrag = 90 };
+            SalesDocument(1, "VAU", 1, 1, 5);   // its surcharge kind 1 is named by its article in the document's language
+            _db.Exec("INSERT INTO KHKZuschlagsarten (Mandant, ZuschlagID, Artikelnummer) VALUES (@m, 1, 'FR')", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKArtikelBezeichnung (Mandant, Artikelnummer, Sprache, Bezeichnung1) VALUES (@m, 'FR', 'E', 'Freight')", "@m", ClientId);
+            var surcharges = document.Zuschlaege;
+            BelegManager.FillZuschlagsCollection(_db.Client, document, 1, false, 0, ref surcharges);
             document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Artikelposition, Positionsnummer = "1", Bezeichnung1 = "Tisch", Menge = 2, Mengeneinheit = "Stk", Einzelpreis = 50, Gesamtpreis = 100, Rabatt = 10, RabattBetrag = 10 });
             document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Zubehoer, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
 
@@ -230,6 +239,7 @@ namespace jalteza.Tests.OfficeLine
             Assert.Contains($"<td colspan=\"3\" align=\"right\">Zwischensumme</td><td align=\"right\">{90m:n2} EUR</td>", html);
             Assert.Contains("<td>Tisch</td>", html);
             Assert.Contains(">2 pcs</td>", html);
+            Assert.Contains(" Freight</td>", html);
             Assert.DoesNotContain("Unsichtbar", html);
         }
 
