@@ -314,14 +314,9 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         public void Delete()
         {
-            foreach (var table in new[] { Header, Prefix + "Positionen", Prefix + "Zuschlaege", Prefix + "ZKD" })
+            foreach (var table in new[] { Header, Prefix + "Positionen", Prefix + "Zuschlaege", Prefix + "ZKD" }.Concat(IstEinkauf ? Array.Empty<string>() : new[] { "KHKVKBelegeVorgaenge" }))
             {
                 _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
-            }
-
-            if (!IstEinkauf)
-            {
-                _mandant.Db.Execute("DELETE FROM KHKVKBelegeVorgaenge WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
             }
         }
 
