@@ -1,11 +1,8 @@
 using System;
-using System.IO;
 using jalteza.Common;
-using jalteza.Common.Composition;
 using jalteza.OfficeLine.Common;
 using Sagede.OfficeLine.Wawi.BelegEngine;
 using Sagede.OfficeLine.Wawi.Tools;
-using SqlServerStandIn;
 using Xunit;
 using Interop = jalteza.OfficeLine.Common.Interop;
 using Modules = jalteza.Common.Modules;
@@ -157,7 +154,6 @@ namespace jalteza.Tests.OfficeLine
         public void Dispose() => _db.Dispose();
     }
 
-    /// <summary>A fresh stand-in database with the client objects the host passes in.</summary>
     /// <summary>A hook as the ERP's common methods configure it: it marks the parameter bag.</summary>
     public class MarkingCommonMethod : CommonMethodBase
     {
@@ -167,18 +163,16 @@ namespace jalteza.Tests.OfficeLine
         }
     }
 
-    internal sealed class ErpDb : IDisposable
+    /// <summary>A fresh stand-in database with the client objects the host passes in.</summary>
+    internal sealed class ErpDb : StandInDb
     {
-        private readonly string _file = Path.Combine(Path.GetTempPath(), "erpjobs-" + Guid.NewGuid().ToString("N") + ".db");
-        private readonly StandInConnection _connection;
         private readonly short _clientId;
 
         public ErpDb(short clientId)
+            : base("erpjobs-")
         {
             _clientId = clientId;
-            IocFactory.TestAssemblyPath = Path.GetDirectoryName(new Uri(typeof(ErpDb).Assembly.CodeBase).LocalPath);
-            _connection = StandInDatabase.Create(_file);
-            Client = new Sagede.OfficeLine.Engine.Mandant(clientId, "tester", _connection);
+            Client = new Sagede.OfficeLine.Engine.Mandant(clientId, "tester", Connection);
             Mandant = new Sagede.OfficeLine.Interop90.Mandant(Client);
         }
 
@@ -187,38 +181,5 @@ namespace jalteza.Tests.OfficeLine
 
         public void SetProperty(int property, string value) =>
             Exec("INSERT INTO KHKMandanten (Mandant, Jahr, Eigenschaft, Wert) VALUES (@m, 0, @p, @v)", "@m", _clientId, "@p", property, "@v", value);
-
-        public int Exec(string sql, params object[] nameValues)
-        {
-            using (var cmd = Command(sql, nameValues))
-                return cmd.ExecuteNonQuery();
-        }
-
-        public object Scalar(string sql, params object[] nameValues)
-        {
-            using (var cmd = Command(sql, nameValues))
-                return cmd.ExecuteScalar();
-        }
-
-        private System.Data.Common.DbCommand Command(string sql, object[] nameValues)
-        {
-            var cmd = _connection.CreateCommand();
-            cmd.CommandText = sql;
-            for (var i = 0; i < nameValues.Length; i += 2)
-            {
-                var p = cmd.CreateParameter();
-                p.ParameterName = (string)nameValues[i];
-                p.Value = nameValues[i + 1];
-                cmd.Parameters.Add(p);
-            }
-            return cmd;
-        }
-
-        public void Dispose()
-        {
-            _connection.Dispose();
-            foreach (var f in new[] { _file, _file + "-wal", _file + "-shm", _file + "-journal" })
-                if (File.Exists(f)) File.Delete(f);
-        }
     }
 }
