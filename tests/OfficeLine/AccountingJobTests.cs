@@ -19,7 +19,7 @@ namespace jalteza.Tests.OfficeLine
 
         public AccountingJobTests()
         {
-            _context = new OfficeLineClientContext(_db.Client, Modules.LBReweBasis, "test");
+            _context = _db.Context(Modules.LBReweBasis);
         }
 
         [Fact]

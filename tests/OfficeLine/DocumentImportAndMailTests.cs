@@ -18,8 +18,6 @@ namespace jalteza.Tests.OfficeLine
         private const short ClientId = 11;
         private readonly ErpDb _db = new ErpDb(ClientId);
 
-        private OfficeLineClientContext Context() => new OfficeLineClientContext(_db.Client, Modules.LBAbfBasis, "test");
-
         private object Q(string sql, params object[] nameValues) => _db.Scalar(sql, nameValues);
 
         [Fact]
@@ -35,7 +33,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO LBSysImportSalesDocumentLine (OrderId, ItemNumber, VariationId, Quantity, UnitPrice) VALUES (@o, 'A1', 0, 2, 10.50), (@o, 'B2', 0, 1, 4)", "@o", id);
             _db.Exec("INSERT INTO LBSysImportSalesDocumentDiscount (OrderId, Description, AmountOrPercentage, IsPercentaged) VALUES (@o, 'Treue', 5, -1)", "@o", id);
 
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var data = context.IocContainer.Resolve<IImportSalesDocumentRepository>().Get(id);
                 var result = context.IocContainer.Resolve<ISalesDocumentImport>().Import(data);   // the 001 contract
@@ -76,7 +74,7 @@ namespace jalteza.Tests.OfficeLine
                 + "VALUES (@m, '', '', 'D99999', 'M', 'N', 'S', 'D', '1', 'O', 1); SELECT SCOPE_IDENTITY();", "@m", ClientId));
             var id = Convert.ToInt32(Q("INSERT INTO LBSysImportSalesDocument (Mandant, CustomerId, CurrencyCode, DocumentDate, DocumentType, HasNetPrice, IsPlatformSale, UseStandardShippingCosts) "
                 + "VALUES (@m, @c, 'EUR', @d, 'VAU', 1, 0, 0); SELECT SCOPE_IDENTITY();", "@m", ClientId, "@c", customer.ToString(), "@d", new DateTime(2024, 5, 6)));
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var result = context.IocContainer.Resolve<ISalesDocumentImport>().Import(context.IocContainer.Resolve<IImportSalesDocumentRepository>().Get(id));
 
@@ -99,7 +97,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO LBSysImportPurchaseDocumentLine (OrderId, ItemNumber, VariationId, Quantity, UnitPrice, DeliveryDate) VALUES (@o, 'A1', 0, 10, 1.20, @d1), (@o, 'B2', 0, 5, 2, @d2)",
                 "@o", id, "@d1", new DateTime(2024, 5, 10), "@d2", new DateTime(2024, 5, 3));
 
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var data = context.IocContainer.Resolve<IImportPurchaseDocumentRepository>().Get(id);
                 var result = context.IocContainer.Resolve<jalteza.OfficeLine.Common.Import.IPurchaseDocumentImport>().Import(data);
@@ -122,7 +120,7 @@ namespace jalteza.Tests.OfficeLine
         public void ResultDataTableAndInsertTableRow_ReadRowsWithRunningIdAndCopyARowWithNullsBack()
         {
             _db.Exec("INSERT INTO LBSysLogos (Mandant, Typ, Bezeichnung, Dateipfad) VALUES (@m, 1, 'Kopf', NULL), (@m, 2, 'Fremd', 'x.png'), (@m, 1, 'Fuss', 'f.png')", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var command = _db.Client.MainDevice.GenericConnection.CreateSqlStringCommand();
                 command.CommandText = "SELECT Mandant, Typ, Bezeichnung, Dateipfad FROM LBSysLogos WHERE Mandant = @m AND Typ = @t ORDER BY ID";

@@ -23,8 +23,6 @@ namespace jalteza.Tests.OfficeLine
         private const short ClientId = 7;
         private readonly ErpDb _db = new ErpDb(ClientId);
 
-        private OfficeLineClientContext Context() => new OfficeLineClientContext(_db.Client, Modules.LBAbfBasis, "test");
-
         private void Order(int id, string kind, string date, int? level, int? paid, short priceFlag, string group, bool fulfilled, string condition)
         {
             _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Belegdatum, USER_Mahnstufe, USER_Bezahlt, Preiskennzeichen, Kundengruppe) VALUES (@m, @id, @k, @d, @l, @p, @pk, @g)",
@@ -48,7 +46,7 @@ namespace jalteza.Tests.OfficeLine
             Order(8, "VVA", old, 3, 0, -1, "G1", true, "VK");       // process fulfilled
             Order(9, "VAB", old, 3, 0, -1, "G1", false, "VK");      // not a prepayment order
 
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var table = context.IocContainer.Resolve<DocumentLibrary>().GetDunningLevel3OpenOrdersIdsTable(30, new List<string> { "G1" }, new List<string> { "VK" }, FeeFlags.Gross);
 
@@ -92,7 +90,7 @@ namespace jalteza.Tests.OfficeLine
                 Artikelnummer = "A1", AuspraegungsHandle = 5, Mengenart = ArtikelMengenart.Verpackungsmengeneinheit, VKMittlererEKPreis = 10, VKUmrechnungsfaktorVerpackungsME = 5,
             };
 
-            using (var context = Context())
+            using (var context = _db.Context())
                 context.IocContainer.Resolve<DocumentLibrary>().CalculatePositionPackageAmounts(position);
 
             Assert.Equal(20m, position.VKMittlererEKPreis);
@@ -118,7 +116,7 @@ namespace jalteza.Tests.OfficeLine
             Assert.True(original.Load(1));
             original.SetVorgangsHandle(40);
 
-            using (var context = Context())
+            using (var context = _db.Context())
             using (var followup = context.IocContainer.Resolve<DocumentLibrary>().CreateFollowupDocument(original, "VRE", new DateTime(2024, 3, 5, 14, 30, 0), 2024))
             {
                 Assert.Equal("VRE", followup.Kennzeichen);
@@ -194,7 +192,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKZahlungskonditionen (Zahlungskond, Mandant, Bezeichnung) VALUES ('VK', @m, 'Vorkasse')", "@m", ClientId);
             _db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, SZahlung) VALUES (@m, '2024-0042', 'D10001', 'D', 'EUR', 50)", "@m", ClientId);
             _db.Exec("INSERT INTO KHKTextbausteine (Mandant, Klasse, Sprache, Textbaustein, Text) VALUES (@m, 1, 'D', 'Gruss', 'Danke, [A0Name1] fuer [BelegnummerFormatiert]')", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var document = new Beleg(_db.Client, Erfassungsart.Verkauf);
                 document.Initialize("VAB", new DateTime(2024, 3, 1), 2024);
@@ -232,7 +230,7 @@ namespace jalteza.Tests.OfficeLine
             document.Positionen.Add(new BelegPosition(document) { Positionstyp = Positionstyp.Zubehoer, Bezeichnung1 = "Unsichtbar", Gesamtpreis = 500 });
 
             string html;
-            using (var context = Context())
+            using (var context = _db.Context())
                 html = new DocumentOverviewHtmlFormatter().GenerateText(context, document, false);
 
             Assert.Contains("<th width=\"5%\" align=\"left\">Item</th>", html);
@@ -248,7 +246,7 @@ namespace jalteza.Tests.OfficeLine
         {
             _db.Exec("INSERT INTO KHKVKBelegarten (Kennzeichen, Erfassungsart, BezeichnungReport) VALUES ('VRE', 0, 'Rechnung')");
             _db.Exec("INSERT INTO KHKVKBelege (Mandant, BelID, Belegkennzeichen, Sprache, USER_BelegjahrBelegnummer) VALUES (@m, 4, 'VRE', 'D', '2024-0042')", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             using (var pdf = context.IocContainer.Resolve<IDocumentPdfExportVk>().Export(4, "rptVKRechnung.P1.L1"))
             {
                 Assert.Null(pdf.Exception);
@@ -264,7 +262,7 @@ namespace jalteza.Tests.OfficeLine
         {
             _db.Exec("INSERT INTO KHKDruckbelege (Druckbeleg, Report, Bezeichnung, PartnerId, LoesungId) VALUES "
                      + "(1, 'rptVKBrief', 'Brief VK', 'P1', 'L1'), (2, 'rptEKBrief', 'Brief EK', 'P1', 'L1'), (3, 'rptAllg', 'Allgemein', 'P1', 'L1'), (4, 'rptVKPlan', 'Plan', 'P1', 'xpPsx')");
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var reports = context.IocContainer.Resolve<IReportRepository>().GetCorrespondenceReports();
 

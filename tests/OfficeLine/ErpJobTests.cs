@@ -112,7 +112,7 @@ namespace jalteza.Tests.OfficeLine
             _db.Exec("INSERT INTO KHKZahlungskonditionen (Zahlungskond, Mandant) VALUES ('VK', @m), ('VK2', @m), ('BAR', @m)", "@m", ClientId);
             // Order id, price flag (0 = net, tolerance not applied without a tax-free addition), payment.
             var orders = new[] { (1, 1, 98m), (2, 1, 97m), (3, 1, 104m), (4, 0, 99m) };
-            using (var context = new OfficeLineClientContext(_db.Client, Modules.LBReweBasis, "test"))
+            using (var context = _db.Context(Modules.LBReweBasis))
             foreach (var (id, priceFlag, paid) in orders)
             {
                 var op = "2026-" + id;
@@ -178,6 +178,9 @@ namespace jalteza.Tests.OfficeLine
 
         public Sagede.OfficeLine.Engine.Mandant Client { get; }
         public Sagede.OfficeLine.Interop90.Mandant Mandant { get; }
+
+        /// <summary>A client context of the add-on over the client, as a job opens it.</summary>
+        public OfficeLineClientContext Context(Modules module = Modules.LBAbfBasis) => new OfficeLineClientContext(Client, module, "test");
 
         public void SetProperty(int property, string value) =>
             Exec("INSERT INTO KHKMandanten (Mandant, Jahr, Eigenschaft, Wert) VALUES (@m, 0, @p, @v)", "@m", _clientId, "@p", property, "@v", value);

@@ -24,8 +24,6 @@ namespace jalteza.Tests.OfficeLine
         private const short ClientId = 9;
         private readonly ErpDb _db = new ErpDb(ClientId);
 
-        private OfficeLineClientContext Context(Modules module = Modules.LBAbfBasis) => new OfficeLineClientContext(_db.Client, module, "test");
-
         private long Count(string sql, params object[] nameValues) => Convert.ToInt64(_db.Scalar(sql, nameValues));
 
         [Fact]
@@ -98,7 +96,7 @@ namespace jalteza.Tests.OfficeLine
         [Fact]
         public void LicenseStatus_NoLicenceIsListedOrActive()
         {
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 Assert.Empty(context.GetAllLicenses());
                 Assert.False(context.IsLicenseActive(License.Plattform));
@@ -110,7 +108,7 @@ namespace jalteza.Tests.OfficeLine
         {
             _db.Exec("INSERT INTO KHKAdressen (Mandant, Adresse, Name1, LieferOrt) VALUES (@m, 11, 'Hersteller GmbH', 'Ulm')", "@m", ClientId);
             _db.Exec("INSERT INTO KHKArtikelVarianten (Mandant, Artikelnummer, AuspraegungID, USER_HerstellerAdressId, USER_ImporteurAdressId) VALUES (@m, 'A1', 3, 11, 12)", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var repository = context.IocContainer.Resolve<IGpsrAddressRepository>();
 
@@ -142,7 +140,7 @@ namespace jalteza.Tests.OfficeLine
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             try
             {
-                using (var context = Context())
+                using (var context = _db.Context())
                 {
                     var placeholder = new Placeholder(context);
 
@@ -164,7 +162,7 @@ namespace jalteza.Tests.OfficeLine
         public void AddressLibrary_CreatesNumbersSavesAndReadsBackAnAddress()
         {
             _db.Exec("INSERT INTO KHKAdressen (Mandant, Adresse, Name1) VALUES (@m, 40, 'Alt')", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var library = context.IocContainer.Resolve<AddressLibrary>();
                 var address = library.CreateDefaultAddress();
@@ -186,7 +184,7 @@ namespace jalteza.Tests.OfficeLine
         {
             _db.Exec("INSERT INTO LBSysImportDefinitions (DefinitionID, Mandant, Delimiter, DecimalSeparator, HasHeader, Offset, Encoding) VALUES (5, @m, ';', ',', -1, 2, 'utf-8'), (6, 1, ',', '.', 0, 0, NULL)", "@m", ClientId);
             _db.Exec("INSERT INTO LBSysImportDefinitionsColumns (DefinitionID, Mandant, Sort, PropertyName) VALUES (5, @m, 1, 'Name1'), (5, @m, 2, 'City'), (5, 1, 3, 'Other')", "@m", ClientId);
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var repository = context.IocContainer.Resolve<IImportDefinitionRepository>();
 
@@ -208,7 +206,7 @@ namespace jalteza.Tests.OfficeLine
         {
             var id = Convert.ToInt32(_db.Scalar("INSERT INTO LBSysImportCustomer (Mandant, AddressGroup, AccountGroup, AccountNumberPreset, Matchcode, Name1, Street, HouseNumber, CountryCode, PostalCode, City, "
                 + "CurrencyCode, HasNetPrice) VALUES (@m, 'A1', 'G1', 'D', 'Muster', ' Muster   GmbH ', 'Hauptstr.', '5', 'D', '10115', 'Berlin', 'EUR', 1); SELECT SCOPE_IDENTITY();", "@m", ClientId));
-            using (var context = Context())
+            using (var context = _db.Context())
             {
                 var staged = context.IocContainer.Resolve<IImportAccountRepository>().Get(id);
 

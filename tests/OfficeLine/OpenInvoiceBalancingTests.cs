@@ -18,7 +18,7 @@ namespace jalteza.Tests.OfficeLine
                 db.Exec("INSERT INTO KHKOpHauptsatz (Mandant, OpNr, KtoKo, KtoArt, Wkz, Adresse, Journal, OpDatum, SRechnung, SZahlung, SSkonto) VALUES " +
                         "(3, 'R1', 'D1', 'D', 'EUR', 1, 1, '2026-11-02', 119.00, 0, 0), (3, 'Z1', 'D1', 'D', 'EUR', 1, 1, '2026-11-20', 0, 116.62, 2.38), " +
                         "(3, 'R2', 'D2', 'D', 'EUR', 2, 1, '2026-11-03', 50, 0, 0)");
-                using (var context = new OfficeLineClientContext(db.Client, Modules.LBReweBasis, "test"))
+                using (var context = db.Context(Modules.LBReweBasis))
                 {
                     var balancing = context.IocContainer.Resolve<IOpenInvoiceBalancing>();
 
