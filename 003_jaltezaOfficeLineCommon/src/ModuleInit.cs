@@ -65,11 +65,6 @@ namespace jalteza.OfficeLine.Common
         }
 
         /// <summary>
-        /// The subclass of this assembly in the data access namespace below the base type's,
-        /// named with the namespace as prefix (e.g. Data.Sql.SqlAccountingRepository); null when
-        /// there is none.
-        /// </summary>
-        /// <summary>
         /// The encoding name stored with an import definition becomes its <see cref="System.Text.Encoding"/>
         /// (none when empty); the other members map by name.
         /// </summary>
@@ -79,6 +74,11 @@ namespace jalteza.OfficeLine.Common
                 .ForMember(d => d.Encoding, o => o.MapFrom(s => string.IsNullOrWhiteSpace(s.Encoding) ? null : System.Text.Encoding.GetEncoding(s.Encoding.Trim())));
         }
 
+        /// <summary>
+        /// The subclass of this assembly in the data access namespace below the base type's,
+        /// named with the namespace as prefix (e.g. Data.Sql.SqlAccountingRepository); null when
+        /// there is none.
+        /// </summary>
         private static Type GetConcreteDataAccessType(Type baseType, string dataAccessNamespace)
         {
             return Type.GetType(baseType.Namespace + "." + dataAccessNamespace + "." + dataAccessNamespace + baseType.Name, false, true);

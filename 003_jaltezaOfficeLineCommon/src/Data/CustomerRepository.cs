@@ -52,8 +52,9 @@ namespace jalteza.OfficeLine.Common.Data
 		public HashSet<long> GetLoggedAccountSuffixes(string preset, int ktoLength, string startKto, string endKto)
 		{
 			// The suffixes handed out before and recorded per preset and length count as logged.
+			preset = preset ?? string.Empty;
 			return GetSuffixes("SELECT Suffix FROM LBSysLastCreatedKtoSuffix WHERE Mandant=@ClientId AND Preset=@Preset AND KtoLength=@KtoLength",
-				reader => (preset ?? string.Empty) + reader.GetInt64("Suffix").ToString().PadLeft(ktoLength - (preset ?? string.Empty).Length, '0'),
+				reader => preset + reader.GetInt64("Suffix").ToString().PadLeft(ktoLength - preset.Length, '0'),
 				preset, ktoLength, startKto, endKto);
 		}
 
@@ -65,12 +66,13 @@ namespace jalteza.OfficeLine.Common.Data
 		private HashSet<long> GetSuffixes(string query, Func<DbDataReader, string> readKto, string preset, int ktoLength, string startKto, string endKto)
 		{
 			var result = new HashSet<long>();
+			preset = preset ?? string.Empty;
 			using (new OpenConnectionContainer(_clientContext.DbConnection))
 			using (DbCommand command = _clientContext.DbConnection.CreateCommand())
 			{
 				command.CommandText = query;
 				command.AppendInt16Parameter("ClientId", _clientContext.ClientId);
-				command.AppendStringParameter("Preset", preset ?? string.Empty);
+				command.AppendStringParameter("Preset", preset);
 				command.AppendInt32Parameter("KtoLength", ktoLength);
 				command.AppendStringParameter("StartKto", startKto);
 				command.AppendStringParameter("EndKto", endKto);
@@ -79,9 +81,9 @@ namespace jalteza.OfficeLine.Common.Data
 					while (reader.Read())
 					{
 						string kto = readKto(reader);
-						if (kto != null && kto.Length == ktoLength && kto.StartsWith(preset ?? string.Empty)
+						if (kto != null && kto.Length == ktoLength && kto.StartsWith(preset)
 							&& string.CompareOrdinal(kto, startKto) >= 0 && string.CompareOrdinal(kto, endKto) <= 0
-							&& long.TryParse(kto.Substring((preset ?? string.Empty).Length), out long suffix))
+							&& long.TryParse(kto.Substring(preset.Length), out long suffix))
 						{
 							result.Add(suffix);
 						}

@@ -10,19 +10,11 @@ namespace jalteza.Common.Data.Extensions
     internal static class ReflectionExtensions
     {
         /// <summary>
-        /// The attribute of the type, or null; more than one throws.
+        /// The attribute of the type or property, or null; more than one throws.
         /// </summary>
-        public static T GetAttribute<T>(this Type type) where T : Attribute
+        public static T GetAttribute<T>(this MemberInfo member) where T : Attribute
         {
-            return type.GetCustomAttributes(typeof(T), true).Cast<T>().SingleOrDefault();
-        }
-
-        /// <summary>
-        /// The attribute of the property, or null; more than one throws.
-        /// </summary>
-        public static T GetAttribute<T>(this PropertyInfo propertyInfo) where T : Attribute
-        {
-            return propertyInfo.GetCustomAttributes(typeof(T), true).Cast<T>().SingleOrDefault();
+            return member.GetCustomAttributes(typeof(T), true).Cast<T>().SingleOrDefault();
         }
 
         /// <summary>

@@ -155,19 +155,18 @@ namespace jalteza.Common.Data.Generic
         private string ParseUnary(UnaryExpression unary, ICollection<ParameterExpression> parameterExpressions,
             EntityMetadata entityMetadata)
         {
+            string Operand() => ParseExpression(unary.Operand, new ExpressionMetaData(unary.Operand, unary.NodeType), parameterExpressions, entityMetadata);
+
             switch (unary.NodeType)
             {
                 case ExpressionType.Not:
-                    return ParseNot(ParseExpression(unary.Operand, new ExpressionMetaData(unary.Operand, ExpressionType.Not),
-                        parameterExpressions, entityMetadata));
+                    return ParseNot(Operand());
                 case ExpressionType.Convert:
                 case ExpressionType.ConvertChecked:
-                    return ParseConversion(unary.Operand.Type, unary.Type,
-                        ParseExpression(unary.Operand, new ExpressionMetaData(unary.Operand, unary.NodeType), parameterExpressions, entityMetadata));
+                    return ParseConversion(unary.Operand.Type, unary.Type, Operand());
                 case ExpressionType.Negate:
                 case ExpressionType.NegateChecked:
-                    return ParseNegation(ParseExpression(unary.Operand, new ExpressionMetaData(unary.Operand, unary.NodeType),
-                        parameterExpressions, entityMetadata));
+                    return ParseNegation(Operand());
                 default:
                     throw new NotSupportedException($"ExpressionType \"{unary.NodeType}\" wird nicht unterstützt");
             }

@@ -55,19 +55,19 @@ namespace jalteza.Common.Data.Generic
         /// <inheritdoc />
         public List<ParameterInfo> GetParameterInfosForDelete<T>(T parameterValues, EntityMetadata entityMetadata)
         {
-            return CreateParameterInfos(parameterValues, entityMetadata.MappedProperties.Keys());
+            return CreateParameterInfos(GetValues(parameterValues), entityMetadata.MappedProperties.Keys());
         }
 
         /// <inheritdoc />
         public List<ParameterInfo> GetParameterInfosForEntity<T>(T parameterValues, EntityMetadata entityMetadata)
         {
-            return CreateParameterInfos(parameterValues, entityMetadata.StaticPropertiesOrSetDynamicFields(GetDynamicFields(parameterValues)));
+            return CreateParameterInfos(GetValues(parameterValues), entityMetadata.StaticPropertiesOrSetDynamicFields(GetDynamicFields(parameterValues)));
         }
 
         /// <inheritdoc />
         public List<ParameterInfo> GetParameterInfosForInsert<T>(T parameterValues, EntityMetadata entityMetadata)
         {
-            return CreateParameterInfos(parameterValues, entityMetadata
+            return CreateParameterInfos(GetValues(parameterValues), entityMetadata
                 .StaticPropertiesOrSetDynamicFields(GetDynamicFields(parameterValues))
                 .ExcludeComputedOrIdentity()
                 .Where(p => !p.IsTanGenerated));
@@ -78,10 +78,10 @@ namespace jalteza.Common.Data.Generic
         /// </summary>
         public List<ParameterInfo> GetParameterInfosForUpdate<T>(T parameterValues, EntityMetadata entityMetadata)
         {
-            var names = new HashSet<string>(GetValues(parameterValues).Keys, StringComparer.OrdinalIgnoreCase);
-            return CreateParameterInfos(parameterValues, entityMetadata
+            var values = GetValues(parameterValues);
+            return CreateParameterInfos(values, entityMetadata
                 .StaticPropertiesOrSetDynamicFields(GetDynamicFields(parameterValues))
-                .Where(p => (p.IsKey || !p.IsComputed) && names.Contains(p.PropertyName)));
+                .Where(p => (p.IsKey || !p.IsComputed) && values.ContainsKey(p.PropertyName)));
         }
 
         /// <summary>
@@ -114,9 +114,9 @@ namespace jalteza.Common.Data.Generic
             return new ParameterInfo(parameterName, parameterValue.value, propertyMetadata.Column, parameterValue.ComparisonOperator);
         }
 
-        private List<ParameterInfo> CreateParameterInfos(object parameterValues, IEnumerable<MappedPropertyMetadata> properties)
+        private List<ParameterInfo> CreateParameterInfos(Dictionary<string, (object value, ComparisonOperator comparisonOperator)> values,
+            IEnumerable<MappedPropertyMetadata> properties)
         {
-            var values = GetValues(parameterValues);
             return properties.Select(p => CreateParameterInfo(p, p.PropertyName,
                     values.TryGetValue(p.PropertyName, out var value) ? value : (null, ComparisonOperator.EqualTo)))
                 .ToList();
