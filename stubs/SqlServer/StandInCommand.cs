@@ -95,9 +95,6 @@ namespace SqlServerStandIn
         /// <summary>Creates an empty parameter.</summary>
         public StandInParameter() { }
 
-        /// <summary>Creates a parameter with a name and value.</summary>
-        public StandInParameter(string name, object value) { ParameterName = name; Value = value; }
-
         /// <inheritdoc />
         public override DbType DbType
         {
@@ -157,14 +154,6 @@ namespace SqlServerStandIn
         internal readonly List<StandInParameter> Items = new List<StandInParameter>();
 
         private static string Key(string name) => (name ?? "").TrimStart('@');
-
-        /// <summary>Adds a parameter with a value.</summary>
-        public StandInParameter AddWithValue(string name, object value)
-        {
-            var p = new StandInParameter(name, value);
-            Items.Add(p);
-            return p;
-        }
 
         /// <inheritdoc />
         public override int Count => Items.Count;

@@ -133,7 +133,7 @@ namespace SqlServerStandIn
                     ExecStmt(new List<Tok> { Tok.W("DELETE"), Tok.W("FROM") }.Concat(toks.Skip(2)).ToList());
                     return;
             }
-            toks = toks.Select(t => t.Kind == TokKind.Var && _tableVars.TryGetValue(t.Text.Substring(1), out var tv) ? Tok.B(tv) : t).ToList();
+            if (_tableVars.Count > 0) toks = toks.Select(t => t.Kind == TokKind.Var && _tableVars.TryGetValue(t.Text.Substring(1), out var tv) ? Tok.B(tv) : t).ToList();
             if (head == "CREATE" && toks.Count > 2 && (toks[1].IsWord("TABLE") || (toks[2].IsWord("TABLE") && (toks[1].IsWord("TEMP") || toks[1].IsWord("TEMPORARY")))))
             {
                 var rw = TSqlRewriter.Rewrite(toks, out _);
@@ -164,7 +164,7 @@ namespace SqlServerStandIn
             if (head == "INSERT" || head == "UPDATE" || head == "DELETE" || head == "MERGE")
             {
                 _rowCount = n;
-                RowsAffected = Math.Max(RowsAffected, 0) + n;
+                AddRowsAffected(n);
                 if (head == "INSERT" && n > 0) NoteIdentity(toks);
             }
         }
@@ -181,14 +181,8 @@ namespace SqlServerStandIn
 
         private void ExecOutput(List<Tok> toks, int o, string head)
         {
-            int end = o + 1, depth = 0;
-            for (; end < toks.Count; end++)
-            {
-                if (toks[end].IsSym("(")) depth++;
-                else if (toks[end].IsSym(")")) depth--;
-                else if (depth == 0 && (toks[end].IsWord("INTO") || toks[end].IsWord("VALUES") || toks[end].IsWord("SELECT") || toks[end].IsWord("DEFAULT")
-                    || toks[end].IsWord("FROM") || toks[end].IsWord("WHERE") || toks[end].IsWord("EXEC"))) break;
-            }
+            int end = TSqlRewriter.FindTop(toks, o + 1, "INTO", "VALUES", "SELECT", "DEFAULT", "FROM", "WHERE", "EXEC");
+            if (end < 0) end = toks.Count;
             var items = new List<Tok>();
             for (int j = o + 1; j < end; j++)
             {
@@ -215,7 +209,7 @@ namespace SqlServerStandIn
             sql.AddRange(items);
             var rs = RunQuery(sql, null);
             _rowCount = rs.Rows.Count;
-            RowsAffected = Math.Max(RowsAffected, 0) + rs.Rows.Count;
+            AddRowsAffected(rs.Rows.Count);
             if (head == "INSERT" && rs.Rows.Count > 0) NoteIdentity(stmt);
             if (target == null) { Results.Add(rs); return; }
             foreach (var row in rs.Rows)
@@ -248,14 +242,8 @@ namespace SqlServerStandIn
                 i = toks[i + 1].IsSym("(") ? TSqlText.Match(toks, i + 1) + 1 : i + 2;
                 if (i < toks.Count && toks[i].IsWord("PERCENT")) i++;
             }
-            int end = i, depth = 0;
-            for (; end < toks.Count; end++)
-            {
-                if (toks[end].IsSym("(")) depth++;
-                else if (toks[end].IsSym(")")) depth--;
-                else if (depth == 0 && (toks[end].IsWord("FROM") || toks[end].IsWord("WHERE") || toks[end].IsWord("UNION") || toks[end].IsWord("ORDER")
-                    || toks[end].IsWord("GROUP") || toks[end].IsWord("INTO") || toks[end].IsWord("EXCEPT"))) break;
-            }
+            int end = TSqlRewriter.FindTop(toks, i, "FROM", "WHERE", "UNION", "ORDER", "GROUP", "INTO", "EXCEPT");
+            if (end < 0) end = toks.Count;
             var items = TSqlText.SplitCommas(toks, i, end);
             if (items.Any(it => it.Any(t => t.IsSym("*")) || it.Count == 0)) return toks;
             forced = new Type[items.Count];
@@ -295,13 +283,7 @@ namespace SqlServerStandIn
                 case "NEWID": return typeof(Guid);
                 case "CONVERT": return SqlTypes.ClrType(e[2].Name);
                 case "CAST":
-                    int asIdx = -1, depth = 0;
-                    for (int j = 2; j < e.Count - 1; j++)
-                    {
-                        if (e[j].IsSym("(")) depth++;
-                        else if (e[j].IsSym(")")) depth--;
-                        else if (depth == 0 && e[j].IsWord("AS")) asIdx = j;
-                    }
+                    int asIdx = TSqlText.CastAs(e, 2, e.Count - 1);
                     return asIdx > 0 ? SqlTypes.ClrType(e[asIdx + 1].Name) : null;
                 default: return null;
             }
@@ -333,7 +315,7 @@ namespace SqlServerStandIn
         {
             var name = varText.TrimStart('@');
             if (_vars.ContainsKey(name)) { _vars[name] = value; return; }
-            var p = _params.FirstOrDefault(x => string.Equals(x.ParameterName.TrimStart('@'), name, StringComparison.OrdinalIgnoreCase));
+            var p = FindParam(name);
             if (p == null) throw new StandInException("Must declare the scalar variable \"@" + name + "\".");
             p.Value = value;
         }
@@ -343,10 +325,7 @@ namespace SqlServerStandIn
             int i = 1;
             if (toks.Count > 1 && toks[1].IsSym("("))
             {
-                var text = EvalScalar(toks.GetRange(2, TSqlText.Match(toks, 1) - 2));
-                var child = new StandInExecutor(_conn, null) { Results = Results };
-                child.RunBatch(Convert.ToString(text, CultureInfo.InvariantCulture));
-                RowsAffected = child.RowsAffected >= 0 ? Math.Max(RowsAffected, 0) + child.RowsAffected : RowsAffected;
+                RunChild(EvalScalar(toks.GetRange(2, TSqlText.Match(toks, 1) - 2)), Enumerable.Empty<KeyValuePair<string, object>>());
                 return;
             }
             string retVar = null;
@@ -369,10 +348,7 @@ namespace SqlServerStandIn
             }
             if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
-                var child = new StandInExecutor(_conn, null) { Results = Results };
-                foreach (var kv in args.Where(x => !x.Key.StartsWith("#", StringComparison.Ordinal))) child._vars[kv.Key] = kv.Value;
-                child.RunBatch(Convert.ToString(args["#0"], CultureInfo.InvariantCulture));
-                RowsAffected = child.RowsAffected >= 0 ? Math.Max(RowsAffected, 0) + child.RowsAffected : RowsAffected;
+                RunChild(args["#0"], args.Where(x => !x.Key.StartsWith("#", StringComparison.Ordinal)));
                 return;
             }
             int ret = StandInCatalog.RunProcedure(this, name, args, outputs);
@@ -380,6 +356,20 @@ namespace SqlServerStandIn
                 if (outputs.TryGetValue(ov.Key, out var v)) Assign(ov.Var, v);
             if (retVar != null) Assign(retVar, ret);
         }
+
+        /// <summary>Runs dynamic SQL as a batch of its own with <paramref name="vars"/>; its results and affected rows count here.</summary>
+        private void RunChild(object text, IEnumerable<KeyValuePair<string, object>> vars)
+        {
+            var child = new StandInExecutor(_conn, null) { Results = Results };
+            foreach (var kv in vars) child._vars[kv.Key] = kv.Value;
+            child.RunBatch(Convert.ToString(text, CultureInfo.InvariantCulture));
+            if (child.RowsAffected >= 0) AddRowsAffected(child.RowsAffected);
+        }
+
+        private void AddRowsAffected(int n) => RowsAffected = Math.Max(RowsAffected, 0) + n;
+
+        private StandInParameter FindParam(string name) =>
+            _params.FirstOrDefault(x => string.Equals(x.ParameterName.TrimStart('@'), name, StringComparison.OrdinalIgnoreCase));
 
         private object EvalScalar(List<Tok> expr)
         {
@@ -397,7 +387,7 @@ namespace SqlServerStandIn
             if (key.Equals("sa_identity", StringComparison.OrdinalIgnoreCase)) return _conn.LastIdentity ?? DBNull.Value;
             if (key.Equals("sa_rowcount", StringComparison.OrdinalIgnoreCase)) return _rowCount;
             if (_vars.TryGetValue(key, out var v)) return v;
-            var p = _params.FirstOrDefault(x => string.Equals(x.ParameterName.TrimStart('@'), key, StringComparison.OrdinalIgnoreCase));
+            var p = FindParam(key);
             if (p != null) return p.Value ?? DBNull.Value;
             throw new StandInException("Must declare the scalar variable \"@" + key + "\".");
         }

@@ -13,19 +13,11 @@ namespace SqlServerStandIn
     /// <summary>Registers the T-SQL functions with SQLite (once per process).</summary>
     internal static class StandInFunctions
     {
-        private static bool _registered;
-        private static readonly object _lock = new object();
-
-        /// <summary>Registers all functions.</summary>
+        /// <summary>Registers all functions; the connection's static constructor calls it once.</summary>
         public static void Register()
         {
-            lock (_lock)
-            {
-                if (_registered) return;
-                foreach (var t in typeof(StandInFunctions).GetNestedTypes(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-                    if (typeof(SqliteFunction).IsAssignableFrom(t)) SqliteFunction.RegisterFunction(t);
-                _registered = true;
-            }
+            foreach (var t in typeof(StandInFunctions).GetNestedTypes(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                if (typeof(SqliteFunction).IsAssignableFrom(t)) SqliteFunction.RegisterFunction(t);
         }
 
         private static bool IsNull(object o) => o == null || o is DBNull;

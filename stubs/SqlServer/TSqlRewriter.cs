@@ -70,8 +70,8 @@ namespace SqlServerStandIn
                     needsCatalog = true;
                     continue;
                 }
-                // table hints: WITH(NOLOCK) / (READUNCOMMITTED)
-                if (k.IsSym("("))
+                // table hints: WITH(NOLOCK) / (READUNCOMMITTED); only a parenthesis that opens with a hint is matched
+                if (k.IsSym("(") && i + 1 < t.Count && (t[i + 1].IsSym(",") || (t[i + 1].Kind == TokKind.Word && Hints.Contains(t[i + 1].Text))))
                 {
                     int close = TSqlText.Match(t, i);
                     if (close > i + 1 && Enumerable.Range(i + 1, close - i - 1).All(j => t[j].IsSym(",") || (t[j].Kind == TokKind.Word && Hints.Contains(t[j].Text))))
@@ -148,13 +148,7 @@ namespace SqlServerStandIn
                 }
                 case "CAST":
                 {
-                    int asIdx = -1, depth = 0;
-                    for (int j = i + 2; j < close; j++)
-                    {
-                        if (t[j].IsSym("(")) depth++;
-                        else if (t[j].IsSym(")")) depth--;
-                        else if (depth == 0 && t[j].IsWord("AS")) asIdx = j;
-                    }
+                    int asIdx = TSqlText.CastAs(t, i + 2, close);
                     if (asIdx < 0) break;
                     var sqliteType = SqlTypes.CastTarget(t[asIdx + 1].Name);
                     t.RemoveRange(asIdx + 1, close - asIdx - 1);
@@ -281,7 +275,8 @@ namespace SqlServerStandIn
             int set = t.Count > 0 && t[0].IsWord("UPDATE") ? FindTop(t, 1, "SET") : -1;
             if (set > 0)
             {
-                int end = new[] { "FROM", "WHERE", "OUTPUT" }.Select(w => FindTop(t, set, w)).Where(x => x > 0).DefaultIfEmpty(t.Count).Min();
+                int end = FindTop(t, set, "FROM", "WHERE", "OUTPUT");
+                if (end < 0) end = t.Count;
                 foreach (var assignment in TSqlText.SplitCommas(t, set + 1, end)) skip.Add(assignment.FirstOrDefault(x => x.IsSym("=")));
             }
             for (int i = 0; i < t.Count; i++)
@@ -358,15 +353,15 @@ namespace SqlServerStandIn
             return -1;
         }
 
-        /// <summary>The index of <paramref name="word"/> outside parentheses from <paramref name="from"/> on; -1 when missing.</summary>
-        internal static int FindTop(List<Tok> t, int from, string word)
+        /// <summary>The index of the first of <paramref name="words"/> outside parentheses from <paramref name="from"/> on; -1 when missing.</summary>
+        internal static int FindTop(List<Tok> t, int from, params string[] words)
         {
             int depth = 0;
             for (int i = from; i < t.Count; i++)
             {
                 if (t[i].IsSym("(")) depth++;
                 else if (t[i].IsSym(")")) depth--;
-                else if (depth == 0 && t[i].IsWord(word)) return i;
+                else if (depth == 0 && words.Any(t[i].IsWord)) return i;
             }
             return -1;
         }
@@ -411,13 +406,20 @@ namespace SqlServerStandIn
             {
                 var table = ResolveTarget(t, next, target, out var reference);
                 if (table == null) return t;
-                var res = new List<Tok> { Tok.W("DELETE"), Tok.W("FROM"), Tok.B(table), Tok.W("WHERE"), Tok.W("rowid"), Tok.W("IN"), Tok.S("("), Tok.W("SELECT"), Tok.B(reference), Tok.S("."), Tok.W("rowid") };
-                res.AddRange(t.Skip(next));
-                res.Add(Tok.S(")"));
+                var res = new List<Tok> { Tok.W("DELETE"), Tok.W("FROM"), Tok.B(table) };
+                AddRowidIn(res, reference, t.Skip(next));
                 return res;
             }
             if (!t[1].IsWord("FROM")) t.Insert(1, Tok.W("FROM"));
             return t;
+        }
+
+        /// <summary>Appends WHERE rowid IN (SELECT reference.rowid FROM …): the rows of the target that the joined FROM clause selects.</summary>
+        private static void AddRowidIn(List<Tok> res, string reference, IEnumerable<Tok> from)
+        {
+            res.AddRange(new[] { Tok.W("WHERE"), Tok.W("rowid"), Tok.W("IN"), Tok.S("("), Tok.W("SELECT"), Tok.B(reference), Tok.S("."), Tok.W("rowid") });
+            res.AddRange(from);
+            res.Add(Tok.S(")"));
         }
 
         /// <summary>UPDATE x SET … FROM … JOIN x … → an UPDATE SQLite accepts.</summary>
@@ -446,9 +448,7 @@ namespace SqlServerStandIn
             {
                 res.Add(Tok.W("SET"));
                 res.AddRange(setPart);
-                res.AddRange(new[] { Tok.W("WHERE"), Tok.W("rowid"), Tok.W("IN"), Tok.S("("), Tok.W("SELECT"), Tok.B(reference), Tok.S("."), Tok.W("rowid") });
-                res.AddRange(t.Skip(fromIdx));
-                res.Add(Tok.S(")"));
+                AddRowidIn(res, reference, t.Skip(fromIdx));
                 return res;
             }
             int whereIdx = FindTop(t, fromIdx, "WHERE");

@@ -74,20 +74,12 @@ namespace SqlServerStandIn
                     continue;
                 }
                 if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
-                if (c == '\'')
+                if (c == '\'' || c == '[' || c == '"')
                 {
-                    int j = i + 1;
-                    while (j < n) { if (s[j] == '\'') { if (j + 1 < n && s[j + 1] == '\'') { j += 2; continue; } break; } j++; }
-                    list.Add(new Tok(TokKind.Str, s.Substring(i, Math.Min(j + 1, n) - i)));
-                    i = j + 1;
-                    continue;
-                }
-                if (c == '[' || c == '"')
-                {
-                    char close = c == '[' ? ']' : '"';
+                    char close = c == '[' ? ']' : c;
                     int j = i + 1;
                     while (j < n) { if (s[j] == close) { if (j + 1 < n && s[j + 1] == close) { j += 2; continue; } break; } j++; }
-                    list.Add(new Tok(c == '[' ? TokKind.Bracket : TokKind.Quoted, s.Substring(i, Math.Min(j + 1, n) - i)));
+                    list.Add(new Tok(c == '\'' ? TokKind.Str : c == '[' ? TokKind.Bracket : TokKind.Quoted, s.Substring(i, Math.Min(j + 1, n) - i)));
                     i = j + 1;
                     continue;
                 }
@@ -158,6 +150,19 @@ namespace SqlServerStandIn
             return sb.ToString();
         }
 
+        /// <summary>Index of the last AS outside parentheses between <paramref name="from"/> and <paramref name="to"/> (a CAST's type), or -1.</summary>
+        public static int CastAs(List<Tok> t, int from, int to)
+        {
+            int asIdx = -1, depth = 0;
+            for (int j = from; j < to; j++)
+            {
+                if (t[j].IsSym("(")) depth++;
+                else if (t[j].IsSym(")")) depth--;
+                else if (depth == 0 && t[j].IsWord("AS")) asIdx = j;
+            }
+            return asIdx;
+        }
+
         /// <summary>Index of the parenthesis matching the one at <paramref name="open"/>, or -1.</summary>
         public static int Match(List<Tok> t, int open)
         {
@@ -207,8 +212,7 @@ namespace SqlServerStandIn
         public static List<SqlNode> Parse(List<Tok> t)
         {
             int i = 0;
-            var list = ParseList(t, ref i, false);
-            return list;
+            return ParseList(t, ref i, false);
         }
 
         private static List<SqlNode> ParseList(List<Tok> t, ref int i, bool untilEnd)
@@ -308,8 +312,6 @@ namespace SqlServerStandIn
                 case "EXEC":
                 case "EXECUTE":
                     return head == "INSERT" && !seenValues && !seenSelect;
-                case "ELSE":
-                    return false;
                 default:
                     return false;
             }
