@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Sagede.Core.Tools;
 using Sagede.OfficeLine.Data.Entities.Main;
 
 namespace Sagede.OfficeLine.Data
@@ -121,32 +122,16 @@ namespace Sagede.OfficeLine.Data
         public string GetString(string field, string table, string where) => GetString(field, table, where, null);
 
         /// <summary>Reads a string; default when no row or NULL.</summary>
-        public string GetString(string field, string table, string where, string defaultValue)
-        {
-            var value = Get(field, table, where);
-            return value == null ? defaultValue : Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
+        public string GetString(string field, string table, string where, string defaultValue) => _connection.Value(defaultValue, Sql(field, table, where));
 
         /// <summary>Reads a short; 0 when no row.</summary>
-        public short GetInt16(string field, string table, string where)
-        {
-            var value = Get(field, table, where);
-            return value == null ? (short)0 : Convert.ToInt16(value, CultureInfo.InvariantCulture);
-        }
+        public short GetInt16(string field, string table, string where) => _connection.Value((short)0, Sql(field, table, where));
 
         /// <summary>Reads an int; default when no row.</summary>
-        public int GetInt32(string field, string table, string where, int defaultValue)
-        {
-            var value = Get(field, table, where);
-            return value == null ? defaultValue : Convert.ToInt32(value, CultureInfo.InvariantCulture);
-        }
+        public int GetInt32(string field, string table, string where, int defaultValue) => _connection.Value(defaultValue, Sql(field, table, where));
 
-        private object Get(string field, string table, string where)
-        {
-            var sql = "SELECT TOP 1 " + field + " FROM " + table + (string.IsNullOrWhiteSpace(where) ? string.Empty : " WHERE " + where);
-            var value = _connection.Scalar(sql);
-            return value is DBNull ? null : value;
-        }
+        private static string Sql(string field, string table, string where) =>
+            "SELECT TOP 1 " + field + " FROM " + table + (string.IsNullOrWhiteSpace(where) ? string.Empty : " WHERE " + where);
     }
 
     internal sealed class StandInConnection : IGenericConnection
@@ -185,6 +170,27 @@ namespace Sagede.OfficeLine.Data
         public void RollbackTransaction() => EndLevel(true);
 
         public IGenericCommand CreateSqlStringCommand() => new StandInCommand(this);
+
+        /// <summary>
+        /// Runs <paramref name="body"/> in a transaction: committed when it returns true, rolled back when it returns false
+        /// or the database refuses a statement, whose message then goes into <paramref name="errors"/>.
+        /// </summary>
+        internal bool InTransaction(Sagede.OfficeLine.Shared.ErrorCollection errors, Func<bool> body)
+        {
+            BeginTransaction();
+            try
+            {
+                var done = body();
+                EndLevel(!done);
+                return done;
+            }
+            catch (DbException ex)
+            {
+                RollbackTransaction();
+                errors.Add(ex.Message);
+                return false;
+            }
+        }
 
         public int ExecuteNonQuery(string sql) => Execute(sql);
 
@@ -230,10 +236,12 @@ namespace Sagede.OfficeLine.Data
         internal static void AddParameter(DbCommand command, string name, object value)
         {
             var parameter = command.CreateParameter();
-            parameter.ParameterName = name.StartsWith("@", StringComparison.Ordinal) ? name : "@" + name;
+            parameter.ParameterName = ParameterName(name);
             parameter.Value = value ?? DBNull.Value;
             command.Parameters.Add(parameter);
         }
+
+        internal static string ParameterName(string name) => name.StartsWith("@", StringComparison.Ordinal) ? name : "@" + name;
 
         internal int Execute(string sql, params object[] args)
         {
@@ -364,11 +372,6 @@ namespace Sagede.OfficeLine.Data
         internal static object ConvertTo(object value, Type type)
         {
             var target = Nullable.GetUnderlyingType(type) ?? type;
-            if (value == null || value is DBNull)
-            {
-                return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : null;
-            }
-
             if (target == typeof(bool))
             {
                 return value is bool b ? b : Convert.ToDecimal(value, CultureInfo.InvariantCulture) != 0m;
@@ -409,11 +412,14 @@ namespace Sagede.OfficeLine.Data
             var set = names.Where(n => !keys.Contains(n, StringComparer.OrdinalIgnoreCase)).ToList();
             var all = set.Concat(keys).Select(n => ToDb(values[n])).ToArray();
             Execute("UPDATE " + table + " SET " + string.Join(", ", set.Select((n, i) => n + " = @p" + i))
-                + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (set.Count + i))), all);
+                + " WHERE " + KeyWhere(keys, set.Count), all);
         }
 
         internal void Delete(string table, object item, string[] keys) =>
-            Execute("DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + i)), KeyValues(item, keys));
+            Execute("DELETE FROM " + table + " WHERE " + KeyWhere(keys), KeyValues(item, keys));
+
+        /// <summary>The key condition "k1 = @pN AND k2 = @pN+1 …", its parameters numbered from <paramref name="first"/>.</summary>
+        internal static string KeyWhere(IEnumerable<string> keys, int first = 0) => string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (first + i)));
 
         internal static object ToDb(object value) => value is bool b ? (object)(short)(b ? -1 : 0) : value is Enum e ? Convert.ToInt32(e, CultureInfo.InvariantCulture) : value;
     }
@@ -428,7 +434,7 @@ namespace Sagede.OfficeLine.Data
         public string CommandText { get; set; }
 
         public string DynamicSql => _parameters.OrderByDescending(p => p.Key.Length)
-            .Aggregate(CommandText ?? string.Empty, (sql, p) => sql.Replace(Name(p.Key), Literal(p.Value)));
+            .Aggregate(CommandText ?? string.Empty, (sql, p) => sql.Replace(StandInConnection.ParameterName(p.Key), Literal(p.Value)));
 
         public void AppendInParameter(string name, Type type, object value) => _parameters.Add(new KeyValuePair<string, object>(name, value));
 
@@ -440,23 +446,20 @@ namespace Sagede.OfficeLine.Data
             {
                 foreach (var parameter in _parameters)
                 {
-                    StandInConnection.AddParameter(command, Name(parameter.Key), parameter.Value);
+                    StandInConnection.AddParameter(command, parameter.Key, parameter.Value);
                 }
 
                 return command.ExecuteNonQuery();
             }
         }
 
-        private static string Name(string name) => name.StartsWith("@", StringComparison.Ordinal) ? name : "@" + name;
-
         private static string Literal(object value)
         {
             switch (value)
             {
                 case null:
-                    return "NULL";
-                case string s:
-                    return "N'" + s.Replace("'", "''") + "'";
+                case string _:
+                    return ((string)value).ToSqlString();
                 case DateTime d:
                     return "'" + d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 case bool b:

@@ -76,7 +76,7 @@ namespace Sagede.OfficeLine.Data.Entities
             if (Items.Count > 0)
             {
                 connection.Execute("UPDATE " + table + " SET " + string.Join(", ", Items.Select((f, i) => f.Name + " = @p" + i))
-                    + " WHERE " + string.Join(" AND ", keys.Select((k, i) => k + " = @p" + (Items.Count + i))), Items.Select(f => f.Value).Concat(keyValues).ToArray());
+                    + " WHERE " + StandInConnection.KeyWhere(keys, Items.Count), Items.Select(f => f.Value).Concat(keyValues).ToArray());
             }
         }
     }
@@ -139,7 +139,7 @@ namespace Sagede.OfficeLine.Data.Entities.Main
         internal short Mandant { get; }
 
         internal TItem Get(params object[] keyValues) =>
-            _connection.Rows("SELECT TOP 1 * FROM " + _table + " WHERE " + string.Join(" AND ", _keys.Select((k, i) => k + " = @p" + i)), keyValues)
+            _connection.Rows("SELECT TOP 1 * FROM " + _table + " WHERE " + StandInConnection.KeyWhere(_keys), keyValues)
                 .Select(row => Attach(StandInConnection.Fill<TItem>(row), row, false)).FirstOrDefault();
 
         internal IList<TItem> List(QueryParameterList parameters) =>

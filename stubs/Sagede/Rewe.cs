@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using Sagede.OfficeLine.Engine;
@@ -102,9 +101,8 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
 
             var db = mandant.Db;
             var amount = BuchungsBetragEW != 0m ? BuchungsBetragEW : BuchungsBetrag;
-            var connection = (Sagede.OfficeLine.Data.IGenericConnection)mandant.MainDevice.GenericConnection;
-            connection.BeginTransaction();
-            try
+            var id = 0;
+            return db.InTransaction(errors, () =>
             {
                 // The tax part goes with the side that the booking marks as its tax position (credit unless debit is marked).
                 var taxDebit = (Attribut & (1 << (int)Transaktion.BuchungsMimik.IstSollSteuerposition)) != 0;
@@ -112,7 +110,7 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                     + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12)";
                 db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, BelegNummer, Art(KontoSoll), KontoSoll.Kontonummer, KontoHaben.Kontonummer, "S", amount, BuchungsText, SteuerCode, taxDebit ? SteuerBetrag : 0m);
                 db.Execute(insert, mandant.Id, (int)Journal, Periode, BuchungsDatum, BelegNummer, Art(KontoHaben), KontoHaben.Kontonummer, KontoSoll.Kontonummer, "H", amount, BuchungsText, SteuerCode, taxDebit ? 0m : SteuerBetrag);
-                var id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
+                id = Convert.ToInt32(db.Scalar("SELECT MAX(BuchungsID) FROM KHKBuchungsjournal WHERE Mandant = @p0", mandant.Id), CultureInfo.InvariantCulture);
                 foreach (var op in OPPositionen)
                 {
                     // A position on an existing open item is a payment on it (with its discount);
@@ -132,15 +130,8 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                         op.OPDatum == default(DateTime) ? BelegDatum : op.OPDatum, op.Zahlungskondition.Schluessel, op.Betrag != 0m ? op.Betrag : BuchungsBetrag, (short)(op.IstAnzahlung ? -1 : 0));
                 }
 
-                connection.CommitTransaction();
-                return id;
-            }
-            catch (DbException ex)
-            {
-                connection.RollbackTransaction();
-                errors.Add(ex.Message);
-                return 0;
-            }
+                return true;
+            }) ? id : 0;
         }
 
         private static string Art(Konto konto) => string.IsNullOrEmpty(konto.Art) ? "S" : konto.Art.Substring(0, 1);
@@ -265,9 +256,7 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                 return false;
             }
 
-            var connection = _mandant.MainDevice.GenericConnection;
-            connection.BeginTransaction();
-            try
+            return _mandant.Db.InTransaction(errors, () =>
             {
                 foreach (var op in positions)
                 {
@@ -276,21 +265,9 @@ namespace Sagede.OfficeLine.Rewe.Buchungsautomat
                         errors.Add($"Open item '{op.OPNummer}' not found.");
                     }
                 }
-                if (errors.Count > 0)
-                {
-                    connection.RollbackTransaction();
-                    return false;
-                }
 
-                connection.CommitTransaction();
-                return true;
-            }
-            catch (DbException ex)
-            {
-                connection.RollbackTransaction();
-                errors.Add(ex.Message);
-                return false;
-            }
+                return errors.Count == 0;
+            });
         }
     }
 }

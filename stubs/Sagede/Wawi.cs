@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -174,9 +173,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         internal static string HeaderTable(Erfassungsart art) => art == Erfassungsart.Einkauf || art == Erfassungsart.EkFibu || (short)art == 4100 ? "KHKEKBelege" : "KHKVKBelege";
 
-        private string Header => HeaderTable(Erfassungsart);
-
-        private string Prefix => IstEinkauf ? "KHKEKBelege" : "KHKVKBelege";
+        internal string Header => HeaderTable(Erfassungsart);
 
         public Erfassungsart Erfassungsart { get; set; }
         public int Handle { get; set; }
@@ -314,11 +311,13 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
 
         public void Delete()
         {
-            foreach (var table in new[] { Header, Prefix + "Positionen", Prefix + "Zuschlaege", Prefix + "ZKD" }.Concat(IstEinkauf ? Array.Empty<string>() : new[] { "KHKVKBelegeVorgaenge" }))
+            foreach (var table in new[] { Header, Header + "Positionen", Header + "Zuschlaege", Header + "ZKD" }.Concat(IstEinkauf ? Array.Empty<string>() : new[] { "KHKVKBelegeVorgaenge" }))
             {
-                _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                DeleteRows(table);
             }
         }
+
+        private void DeleteRows(string table) => _mandant.Db.Execute("DELETE FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
 
         /// <summary>Starts a new document of a kind.</summary>
         public void Initialize(string belegkennzeichen, DateTime belegdatum, short belegjahr)
@@ -334,12 +333,12 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             Wkz = _mandant.WaehrungsManager.GetEigenwaehrung(Periode).Wkz;
             Sprache = _mandant.PropertyManager.PropertiesAllUsers.Sprache;
             Bearbeiter = _mandant.Benutzer.Name;
-            var table = IstEinkauf ? "KHKEKBelegarten" : "KHKVKBelegarten";
+            var kind = _mandant.Db.Rows("SELECT MitFibuUebergabe, Gleichgewichtsstatistik FROM " + (IstEinkauf ? "KHKEKBelegarten" : "KHKVKBelegarten") + " WHERE Kennzeichen = @p0", belegkennzeichen).FirstOrDefault();
             Belegart = new Belegart
             {
                 Kennzeichen = belegkennzeichen,
-                FibuUebergabe = _mandant.Db.Value(0, "SELECT MitFibuUebergabe FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen) != 0,
-                GleichgewichtsStatistik = _mandant.Db.Value((short)0, "SELECT Gleichgewichtsstatistik FROM " + table + " WHERE Kennzeichen = @p0", belegkennzeichen),
+                FibuUebergabe = Convert.ToInt32(kind?["MitFibuUebergabe"] ?? 0, CultureInfo.InvariantCulture) != 0,
+                GleichgewichtsStatistik = Convert.ToInt16(kind?["Gleichgewichtsstatistik"] ?? 0, CultureInfo.InvariantCulture),
             };
         }
 
@@ -388,15 +387,18 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             return true;
         }
 
-        private List<BelegPosition> LoadPositions(int handle) =>
-            _mandant.Db.Rows("SELECT * FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1 ORDER BY Position", _mandant.Id, handle)
+        private List<BelegPosition> LoadPositions(int handle)
+        {
+            var properties = Simple(typeof(BelegPosition)).ToList();
+            return _mandant.Db.Rows("SELECT * FROM " + Header + "Positionen WHERE Mandant = @p0 AND BelID = @p1 ORDER BY Position", _mandant.Id, handle)
                 .Select(r =>
                 {
-                    var position = StandInConnection.Assign(new BelegPosition(this), r, Simple(typeof(BelegPosition)));
+                    var position = StandInConnection.Assign(new BelegPosition(this), r, properties);
                     position.Handle = Convert.ToInt32(r["BelPosID"], CultureInfo.InvariantCulture);
                     position.VorgangspositionsHandleNew = Convert.ToInt32(r["VorPosID"] ?? 0, CultureInfo.InvariantCulture);
                     return position;
                 }).ToList();
+        }
 
         /// <summary>Reads the standard texts (none in the stand-in).</summary>
         public void ReadStandardTexte(bool flag)
@@ -460,9 +462,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
             }
 
             var db = _mandant.Db;
-            var connection = _mandant.MainDevice.GenericConnection;
-            connection.BeginTransaction();
-            try
+            return db.InTransaction(Errors, () =>
             {
                 var isNew = Handle == 0;
                 if (isNew)
@@ -503,43 +503,37 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
                 }
 
                 Write(Header, values, isNew);
-                db.Execute("DELETE FROM " + Prefix + "Positionen WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                DeleteRows(Header + "Positionen");
                 var index = 0;
+                var properties = Simple(typeof(BelegPosition)).ToList();
                 foreach (var position in Positionen)
                 {
-                    position.Handle = position.Handle == 0 ? db.NextId(Prefix + "Positionen", "BelPosID", _mandant.Id) : position.Handle;
+                    position.Handle = position.Handle == 0 ? db.NextId(Header + "Positionen", "BelPosID", _mandant.Id) : position.Handle;
                     position.VorgangspositionsHandleNew = position.VorgangspositionsHandleNew == 0 ? db.NextTan(IstEinkauf ? "KHKEKVorgaengePositionen" : "KHKVKVorgaengePositionen", _mandant.Id) : position.VorgangspositionsHandleNew;
-                    var pv = Simple(typeof(BelegPosition)).ToDictionary(p => p.Name, p => p.GetValue(position), StringComparer.OrdinalIgnoreCase);
+                    var pv = properties.ToDictionary(p => p.Name, p => p.GetValue(position), StringComparer.OrdinalIgnoreCase);
                     pv["Mandant"] = _mandant.Id;
                     pv["BelID"] = Handle;
                     pv["BelPosID"] = position.Handle;
                     pv["VorPosID"] = position.VorgangspositionsHandleNew;
                     pv["Position"] = ++index;
-                    Write(Prefix + "Positionen", pv, true);
+                    Write(Header + "Positionen", pv, true);
                 }
 
-                db.Execute("DELETE FROM " + Prefix + "Zuschlaege WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                DeleteRows(Header + "Zuschlaege");
                 foreach (var zuschlag in Zuschlaege)
                 {
-                    db.Execute("INSERT INTO " + Prefix + "Zuschlaege (Mandant, BelID, Handle, Zuschlagsart, Kontocode, Sachkonto, Zuschlagsbetrag, Steuercode, Steuerklasse) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
+                    db.Execute("INSERT INTO " + Header + "Zuschlaege (Mandant, BelID, Handle, Zuschlagsart, Kontocode, Sachkonto, Zuschlagsbetrag, Steuercode, Steuerklasse) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
                         _mandant.Id, Handle, zuschlag.Handle, zuschlag.Zuschlagsart, zuschlag.Kontocode, zuschlag.Sachkonto, zuschlag.Zuschlagsbetrag, zuschlag.Steuercode, zuschlag.Steuerklasse);
                 }
 
-                db.Execute("DELETE FROM " + Prefix + "ZKD WHERE Mandant = @p0 AND BelID = @p1", _mandant.Id, Handle);
+                DeleteRows(Header + "ZKD");
                 foreach (var zkd in ZKDs.Items)
                 {
-                    db.Execute("INSERT INTO " + Prefix + "ZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@p0, @p1, @p2, @p3)", _mandant.Id, Handle, zkd.Zkd, Bruttobetrag);
+                    db.Execute("INSERT INTO " + Header + "ZKD (Mandant, BelID, Zahlungskond, Betrag) VALUES (@p0, @p1, @p2, @p3)", _mandant.Id, Handle, zkd.Zkd, Bruttobetrag);
                 }
 
-                connection.CommitTransaction();
                 return true;
-            }
-            catch (DbException ex)
-            {
-                connection.RollbackTransaction();
-                Errors.Add(ex.Message);
-                return false;
-            }
+            });
         }
 
         private void Write(string table, Dictionary<string, object> values, bool insert) => _mandant.Db.Save(table, values, new[] { "Mandant", "BelID" }, insert);
@@ -633,10 +627,10 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         /// <summary>Reads the payment terms of a document into the given collection.</summary>
         public static bool FillZkdCollection(Sagede.OfficeLine.Engine.Mandant mandant, Erfassungsart erfassungsart, int belegHandle, bool flag, int n, ref BelegZkdCollection zkds)
         {
-            var table = (Beleg.HeaderTable(erfassungsart) == "KHKEKBelege" ? "KHKEKBelege" : "KHKVKBelege") + "ZKD";
+            var header = Beleg.HeaderTable(erfassungsart);
             zkds = zkds ?? new BelegZkdCollection();
-            var datum = mandant.Db.Value(DateTime.Today, "SELECT Belegdatum FROM " + Beleg.HeaderTable(erfassungsart) + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
-            foreach (var row in mandant.Db.Rows("SELECT Zahlungskond FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
+            var datum = mandant.Db.Value(DateTime.Today, "SELECT Belegdatum FROM " + header + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle);
+            foreach (var row in mandant.Db.Rows("SELECT Zahlungskond FROM " + header + "ZKD WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
             {
                 zkds.Items.Add(new BelegZkd { Zkd = row["Zahlungskond"] as string, Faelligkeit = datum });
             }
@@ -648,8 +642,7 @@ namespace Sagede.OfficeLine.Wawi.BelegEngine
         public static bool FillZuschlagsCollection(Sagede.OfficeLine.Engine.Mandant mandant, Beleg beleg, int belegHandle, bool flag, int n, ref BelegZuschlagCollection zuschlaege)
         {
             zuschlaege = zuschlaege ?? new BelegZuschlagCollection();
-            var table = (beleg.IstEinkauf ? "KHKEKBelege" : "KHKVKBelege") + "Zuschlaege";
-            foreach (var row in mandant.Db.Rows("SELECT * FROM " + table + " WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
+            foreach (var row in mandant.Db.Rows("SELECT * FROM " + beleg.Header + "Zuschlaege WHERE Mandant = @p0 AND BelID = @p1", mandant.Id, belegHandle))
             {
                 zuschlaege.Add(StandInZuschlag(beleg, row));
             }
