@@ -36,6 +36,7 @@ namespace jalteza.OfficeLine.Common
         private readonly Dictionary<Tuple<string, int>, long> _lastCreatedSuffix = new Dictionary<Tuple<string, int>, long>();
 
 
+        [InjectionConstructor]
         public AccountLibrary(IOfficeLineClientContext clientContext, ICustomerRepository customerRepository, IClientDetailsProvider clientDetailsProvider, ILastCreatedKtoSuffixRepository lastCreatedKtoSuffixRepository)
         {
             if (clientContext == null)
