@@ -137,8 +137,8 @@ namespace jalteza.Common.Assembly
                         try
                         {
                             // The query is lazy, so GetTypes, the filters and the constructors all
-                            // run inside AddRange. A constructor that throws escapes the inner
-                            // catch and ends the whole scan in the outer one.
+                            // run inside AddRange. A constructor that throws is logged and only
+                            // the rest of that file is skipped.
                             var assemblyInstances = System.Reflection.Assembly.LoadFrom(assemblyFile)
                                 .GetTypes()
                                 .Where(type => !type.IsAbstract)
@@ -150,6 +150,10 @@ namespace jalteza.Common.Assembly
                         catch (ReflectionTypeLoadException ex)
                         {
                             WriteToEventLog(assemblyFile, ex);
+                        }
+                        catch (Exception ex)
+                        {
+                            EventLog.WriteToEventLog(ex);
                         }
                     }
                 }
