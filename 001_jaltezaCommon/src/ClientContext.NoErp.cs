@@ -22,6 +22,7 @@ namespace jalteza.Common
         private readonly Lazy<IEventLog> _eventLogLazy;
         private readonly Lazy<short> _clientIdLazy;
         private DbConnection _loggingConnection;
+        private bool _ownsEventLog = true;
 
         /// <summary>
         /// Without a client id factory, reading ClientId throws NotSupportedException.
@@ -139,12 +140,11 @@ namespace jalteza.Common
         }
 
         /// <summary>
-        /// The given logger is shared and not owned, yet Dispose disposes it on the copy if it is
-        /// IDisposable.
+        /// The given logger is shared and not owned, so Dispose on the copy leaves it undisposed.
         /// </summary>
         public override IClientContext CreateCopy(Modules module, IEventLog logger)
         {
-            return new NoErpClientContext(module, _connectionString, AssemblyPath, (_) => logger, _clientIdFactory);
+            return new NoErpClientContext(module, _connectionString, AssemblyPath, (_) => logger, _clientIdFactory) { _ownsEventLog = false };
         }
 
         public override IErpCommonMethodResult ExecuteErpCommonMethod(string token, string method, string property, Dictionary<string, object> parameters)
@@ -172,7 +172,7 @@ namespace jalteza.Common
                     _loggingConnection = null;
                 }
 
-                if (_eventLogLazy.IsValueCreated)
+                if (_ownsEventLog && _eventLogLazy.IsValueCreated)
                 {
                     (_eventLogLazy.Value as IDisposable)?.Dispose();
                 }
