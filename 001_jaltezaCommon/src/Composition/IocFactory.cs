@@ -50,8 +50,8 @@ namespace jalteza.Common.Composition
 
         internal static IIocContainer GetIocContainer(IClientContext clientContext)
         {
-            // The lock is per module, but the common container and the pattern cache are shared by
-            // all modules while calls for different modules run at the same time.
+            // The lock is per module; the common container and the pattern cache, shared by all
+            // modules, are guarded in GetModuleContainer.
             lock (LockDictionary[clientContext.ModuleId])
             {
                 // When TestAssemblyPath is set, it replaces the client's assembly path for every
@@ -111,15 +111,18 @@ namespace jalteza.Common.Composition
         {
             IUnityContainer container;
 
-            if (!ModuleContainers.TryGetValue(moduleId, out container))
+            lock (ModuleContainers)
             {
-                container = GetCommonContainer(assemblyPath).CreateChildContainer();
+                if (!ModuleContainers.TryGetValue(moduleId, out container))
+                {
+                    container = GetCommonContainer(assemblyPath).CreateChildContainer();
 
-                InitializeModule(container, assemblyPath, moduleId);
+                    InitializeModule(container, assemblyPath, moduleId);
 
-                // Added only after InitializeModule has finished; if it throws, the next call
-                // builds the container again.
-                ModuleContainers.Add(moduleId, container);
+                    // Added only after InitializeModule has finished; if it throws, the next call
+                    // builds the container again.
+                    ModuleContainers.Add(moduleId, container);
+                }
             }
 
             return container;
