@@ -257,11 +257,12 @@ namespace jalteza.Common.DataAccess.Extensions
 
         private static Dictionary<string, int> BuildColumnNameDictionary(DbDataReader reader)
         {
-            // Column names are compared without regard to case. Two result columns whose names
-            // differ only in case make Add throw ArgumentException.
+            // Column names are compared without regard to case. When result columns share a name,
+            // the first column's ordinal is kept.
             var map = new Dictionary<string, int>(reader.FieldCount, System.StringComparer.CurrentCultureIgnoreCase);
             for (int i = 0; i < reader.FieldCount; i++)
-                map.Add(reader.GetName(i), i);
+                if (!map.ContainsKey(reader.GetName(i)))
+                    map.Add(reader.GetName(i), i);
 
             return map;
         }
