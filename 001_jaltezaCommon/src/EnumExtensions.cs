@@ -26,7 +26,8 @@ namespace jalteza.Common
             var values = typeof(TEnum).GetFields();
             foreach (var value in values)
             {
-                if (value.GetCustomAttribute<DatabaseValueAttribute>()?.Value == databaseValue)
+                var attribute = value.GetCustomAttribute<DatabaseValueAttribute>();
+                if (attribute != null && attribute.Value == databaseValue)
                 {
                     return (TEnum)value.GetValue(null);
                 }
