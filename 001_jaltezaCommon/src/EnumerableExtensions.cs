@@ -36,8 +36,8 @@ namespace jalteza.Common
                 {
                     // If the key has changed, return a result from all previously buffered elements
                     yield return resultSelector(lastKey, elementBuffer);
-                    // Clear element buffer for next key
-                    elementBuffer.Clear();
+                    // Start a new element buffer for next key
+                    elementBuffer = new List<TElement>();
                 }
 
                 // Prepare this iteration by adding to element buffer and setting last key variable automatically
@@ -49,9 +49,6 @@ namespace jalteza.Common
             if (elementBuffer.Count > 0)
             {
                 yield return resultSelector(lastKey, elementBuffer);
-                // The same buffer list is passed to every result, so resultSelector must copy it
-                // rather than keep it.
-                elementBuffer.Clear();
             }
         }
 
