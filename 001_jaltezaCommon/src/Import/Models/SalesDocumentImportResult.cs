@@ -17,10 +17,14 @@ namespace jalteza.Common.Import.Models
         public SalesDocumentImportResultState ResultState { get; set; }
 
         /// <summary>
-        /// This hides the base Lines property. Only this property is set on success, so reading the
-        /// result through the base type gives null Lines.
+        /// This hides the base Lines property and stores its value there, so reading the result
+        /// through the base type gives the same lines.
         /// </summary>
-        public new IList<SalesDocumentLineImportResult> Lines { get; private set; }
+        public new IList<SalesDocumentLineImportResult> Lines
+        {
+            get { return base.Lines; }
+            private set { base.Lines = value; }
+        }
 
         public int? AddressId { get; protected set; }
 
