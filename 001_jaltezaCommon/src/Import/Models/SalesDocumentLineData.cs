@@ -15,6 +15,6 @@ namespace jalteza.Common.Import.Models
         /// <summary>
         /// Gets or sets the document line part list items
         /// </summary>
-        public IList<SalesDocumentLinePartsListItem> PartsList { get; }
+        public IList<SalesDocumentLinePartsListItem> PartsList { get; } = new List<SalesDocumentLinePartsListItem>();
     }
 }
