@@ -35,6 +35,12 @@ namespace jalteza.Tests.Jobs
                 var row = Assert.Single(calculation.Calculate(request).Rows);
                 Assert.Equal(6.90m, row.ShippingCosts);   // first item 4.90, two more at 1.00
                 Assert.Equal(7, row.AdditionId);
+                // Without a shipping country, the customer group's rate for no region still beats the generic rate.
+                f.Exec("INSERT INTO LBVersandklassenZuordnung (Mandant, Versandklasse, Land, Kundengruppe, WKz, AbMenge, Preis, Zusatzkosten, ZuschlagID, IstStandard) " +
+                       "VALUES (@m, '20', NULL, 'G1', 'EUR', 0, 3.00, 0, 21, -1), (@m, '20', NULL, NULL, 'EUR', 0, 8.00, 0, 22, -1)", "@m", JobFixture.Client);
+                var groupRequest = new CalculationRequest { ClientId = JobFixture.Client, CurrencyCode = "EUR", CustomerGroup = "G1", IgnorePaymentCondition = true, SearchForShippingRegionInFirstLevelSearch = false };
+                groupRequest.Items.Add(new CalculationRequestItem { ShippingClass = 20, Quantity = 1, UnitPrice = 5m });
+                Assert.Equal(21, Assert.Single(calculation.Calculate(groupRequest).Rows).AdditionId);
                 // The one harmless mistake: a request without currency is refused before any query.
                 Assert.Throws<ArgumentNullException>(() => calculation.Calculate(new CalculationRequest { ClientId = JobFixture.Client }));
             }

@@ -120,14 +120,14 @@ namespace jalteza.Common.ShippingCostsCalculation
         }
 
         /// <summary>
-        /// Matches rows without any region but with the customer group, yet it still demands a
-        /// region code, so an unresolved address skips this level.
+        /// Matches rows without any region but with the customer group, so it also applies when the
+        /// address resolved to no region code.
         /// </summary>
         private bool TryFindByCurrencyPaymentConditionCustomerGroup(
             CalculationCriteria calculationCriteria, ShippingClassSearchCriteria shippingClassInput,
             out ShippingClassDetailCollection shippingClassData)
         {
-            if (calculationCriteria.ShippingRegion.RegionCode == null || calculationCriteria.CustomerGroup == null)
+            if (calculationCriteria.CustomerGroup == null)
             {
                 shippingClassData = null;
                 return false;
