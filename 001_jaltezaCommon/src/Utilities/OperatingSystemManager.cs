@@ -9,7 +9,7 @@ namespace jalteza.Common.Utilities
         {
             // Without the Wow6432Node key the system is x86; with it, a 64-bit process gives x64
             // and a 32-bit process Wow64.
-            if (RegistryManager.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node", "") == null)
+            if (RegistryManager.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node", "", string.Empty) == null)
             {
                 return SystemTypes.x86;
             }
