@@ -338,7 +338,8 @@ namespace jalteza.Common.Data
                     clientIdAlreadySet = true;
                 }
 
-                var convertedValue = Convert.ChangeType(fieldValue.Value, mappedProperty.PropertyType);
+                var targetType = Nullable.GetUnderlyingType(mappedProperty.PropertyType) ?? mappedProperty.PropertyType;
+                var convertedValue = fieldValue.Value == null ? null : Convert.ChangeType(fieldValue.Value, targetType);
                 mappedProperty.SetValue(entity, convertedValue);
             }
 
