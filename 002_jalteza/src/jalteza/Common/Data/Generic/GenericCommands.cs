@@ -714,10 +714,9 @@ namespace jalteza.Common.Data.Generic
             if (entity is ISupportDynamicFields dynamicEntity)
                 fieldKeys = "_" + string.Join("_", dynamicEntity.DynamicFields.Keys.Select(k => k.ToLower()).OrderBy(k => k));
 
-            // typeof(TEntity), not the runtime type, forms the key. Calls with a base-type generic
-            // argument share an entry with each other, but not with calls made using the concrete
-            // type.
-            return typeof(TEntity).FullName + fieldKeys;
+            // The runtime type of the entity forms the key, so entities of different derived types
+            // never share an entry, whatever generic argument the call used.
+            return (entity?.GetType() ?? typeof(TEntity)).FullName + fieldKeys;
         }
 
         #endregion Caching Utilities
