@@ -59,8 +59,8 @@ namespace jalteza.Common.Data.Shipping.Data
             return this.ClientContext.DataContext
                        .GetResultList<TrackingLinkConfiguration>(command, new { this.ClientContext.ClientId, TrackingNumber = trackingNumber, language, countryOfDelivery })
                        .OrderByDescending(c => c.TrackingNumberPrefix.Length)
-                       .ThenByDescending(c => c.Language)
-                       .ThenByDescending(c => c.CountryOfDelivery)
+                       .ThenByDescending(c => c.Language, System.StringComparer.Ordinal)
+                       .ThenByDescending(c => c.CountryOfDelivery, System.StringComparer.Ordinal)
                        .FirstOrDefault();
         }
     }
