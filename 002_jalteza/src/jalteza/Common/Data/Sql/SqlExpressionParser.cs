@@ -98,7 +98,12 @@ namespace jalteza.Common.Data.Sql
                         prefix = "N";
                     }
                 
-                    return prefix + "'" + EscapeString(stringValue, false) + "'";
+                    // Legacy text columns compare equality with LIKE, so the literal is escaped
+                    // for LIKE there.
+                    bool isLikeComparison = expressionMetadata?.ConcatenatedType == ExpressionType.Equal &&
+                                            IsTextProperty(expressionMetadata, entityMetadata);
+
+                    return prefix + "'" + EscapeString(stringValue, isLikeComparison) + "'";
                 }
                 case Guid guidValue:
                     return $"'{guidValue}'";
@@ -110,7 +115,7 @@ namespace jalteza.Common.Data.Sql
                     return GetBoolValue(boolValue, expressionMetadata, parameterExpressions, entityMetadata);
                 case DateTime dateValue:
                     // ODBC timestamp escape with seconds precision; milliseconds are dropped.
-                    return $"{{ts '{dateValue:yyyy-MM-dd HH:mm:ss}'}}";
+                    return "{ts '" + dateValue.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'}";
                 case double doubleValue:
                     return doubleValue.ToString("", SqlNumberFormatInfo) ?? "";
                 case decimal decimalValue:
