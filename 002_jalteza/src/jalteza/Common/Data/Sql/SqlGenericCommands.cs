@@ -287,8 +287,9 @@ namespace jalteza.Common.Data.Sql
 
             var sqlCommand = "UPDATE " + GetTableFullNameInBrackets(entityMetadata) + " SET " + GetUpdateCommandSetString(propertiesForSetPart, isBulk) + " WHERE " + GetConditionString(keyFields, isBulk);
 
-            // Appends AND NOT (all new values equal the stored ones), so a row whose SET columns
-            // already hold the new values is not counted as updated. Legacy text columns are cast
+            // Appends a check that not all new values equal the stored ones, so a row whose SET
+            // columns already hold the new values is not counted as updated; a comparison with a
+            // stored NULL counts as a change. Legacy text columns are cast
             // to (N)VARCHAR(MAX) for this check because the old TEXT/NTEXT types cannot be
             // compared with "=".
             if (EntityRequiresChangeCheckingUpdates(entityMetadata))
@@ -296,7 +297,7 @@ namespace jalteza.Common.Data.Sql
                 var parameterInfosForUpdate = ParameterInfoUtilities.GetParameterInfosForUpdate(entity, entityMetadata);
                 var parameterInfosForPropertiesForSetPart = parameterInfosForUpdate.Where(parameter => propertiesForSetPart.Exists(prop => Equals(prop.Column, parameter.ColumnMetadata)));
                 var conditionStringForChangeCheck = string.Join(" AND ", parameterInfosForPropertiesForSetPart.Select(p => CreateConditionString(p, isBulk, true)));
-                sqlCommand += " AND NOT (" + conditionStringForChangeCheck + ")";
+                sqlCommand += " AND (CASE WHEN " + conditionStringForChangeCheck + " THEN 1 ELSE 0 END)=0";
             }
 
             return sqlCommand;
@@ -341,15 +342,15 @@ namespace jalteza.Common.Data.Sql
             var textColumn = parameterInfo.ColumnMetadata as TextColumn;
             if (textColumn != null && textColumn.IsLegacyTextColumn)
             {
+                var castType = parameterInfo.ColumnMetadata is AnsiTextColumn ? "VARCHAR(MAX)" : "NVARCHAR(MAX)";
                 if (forChangeTracking)
                 {
-                    var castType = parameterInfo.ColumnMetadata is AnsiTextColumn ? "VARCHAR(MAX)" : "NVARCHAR(MAX)";
                     return "CAST(" + columnName + " AS " + castType + ")=" + GetParameterName(parameterInfo.Name, useParameterNameNumbering);
                 }
 
-                // Legacy text columns cannot be compared with "=", so a LIKE against the parameter
-                // is used. Wildcards in the value are then applied as patterns.
-                return columnName + " LIKE " + GetParameterName(parameterInfo.Name, useParameterNameNumbering);
+                // Legacy text columns cannot be compared with "=", so they are cast for every
+                // operator; an equal value then matches as it is, wildcards included.
+                return "CAST(" + columnName + " AS " + castType + ")" + GetConditionPart(parameterInfo, useParameterNameNumbering);
             }
 
             return columnName + GetConditionPart(parameterInfo, useParameterNameNumbering);
