@@ -93,7 +93,7 @@ namespace jalteza.OfficeLine.Common
 
       // The fraction's text, such as "0.25", has length minus two equal to its digit count; a
       // negative fraction adds one for the sign, so it gets one place less.
-      if ((value - System.Math.Truncate(value)).ToString().Length - 2 <= 2)
+      if ((value - System.Math.Truncate(value)).ToString("0.############################").Length - 2 <= 2)
       {
         ret = value.ToString("0.00");
       }
