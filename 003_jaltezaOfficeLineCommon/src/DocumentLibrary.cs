@@ -974,8 +974,9 @@ WHERE   KHKZuschlagsarten.Mandant = @ClientId
 		{
 			using (var beleg = new BelegEngine.Beleg(_clientContext.Client ,document.DocumentType))
 			{
-				// The result of Load is not checked before Delete is called.
-				beleg.Load(document.DocumentId);
+				// Delete is called only after Load has succeeded.
+				if (!beleg.Load(document.DocumentId))
+					throw new DocumentException(beleg, "Load");
 				beleg.Delete();
 			}
 		}
