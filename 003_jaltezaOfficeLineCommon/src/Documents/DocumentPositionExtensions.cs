@@ -39,7 +39,7 @@ namespace jalteza.OfficeLine.Common.Documents
             if ((itemVariationPackagingUnitFactor == decimal.Zero) || (position.VKUmrechnungsfaktorVerpackungsME == itemVariationPackagingUnitFactor)) return;
             // Rescales the mean cost to the new factor before the factor is overwritten, e.g. 20
             // at factor 10 becomes 40 at factor 20.
-            position.VKMittlererEKPreis = position.VKMittlererEKPreis / position.VKUmrechnungsfaktorVerpackungsME * itemVariationPackagingUnitFactor;
+            position.VKMittlererEKPreis = position.VKMittlererEKPreis / GetValueOrDefault(position.VKUmrechnungsfaktorVerpackungsME, decimal.One) * itemVariationPackagingUnitFactor;
             position.VKUmrechnungsfaktorVerpackungsME = itemVariationPackagingUnitFactor;
             // Base quantity depends on the factor, so it must be refreshed after the factor
             // changes.
