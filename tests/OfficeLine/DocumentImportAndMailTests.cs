@@ -85,6 +85,29 @@ namespace jalteza.Tests.OfficeLine
         }
 
         [Fact]
+        public void SalesDocumentImport_WithStandardShippingCostsKeepsTheImportsOwnSurchargeAlone()
+        {
+            var customer = Convert.ToInt32(Q("INSERT INTO LBSysImportCustomer (Mandant, AddressGroup, AccountGroup, AccountNumberPreset, Matchcode, Name1, Street, CountryCode, PostalCode, City, HasNetPrice) "
+                + "VALUES (@m, 'A1', 'G1', 'D', 'M', 'N', 'S', 'D', '10115', 'Berlin', 1); SELECT SCOPE_IDENTITY();", "@m", ClientId));
+            _db.Exec("INSERT INTO KHKArtikel (Mandant, Artikelnummer, Bezeichnung1, Steuerklasse, USER_Versandklasse) VALUES (@m, 'A1', 'Apfel', 1, 1)", "@m", ClientId);
+            _db.Exec("INSERT INTO LBVersandklassenZuordnung (Mandant, Versandklasse, Land, Versand, Lieferbedingung, Preis, Zusatzkosten, ZuschlagID, IstStandard) VALUES (@m, '1', 'D', 'DHL', 'STD', 4.90, 0, 12, -1)", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKZuschlagsarten (Mandant, ZuschlagID, Bezeichnung) VALUES (@m, 12, 'Versand'), (@m, 20, 'Expressversand')", "@m", ClientId);
+            var id = Convert.ToInt32(Q("INSERT INTO LBSysImportSalesDocument (Mandant, CustomerId, CurrencyCode, DocumentDate, DocumentType, HasNetPrice, IsPlatformSale, Shipper, ShippingType, ShippingCountryCode, ShippingPostalCode, "
+                + "UseStandardShippingCosts) VALUES (@m, @c, 'EUR', @d, 'VAU', 1, 0, 'DHL', 'STD', 'D', '10115', 1); SELECT SCOPE_IDENTITY();", "@m", ClientId, "@c", customer.ToString(), "@d", new DateTime(2024, 5, 6)));
+            _db.Exec("INSERT INTO LBSysImportSalesDocumentLine (OrderId, ItemNumber, VariationId, Quantity, UnitPrice) VALUES (@o, 'A1', 0, 1, 10)", "@o", id);
+            _db.Exec("INSERT INTO LBSysImportSalesDocumentAddition (OrderId, AdditionId, Amount) VALUES (@o, 20, 9.90)", "@o", id);
+
+            using (var context = _db.Context())
+            {
+                var result = context.IocContainer.Resolve<ISalesDocumentImport>().Import(context.IocContainer.Resolve<IImportSalesDocumentRepository>().Get(id));
+
+                Assert.True(result.ResultState == SalesDocumentImportResultState.Success, result.ErrorMessage + " " + result.Exception);
+                // The shipping table's surcharge 12 would charge shipping a second time.
+                Assert.Equal("20", Convert.ToString(Q("SELECT group_concat(Handle) FROM KHKVKBelegeZuschlaege WHERE Mandant = @m AND BelID = @b", "@m", ClientId, "@b", result.DocumentId)));
+            }
+        }
+
+        [Fact]
         public void PurchaseDocumentImport_CreatesDocumentForStagedSupplierWithLineDeliveryDates()
         {
             _db.Exec("INSERT INTO KHKAdressen (Mandant, Adresse, Name1, LieferLand) VALUES (@m, 3, 'Lieferant AG', 'D')", "@m", ClientId);

@@ -320,7 +320,7 @@ namespace jalteza.OfficeLine.Common.Import
       }
 
       // An addition id of 0 or less means the table found no surcharge, so nothing is added.
-      if (documentData.UseStandardShippingCosts && result.AdditionId > 0)
+      if (documentData.UseStandardShippingCosts && result.AdditionId > 0 && !documentData.Additions.Any())
       {
         // Nur dann den aus der Versandkostentabelle gefundenen Zuschlag dem Auftrag hinzufuegen, wenn nicht schon ueber Import Daten ein Zuschlag eingefuegt wurde.
         var standardShippingAddition = new SalesDocumentAddition(result.AdditionId, result.TotalForwardingCharges);
