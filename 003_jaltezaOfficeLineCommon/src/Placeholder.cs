@@ -466,15 +466,15 @@ namespace jalteza.OfficeLine.Common
                 }
                 else
                 {
-                    // ISNULL falls back to the base label per column. However, the INNER JOIN to
-                    // the texts drops variants that have no translation row in this language, so
-                    // those variants do not appear at all.
+                    // ISNULL falls back to the base label per column. The LEFT JOIN to the texts
+                    // keeps variants that have no translation row in this language, so those
+                    // variants show their base labels.
                     sqlCommand.Append("SELECT KHKArtikelVarianten.AuspraegungID as AuspraegungID, ISNULL(KHKVariantenAuspraegungenTexte.Auspraegung1, KHKVariantenAuspraegungen.Auspraegung1) as Auspraegung1, ISNULL(KHKVariantenAuspraegungenTexte.Auspraegung2, KHKVariantenAuspraegungen.Auspraegung2) as Auspraegung2 ");
                     sqlCommand.Append("FROM KHKArtikelVarianten (READUNCOMMITTED) ");
                     sqlCommand.Append("INNER JOIN KHKVariantenAuspraegungen (READUNCOMMITTED) ON ");
                     sqlCommand.Append("KHKArtikelVarianten.AuspraegungID = KHKVariantenAuspraegungen.AuspraegungID AND ");
                     sqlCommand.Append("KHKArtikelVarianten.Mandant = KHKVariantenAuspraegungen.Mandant ");
-                    sqlCommand.Append("INNER JOIN KHKVariantenAuspraegungenTexte (READUNCOMMITTED) ON ");
+                    sqlCommand.Append("LEFT JOIN KHKVariantenAuspraegungenTexte (READUNCOMMITTED) ON ");
                     sqlCommand.Append("KHKArtikelVarianten.AuspraegungID = KHKVariantenAuspraegungenTexte.AuspraegungID AND ");
                     sqlCommand.Append("KHKArtikelVarianten.Mandant = KHKVariantenAuspraegungenTexte.Mandant AND ");
                     sqlCommand.Append("KHKVariantenAuspraegungenTexte.Sprache = @Sprache ");
@@ -1157,7 +1157,7 @@ namespace jalteza.OfficeLine.Common
                     // Bildpfad aus dem Platzhalter holen, Url im Namen weglassen da es sonst ein Enderlooping auslöst.
                     var bild = this.ReplaceArtikelOnlinebezeichnung(match.Value.Replace("Url", ""), itemNumber, variationId);
                     // Bild prüfen, wenn nicht die URL im Platzhalter vorhanden ist dann den Teil anhaengen.
-                    if (!bild.StartsWith("http://"))
+                    if (!bild.StartsWith("http://") && !bild.StartsWith("https://"))
                     {
                         switch (bildNummer)
                         {

@@ -136,6 +136,8 @@ namespace jalteza.Tests.OfficeLine
             _db.SetProperty(367161476, "https://img.example/");   // server path of image 13
             _db.Exec("INSERT INTO KHKGruppen (Typ, Gruppe, Mandant) VALUES (2, 'D', @m)", "@m", ClientId);
             _db.Exec("INSERT INTO LBSysArtikelOnlinebezeichnung (Mandant, Artikelnummer, AuspraegungId, Sprache, Bild13) VALUES (@m, 'A1', 1, 'D', 'a1.jpg')", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKVariantenAuspraegungen (Mandant, AuspraegungID, Auspraegung1, Sortierung1) VALUES (@m, 1, 'Rot', 1), (@m, 2, 'Blau', 2)", "@m", ClientId);
+            _db.Exec("INSERT INTO KHKVariantenAuspraegungenTexte (Mandant, AuspraegungID, Sprache, Auspraegung1) VALUES (@m, 1, 'E', 'Red')", "@m", ClientId);
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             try
@@ -150,6 +152,8 @@ namespace jalteza.Tests.OfficeLine
                     Assert.Equal("5.00", placeholder.ReplacePreislistenArtikel("[PreislistenArtikel.Shop]", "A1", 2));
                     // Image 13 takes its configured server path as images 1-12 do.
                     Assert.Equal("https://img.example/a1.jpg", placeholder.ReplaceBilderUrls("[ArtikelOnlinebezeichnungD.Bild13Url]", "A1", 1));
+                    // In another language a variant without its translation keeps its base label.
+                    Assert.Equal("Red, Blau", placeholder.ReplaceArtikelVariantenBezeichnung("[VariantenBezeichnungE.Auspraegung1]", "A1", 0, "E"));
                 }
             }
             finally
