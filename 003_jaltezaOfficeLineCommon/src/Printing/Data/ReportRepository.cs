@@ -43,12 +43,12 @@ namespace jalteza.OfficeLine.Common.Printing.Data
             // Must run after filtering, so only parts that passed the filters can replace others.
             this.RemoveReplacedParts(reportParts);
 
-            // The department type comes from the name prefix: "rptVK" gives VkFibu, "rptEK" gives
-            // EkFibu, anything else SelectionAll.
+            // The department type comes from the name prefix: "rptVK" gives Verkauf, "rptEK" gives
+            // Einkauf, anything else SelectionAll.
             return reportParts
                 .Select(reportPart => new Report(
-                    reportPart.Name.StartsWith("rptVK", StringComparison.InvariantCultureIgnoreCase) ? Erfassungsart.VkFibu :
-                        reportPart.Name.StartsWith("rptEK", StringComparison.InvariantCultureIgnoreCase) ? Erfassungsart.EkFibu : Erfassungsart.SelectionAll,
+                    reportPart.Name.StartsWith("rptVK", StringComparison.InvariantCultureIgnoreCase) ? Erfassungsart.Verkauf :
+                        reportPart.Name.StartsWith("rptEK", StringComparison.InvariantCultureIgnoreCase) ? Erfassungsart.Einkauf : Erfassungsart.SelectionAll,
                     reportPart.Name,
                     reportPart.Title,
                     reportPart.PartnerId,
