@@ -81,7 +81,7 @@ WHERE KHKVKBelege.Mandant = @ClientId AND KHKVKBelege.BelID = @DocumentID AND KH
 
         protected override string GetPrintingEkInfoQuery()
         {
-            return @"SELECT KHKEKBelegarten.Kennzeichen AS Belegkennzeichen,KHKEKBelegarten.Erfassungsart,KHKEKBelegarten.BezeichnungReport,'rptVK' + KHKDruckbelege.Report + '.' + KHKDruckbelege.PartnerId + '.' + KHKDruckbelege.LoesungId AS ReportName,KHKEKBelege.USER_BelegjahrBelegnummer,KHKEKBelege.Sprache FROM KHKEKBelege WITH(ReadUncommitted)
+            return @"SELECT KHKEKBelegarten.Kennzeichen AS Belegkennzeichen,KHKEKBelegarten.Erfassungsart,KHKEKBelegarten.BezeichnungReport,'rptEK' + KHKDruckbelege.Report + '.' + KHKDruckbelege.PartnerId + '.' + KHKDruckbelege.LoesungId AS ReportName,KHKEKBelege.USER_BelegjahrBelegnummer,KHKEKBelege.Sprache FROM KHKEKBelege WITH(ReadUncommitted)
 INNER JOIN KHKEKBelegarten WITH(ReadUncommitted) ON KHKEKBelegarten.Kennzeichen = KHKEKBelege.Belegkennzeichen
 INNER JOIN KHKDruckbelege WITH(ReadUncommitted) ON KHKDruckbelege.Typ = KHKEKBelegarten.Erfassungsart
 WHERE KHKEKBelege.Mandant = @ClientId AND KHKEKBelege.BelID = @DocumentID AND KHKDruckbelege.Bezeichnung = @PrintDocument AND KHKDruckbelege.PartnerId IS NOT NULL AND KHKDruckbelege.LoesungId IS NOT NULL";
