@@ -73,18 +73,19 @@ namespace jalteza.OfficeLine.Common.Printing
         }
 
         /// <summary>
-        /// Builds the method signature from the runtime types of the arguments, so every argument
-        /// must be non-null or GetType throws.
+        /// Builds the method signature from the runtime types of the arguments; a null argument
+        /// matches any parameter that accepts null.
         /// </summary>
         private bool CallPrintReportFromBase(params object[] parameters)
         {
-            // The types come from the values, not the declared parameters: a derived
-            // NamedParameters or a null argument changes or breaks the lookup.
-            var signature = parameters.Select(parameter => parameter.GetType()).ToArray();
+            // The types come from the values, not the declared parameters; a null argument
+            // leaves its type open.
+            var signature = parameters.Select(parameter => parameter?.GetType()).ToArray();
 
             // The lookup runs on the base type so that this class's own PrintReport, with the same
             // seven parameters, is never found and called again.
-            var printReportMethod = this.ReportViewerViewModel.GetMethod("PrintReport", signature);
+            var printReportMethod = this.ReportViewerViewModel.GetMethods()
+                .FirstOrDefault(method => method.Name == "PrintReport" && Accepts(method.GetParameters(), signature));
 
             if (printReportMethod == null)
             {
@@ -94,6 +95,14 @@ namespace jalteza.OfficeLine.Common.Printing
             printReportMethod.Invoke(this, parameters);
 
             return true;
+        }
+
+        private static bool Accepts(ParameterInfo[] declared, Type[] actual)
+        {
+            return declared.Length == actual.Length
+                && declared.Zip(actual, (parameter, type) => type == null
+                    ? !parameter.ParameterType.IsValueType || Nullable.GetUnderlyingType(parameter.ParameterType) != null
+                    : parameter.ParameterType.IsAssignableFrom(type)).All(match => match);
         }
     }
 }
