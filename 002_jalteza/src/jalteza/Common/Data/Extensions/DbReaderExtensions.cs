@@ -145,11 +145,12 @@ namespace jalteza.Common.Data.Extensions
 
         private static Dictionary<string, int> BuildColumnNameDictionary(DbDataReader reader)
         {
-            // Duplicate column names in the result, or names equal ignoring case, make Add throw
-            // before the first row is returned.
+            // Names are compared without regard to case. When result columns share a name, the
+            // first column's ordinal is kept.
             var lookup = new Dictionary<string, int>(reader.FieldCount, StringComparer.CurrentCultureIgnoreCase);
             for (int index = 0; index < reader.FieldCount; index++)
-                lookup.Add(reader.GetName(index), index);
+                if (!lookup.ContainsKey(reader.GetName(index)))
+                    lookup.Add(reader.GetName(index), index);
             return lookup;
         }
     }
