@@ -388,11 +388,11 @@ namespace jalteza.OfficeLine.Common
                 return;
             }
 
-            var currencyManager = _clientContext.Client.WaehrungsManager.GetWaehrung(booking.Wkz);
+            var currency = _clientContext.Client.WaehrungsManager.GetWaehrung(booking.Wkz);
             // Discount is computed on the invoice amount, not the payment, then cash-rounded in
             // the booking currency. Example: 250.00 at 3% gives 7.50.
-            var newAutoSkontoBetrag = currencyManager.RoundCash(item.SRechnungValue * cashDiscountPercent / 100);
-            var newMaxAutoSkontoBetrag = GetCashDiscountAmountMax(item, currencyManager, newAutoSkontoBetrag);
+            var newAutoSkontoBetrag = currency.RoundCash(item.SRechnungValue * cashDiscountPercent / 100);
+            var newMaxAutoSkontoBetrag = GetCashDiscountAmountMax(item, currency, newAutoSkontoBetrag);
 
             //Sonderregelung für Differenzrundung
             if (item.SRechnung.HasValue && item.SRechnung.Value > currentRestbetrag + newMaxAutoSkontoBetrag)
@@ -442,7 +442,7 @@ namespace jalteza.OfficeLine.Common
             return decimal.Zero;
         }
 
-        private decimal GetCashDiscountAmountMax(OpHauptsatzItem mainItem, Waehrung currencyManager, decimal cashDiscountDocument)
+        private decimal GetCashDiscountAmountMax(OpHauptsatzItem mainItem, Waehrung currency, decimal cashDiscountDocument)
         {
             var percentMax = _clientContext.Client.PropertyManager.PropertiesAllUsers.KulanzMaxProzenzsatzBeiSkontoabzug;
             var amountMax = _clientContext.Client.PropertyManager.PropertiesAllUsers.KulanzMaxBetragBeiSkontoabzug;
@@ -454,7 +454,7 @@ namespace jalteza.OfficeLine.Common
                 return cashDiscountDocument + amountMax;
             }
 
-            return cashDiscountDocument + currencyManager.RoundCash(mainItem.SRechnungValue * percentMax / 100);
+            return cashDiscountDocument + currency.RoundCash(mainItem.SRechnungValue * percentMax / 100);
         }
 
         private Konto SetTemporaryItemAccount(

@@ -57,11 +57,11 @@ END";
           var documentIdsToNull = clientContext.DataContext.GetResultList<DocumentToNull>("SELECT * FROM vwLBDocumentsToNull WHERE Mandant=@ClientId", new {ClientId = mandant.Id});
 
           // Returns the ids actually zeroed, so the log can compare them with the requested count.
-          var documentsToNull = clientContext.IocContainer.Resolve<DocumentLibrary>().NullDocuments(documentIdsToNull);
+          var nulledDocumentIds = clientContext.IocContainer.Resolve<DocumentLibrary>().NullDocuments(documentIdsToNull);
 
           if (documentIdsToNull.Any())
           {
-            clientContext.EventLog.LogEvent(nameof(NullDocuments), $"{documentsToNull.Count} von {documentIdsToNull.Count()} BelIds wurden erfolgreich genullt: {string.Join(",", documentsToNull)}");
+            clientContext.EventLog.LogEvent(nameof(NullDocuments), $"{nulledDocumentIds.Count} von {documentIdsToNull.Count()} BelIds wurden erfolgreich genullt: {string.Join(",", nulledDocumentIds)}");
           }
           else
           {

@@ -71,20 +71,20 @@ namespace jalteza.OfficeLine.Common.Documents
             }
             // Cost prices are per base unit and are scaled by the unit factors to match the sales
             // unit.
-            var quanityFactor = GetQuanityFactor(position);
+            var quantityFactor = GetQuantityFactor(position);
             var purchasePrices = GetPurchasePrices(client, position);
             return new DocumentPositionStatistics
             {
                 DocumentPosition = position,
                 ConversionGross = conversionGross,
                 ConversionNet = conversionNet,
-                LastCostPrice = purchasePrices.Item1 * quanityFactor,
-                MeanCostPrice = purchasePrices.Item2 * quanityFactor,
-                ImputedCostPrice = purchasePrices.Item3 * quanityFactor,
+                LastCostPrice = purchasePrices.Item1 * quantityFactor,
+                MeanCostPrice = purchasePrices.Item2 * quantityFactor,
+                ImputedCostPrice = purchasePrices.Item3 * quantityFactor,
             };
         }
 
-        private static decimal GetQuanityFactor(BelegPosition position)
+        private static decimal GetQuantityFactor(BelegPosition position)
         {
             decimal quantityFactor = decimal.One;
             // Packaging units imply trade units, so both factors multiply, e.g. 6 × 4 = 24.

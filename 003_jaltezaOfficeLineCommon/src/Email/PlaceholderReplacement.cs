@@ -164,14 +164,14 @@ namespace jalteza.OfficeLine.Common.Email
             // the placeholder. Each further number then goes on a new line with that prefix
             // repeated. Example: "ID:[Paketnummer]" with numbers A and B gives "A<br>ID:B", and
             // the "ID:" already in the text stays in front of A.
-            var debugMatch = Regex.Match(text, @"\S*\[Paketnummer\]", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            var parcelPlaceholderMatch = Regex.Match(text, @"\S*\[Paketnummer\]", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             foreach (var number in GetParcelNumbersForDocument(documentId))
             {
                 if (parcelNumbers.Length == 0)
                 {
                     parcelNumbers.Append(number);
                 }
-                else if (debugMatch.Length == 13)
+                else if (parcelPlaceholderMatch.Length == 13)
                 {
                     parcelNumbers.Append(", ");
                     parcelNumbers.Append(number);
@@ -187,7 +187,7 @@ namespace jalteza.OfficeLine.Common.Email
                         parcelNumbers.AppendLine();
                     }
 
-                    parcelNumbers.Append(Regex.Replace(debugMatch.Value, @"\[Paketnummer\]", number, RegexOptions.IgnoreCase));
+                    parcelNumbers.Append(Regex.Replace(parcelPlaceholderMatch.Value, @"\[Paketnummer\]", number, RegexOptions.IgnoreCase));
                 }
             }
 

@@ -303,7 +303,7 @@ namespace jalteza.OfficeLine.Common.Import
 
             SetIfNewValueIsNotNull(accountData.EInvoiceType, eType => account.ERechnungTyp = eType);
             SetIfNewValueIsNotNull(accountData.EInvoiceRoutingId, eRouting => account.LeitwegID = eRouting);
-            SetIfNewValueIsNotNull(accountData.InvoiceTypeCH, eOutput => account.RechnungTypCH = eOutput);
+            SetIfNewValueIsNotNull(accountData.InvoiceTypeCH, invoiceTypeCh => account.RechnungTypCH = invoiceTypeCh);
 
             // Set by reflection because these properties may not exist on the account entity; a
             // missing or read-only property is skipped without error.

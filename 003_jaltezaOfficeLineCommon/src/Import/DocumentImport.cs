@@ -310,32 +310,32 @@ namespace jalteza.OfficeLine.Common.Import
                                        .Where(p => p.Positionstyp == Positionstyp.HandelsWare || 
                                                    p.Positionstyp == Positionstyp.NichtBestandsgefuehrteHandelsWare)
                                        .GroupBy(p => p.Steuerklasse)
-                                       .Select(taxCallsGroup => new {taxCallsGroup, completeNet = taxCallsGroup.Sum(g => g.GesamtpreisIntern) })
+                                       .Select(taxClassGroup => new {taxClassGroup, completeNet = taxClassGroup.Sum(g => g.GesamtpreisIntern) })
                                        .OrderByDescending(a => a.completeNet)
-                                       .Select(a => a.taxCallsGroup.Key).FirstOrDefault();
+                                       .Select(a => a.taxClassGroup.Key).FirstOrDefault();
 
             foreach (var addition in documentData.Additions)
             {
-                var belegZuschlag = _additionRepository.GetAdditionInfo(addition.AdditionId);
+                var additionInfo = _additionRepository.GetAdditionInfo(addition.AdditionId);
                 // Additions whose ID is unknown to the repository are skipped without an error.
-                if (belegZuschlag != null)
+                if (additionInfo != null)
                 {
-                    var beleg1Zuschlag = new BelegZuschlag(document)
+                    var documentAddition = new BelegZuschlag(document)
                     {
-                        Handle = belegZuschlag.AdditionId,
-                        Zuschlagsart = belegZuschlag.AdditionType,
-                        Kontocode = belegZuschlag.ProceedsCode,
-                        Sachkonto = belegZuschlag.ImpersonalAccount,
+                        Handle = additionInfo.AdditionId,
+                        Zuschlagsart = additionInfo.AdditionType,
+                        Kontocode = additionInfo.ProceedsCode,
+                        Sachkonto = additionInfo.ImpersonalAccount,
                         Steuerklasse = steuerklasse,
                         SteuerPeriode = document.Steuerperiode
                     };
                     // The tax code is taken from the original tax code that results from the tax
                     // class and tax period set above, so those must be set first.
-                    beleg1Zuschlag.Steuercode = beleg1Zuschlag.OriginalSteuercode;
+                    documentAddition.Steuercode = documentAddition.OriginalSteuercode;
                     var bBerechneMWST = true;
-                    beleg1Zuschlag.Refresh(ref bBerechneMWST);
-                    SetAdditionAmountAndCalculateTax(document, beleg1Zuschlag, addition.Amount);
-                    document.Zuschlaege.Add(beleg1Zuschlag);
+                    documentAddition.Refresh(ref bBerechneMWST);
+                    SetAdditionAmountAndCalculateTax(document, documentAddition, addition.Amount);
+                    document.Zuschlaege.Add(documentAddition);
                 }
             }
         }
@@ -460,15 +460,15 @@ namespace jalteza.OfficeLine.Common.Import
         {
             try
             {
-                using (var beleg1 = new Beleg(_clientContext.Client, DepartmentType))
+                using (var document = new Beleg(_clientContext.Client, DepartmentType))
                 {
                     // A document that cannot be loaded is silently skipped.
-                    if (!beleg1.Load(documentId))
+                    if (!document.Load(documentId))
                     {
                         return;
                     }
 
-                    beleg1.ReweUebergabe(DateTime.Today);
+                    document.ReweUebergabe(DateTime.Today);
                 }
             }
             catch (Exception ex)

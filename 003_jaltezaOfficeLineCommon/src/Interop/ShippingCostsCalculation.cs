@@ -25,7 +25,7 @@ namespace jalteza.OfficeLine.Common.Interop
         {
             // Both interop objects are unwrapped before the context opens, because the common
             // calculation works on the real objects.
-            var odbcMandant = client.GetRealObject;
+            var engineClient = client.GetRealObject;
             var belegDocument = document.GetRealObject;
 
             var calculation = new jalteza.OfficeLine.Common.ShippingCostsCalculation();
@@ -33,7 +33,7 @@ namespace jalteza.OfficeLine.Common.Interop
 
             // The context is disposed right after the calculation, so the result is read only
             // after the using block.
-            using (var clientContext = new OfficeLineClientContext(odbcMandant, Modules.OfficeLine, null))
+            using (var clientContext = new OfficeLineClientContext(engineClient, Modules.OfficeLine, null))
             {
                 result = calculation.CalculateForDocument(clientContext, belegDocument);
             }

@@ -13,20 +13,20 @@ namespace jalteza.OfficeLine.Common.Printing
 		readonly IOfficeLineClientContext _clientContext;
 		readonly IDocumentRepository _documentRepository;
 		readonly IPrintingRepository _printingRepository;
-		readonly IDocumentPrintRecordRepository _documentPrintRecordPrintRecordRepository;
+		readonly IDocumentPrintRecordRepository _documentPrintRecordRepository;
 		readonly IPrinterSettingsRepository _printerSettingsRepository;
 
 		public DocumentPrintingProcess(
 			IOfficeLineClientContext clientContext,
 			IDocumentRepository documentRepository,
 			IPrintingRepository printingRepository,
-			IDocumentPrintRecordRepository documentPrintRecordPrintRecordRepository,
+			IDocumentPrintRecordRepository documentPrintRecordRepository,
 			IPrinterSettingsRepository printerSettingsRepository)
 		{
 			_clientContext = clientContext;
 			_documentRepository = documentRepository;
 			_printingRepository = printingRepository;
-			_documentPrintRecordPrintRecordRepository = documentPrintRecordPrintRecordRepository;
+			_documentPrintRecordRepository = documentPrintRecordRepository;
 			_printerSettingsRepository = printerSettingsRepository;
 		}
 
@@ -148,7 +148,7 @@ namespace jalteza.OfficeLine.Common.Printing
 
 		internal void SetPrintDocumentStateAsPrinted(int documentId, Erfassungsart departmentType, short printDocumentId, short printingIndex, string reportName)
 		{
-			_documentPrintRecordPrintRecordRepository.SetStateAsPrinted(documentId, departmentType, printDocumentId, printingIndex, reportName);
+			_documentPrintRecordRepository.SetStateAsPrinted(documentId, departmentType, printDocumentId, printingIndex, reportName);
 		}
 	}
 }
