@@ -5,14 +5,14 @@ namespace jalteza.Common
 {
     internal static class EnumExtensions
     {
-        public static string ToDatabaseValue(this Enum enumType)
+        public static string ToDatabaseValue(this Enum enumValue)
         {
             // Members without the attribute, or values with no matching named field, fall back to
             // ToString().
-            return enumType.GetType()
-                    .GetField(enumType.ToString())
+            return enumValue.GetType()
+                    .GetField(enumValue.ToString())
                     ?.GetCustomAttribute<DatabaseValueAttribute>()?.Value ??
-                   enumType.ToString();
+                   enumValue.ToString();
         }
 
         /// <summary>
@@ -23,13 +23,13 @@ namespace jalteza.Common
         {
             // GetFields includes the enum's instance value__ field, but it carries no attribute so
             // it never matches.
-            var values = typeof(TEnum).GetFields();
-            foreach (var value in values)
+            var fields = typeof(TEnum).GetFields();
+            foreach (var field in fields)
             {
-                var attribute = value.GetCustomAttribute<DatabaseValueAttribute>();
+                var attribute = field.GetCustomAttribute<DatabaseValueAttribute>();
                 if (attribute != null && attribute.Value == databaseValue)
                 {
-                    return (TEnum)value.GetValue(null);
+                    return (TEnum)field.GetValue(null);
                 }
             }
 

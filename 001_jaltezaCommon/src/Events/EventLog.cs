@@ -170,17 +170,17 @@ namespace jalteza.Common.Events
             // A null exception is written as an empty message. Only the message of the first inner
             // exception is added; deeper inner exceptions and the exception's own stack trace are
             // not.
-            var sb = string.Empty;
+            var message = string.Empty;
             if (ex != null)
             {
-                sb = ex.Message;
+                message = ex.Message;
                 if (ex.InnerException != null && ex.InnerException.Message != null)
                 {
-                    sb += Environment.NewLine + ex.InnerException.Message;
+                    message += Environment.NewLine + ex.InnerException.Message;
                 }
             }
 
-            WriteToEventLog(applicationName, sb, type);
+            WriteToEventLog(applicationName, message, type);
         }
 
         /// <summary>
@@ -211,16 +211,16 @@ namespace jalteza.Common.Events
         public static void WriteToEventLog(string applicationName, XmlDocument xml, EventLogEntryType type)
         {
             // A null document is written as an empty message.
-            var sb = string.Empty;
+            var message = string.Empty;
             if (xml != null)
             {
                 if (xml.InnerXml != null)
                 {
-                    sb = xml.InnerXml;
+                    message = xml.InnerXml;
                 }
             }
 
-            WriteToEventLog(applicationName, sb, type);
+            WriteToEventLog(applicationName, message, type);
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace jalteza.Common.Events
             // below drops them.
             var stackParts = stackTraceString.Split('\r', '\n');
 
-            var bFounded = false;
+            var writeFrameFound = false;
             var programStackTrace = string.Empty;
             if (stackParts.Length > 0)
             {
@@ -248,7 +248,7 @@ namespace jalteza.Common.Events
                     // the overload chain are also skipped. For example, the frames GetStackTrace,
                     // WriteToEventLog(3 args), WriteToEventLog(2 args), Caller.Run give "\n   at
                     // Caller.Run...".
-                    if (bFounded)
+                    if (writeFrameFound)
                     {
                         if (traceLine.Trim().Length > 0 && !traceLine.Contains("EventLog.WriteToEventLog"))
                         {
@@ -259,7 +259,7 @@ namespace jalteza.Common.Events
                     {
                         if (traceLine.Contains("EventLog.WriteToEventLog"))
                         {
-                            bFounded = true;
+                            writeFrameFound = true;
                         }
                     }
                 }
@@ -375,14 +375,14 @@ namespace jalteza.Common.Events
                 {
                     // This empty array serves as the CC list and the other list argument. It is
                     // also the BCC list when no BCC address is set.
-                    string[] carbons = new string[0];
+                    string[] noEntries = new string[0];
                     // Addresses are separated by ';' without trimming, so a space after a
                     // separator stays part of the next address.
-                    string[] bcarbons = mailSettings.SmtpBCCAddress == null ? carbons : mailSettings.SmtpBCCAddress.Split(';');
+                    string[] bccAddresses = mailSettings.SmtpBCCAddress == null ? noEntries : mailSettings.SmtpBCCAddress.Split(';');
                     // The display name falls back to the sender address. The mail body is the
                     // description only; the stack trace and exception message are not sent.
-                    client.Send(mailSettings.RecipientAddress.Split(';'), carbons, bcarbons, mailSettings.SmtpSenderAddress,
-                                mailSettings.SenderDisplayName ?? mailSettings.SmtpSenderAddress, carbons, description,
+                    client.Send(mailSettings.RecipientAddress.Split(';'), noEntries, bccAddresses, mailSettings.SmtpSenderAddress,
+                                mailSettings.SenderDisplayName ?? mailSettings.SmtpSenderAddress, noEntries, description,
                                 subject, false, Encoding.UTF8);
                 }
             }

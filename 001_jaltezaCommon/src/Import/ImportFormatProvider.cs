@@ -13,7 +13,7 @@ namespace jalteza.Common.Import
 			// The group separator is always the other of "." and ",". For example, a decimal
 			// separator of "," gives "." for grouping, and any value other than "." gives "." for
 			// grouping.
-			var decimalSeparator = (definition.DecimalSeparator == ".") ? "," : ".";
+			var groupSeparator = (definition.DecimalSeparator == ".") ? "," : ".";
 
 			// The culture starts from the current one, so names and other settings come from the
 			// machine. Only separators and date patterns come from the definition.
@@ -24,9 +24,9 @@ namespace jalteza.Common.Import
 					CurrencyDecimalSeparator = definition.DecimalSeparator,
 					NumberDecimalSeparator = definition.DecimalSeparator,
 					PercentDecimalSeparator = definition.DecimalSeparator,
-					CurrencyGroupSeparator = decimalSeparator,
-					NumberGroupSeparator = decimalSeparator,
-					PercentGroupSeparator = decimalSeparator
+					CurrencyGroupSeparator = groupSeparator,
+					NumberGroupSeparator = groupSeparator,
+					PercentGroupSeparator = groupSeparator
 				},
 				DateTimeFormat =
 				{

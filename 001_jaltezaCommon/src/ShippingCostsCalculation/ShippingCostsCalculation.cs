@@ -160,9 +160,9 @@ namespace jalteza.Common.ShippingCostsCalculation
                                     shippingClassDetail.AdditionPerItem;
             foreach (ShippingClassSearchCriteria secondaryShippingClass in calculationCriteria.SecondaryShippingClasses)
             {
-                CalculationResultItemShippingCostsAddition a =
-                    shippingCostsAdditions.First(a1 => a1.ShippingClass == secondaryShippingClass.Id);
-                shippingCosts += a.ShippingCostAddition*secondaryShippingClass.Quantity;
+                CalculationResultItemShippingCostsAddition addition =
+                    shippingCostsAdditions.First(candidate => candidate.ShippingClass == secondaryShippingClass.Id);
+                shippingCosts += addition.ShippingCostAddition*secondaryShippingClass.Quantity;
             }
             return shippingCosts;
         }

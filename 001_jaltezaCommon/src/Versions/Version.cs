@@ -209,14 +209,14 @@ public static string FormatTitle(string title, string patchLevel)
         /// </summary>
         public static DateTime? GetModuleVersionDateForCurrentHost(IClientContext clientContext, Modules module)
         {
-            var sqlBuilder = clientContext.DataContext.GetSelectCommand<LBSysVersionen>()
+            var selectCommand = clientContext.DataContext.GetSelectCommand<LBSysVersionen>()
                                 + @"WHERE ModulID = @ModuleId
                         AND Hostname = @Hostname
                         AND Datum IS NOT NULL";
 
             // checked makes a module value outside the short range throw OverflowException instead
             // of wrapping.
-            return clientContext.DataContext.GetResultList<LBSysVersionen>(sqlBuilder, new { ModuleId = checked((short)module), Hostname = Environment.MachineName }).Max(v => v.Date);
+            return clientContext.DataContext.GetResultList<LBSysVersionen>(selectCommand, new { ModuleId = checked((short)module), Hostname = Environment.MachineName }).Max(v => v.Date);
         }
 
     }
