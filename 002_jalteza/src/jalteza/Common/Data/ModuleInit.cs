@@ -27,7 +27,7 @@ using System;
 using Data=jalteza.Common.Data;
 
 using DataIssueRepository = jalteza.Common.Data.Events.DataIssueRepository;
-using DataIssueRepositoryBase = jalteza.Common.Events.Data.IDataIssueRepository;
+using IDataIssueRepository = jalteza.Common.Events.Data.IDataIssueRepository;
 
 namespace jalteza.Common.Data
 {
@@ -65,7 +65,7 @@ namespace jalteza.Common.Data
             registrar.RegisterType(typeof(IDatabaseUtilities), GetConcreteDataAccessType(typeof(Data.DatabaseUtilities), registrar.DataAccessNamespace));
             registrar.RegisterType(typeof(IPlatformEvents), GetConcreteDataAccessType(typeof(Data.PlatformEvents), registrar.DataAccessNamespace));
 
-            registrar.RegisterType(typeof(DataIssueRepositoryBase), GetConcreteDataAccessType(typeof(DataIssueRepository), registrar.DataAccessNamespace));
+            registrar.RegisterType(typeof(IDataIssueRepository), GetConcreteDataAccessType(typeof(DataIssueRepository), registrar.DataAccessNamespace));
             registrar.RegisterType<jalteza.Common.Shipping.Data.IShippingBoxRepository, Data.Shipping.Data.ShippingBoxRepository>();
             registrar.RegisterType(typeof(jalteza.Common.Shipping.Data.IShippingInfoRepository), GetConcreteDataAccessType(typeof(Data.Shipping.Data.ShippingInfoRepository), registrar.DataAccessNamespace));
             registrar.RegisterType<IEmailProfileRepository, Data.Mail.EmailProfileRepository>();

@@ -84,12 +84,10 @@ namespace jalteza.Common.Data.Extensions
             }
             if (reader[reader.GetOrdinal(name)].GetType() == Type.GetType("System.Int16"))
             {
-                var  shortBOOL = reader.GetInt16(reader.GetOrdinal(name));
-                return shortBOOL != 0;
+                return reader.GetInt16(reader.GetOrdinal(name)) != 0;
             }
 
-            var integerBOOL = reader.GetInt32(reader.GetOrdinal(name));
-            return integerBOOL != 0;
+            return reader.GetInt32(reader.GetOrdinal(name)) != 0;
         }
 
         /// <summary>

@@ -671,9 +671,9 @@ namespace jalteza.Common.Data.Generic
 
         #region Caching Utilities
 
-        private string GetSelectCacheName(Type entity)
+        private string GetSelectCacheName(Type entityType)
         {
-            return $"SELECT_{GetCacheName(entity)}";
+            return $"SELECT_{GetCacheName(entityType)}";
         }
 
         private static string GetInsertCacheName<TEntity>(TEntity entity)
@@ -686,9 +686,9 @@ namespace jalteza.Common.Data.Generic
             return $"UPDATE_{GetCacheName(entity)}";
         }
 
-        private string GetDeleteCacheName(Type entity)
+        private string GetDeleteCacheName(Type entityType)
         {
-            return $"DELETE_{GetCacheName(entity)}";
+            return $"DELETE_{GetCacheName(entityType)}";
         }
 
         private string GetCacheName(Type entityType)

@@ -22,9 +22,9 @@ namespace jalteza.Common.Data.Sql
             var nameSpace = string.Empty;
             try
             {
-                var asm = GetCallingAssembly();
-                version = asm.GetName().Version.ToString();
-                nameSpace = asm.GetName().Name;
+                var callingAssembly = GetCallingAssembly();
+                version = callingAssembly.GetName().Version.ToString();
+                nameSpace = callingAssembly.GetName().Name;
                 // The module passed in is replaced only for this context type. Other contexts keep
                 // the caller's value, and so does any assembly name that matches no keyword.
                 if (this.ClientContext is DataAccessClientContext)

@@ -72,7 +72,7 @@ namespace jalteza.Common.Data.Sql
                 UnicodeTextColumn;
         }
 
-        private static bool IsTextProperty(
+        private static bool IsLegacyTextProperty(
             ExpressionMetaData expressionMetadata,
             EntityMetadata entityMetadata)
         {
@@ -101,7 +101,7 @@ namespace jalteza.Common.Data.Sql
                     // Legacy text columns compare equality with LIKE, so the literal is escaped
                     // for LIKE there.
                     bool isLikeComparison = expressionMetadata?.ConcatenatedType == ExpressionType.Equal &&
-                                            IsTextProperty(expressionMetadata, entityMetadata);
+                                            IsLegacyTextProperty(expressionMetadata, entityMetadata);
 
                     return prefix + "'" + EscapeString(stringValue, isLikeComparison) + "'";
                 }
@@ -197,14 +197,14 @@ namespace jalteza.Common.Data.Sql
         private string GetBoolValueForCompareWithEntity(bool value, Type entityType,
             MemberInfo entityMember, EntityMetadata entityMetadata)
         {
-            var entMetadata = entityMetadata?.MappedProperties.FirstOrDefault(p => p.PropertyName == entityMember.Name);
+            var propertyMetadata = entityMetadata?.MappedProperties.FirstOrDefault(p => p.PropertyName == entityMember.Name);
 
-            if (entMetadata == null)
+            if (propertyMetadata == null)
             {
                 throw new ArgumentException($"Es wurden keine Metainformationen zur Spalte \"{entityMember.Name}\" in der Tabelle \"{entityType.Name}\" gefunden.");
             }
 
-            return GetBoolValueForCompareWithEntity(value, entMetadata);
+            return GetBoolValueForCompareWithEntity(value, propertyMetadata);
         }
 
         protected virtual string GetBoolValueForCompareWithEntity(bool value,
@@ -422,7 +422,7 @@ namespace jalteza.Common.Data.Sql
 
                     // Columns flagged as legacy text are compared with LIKE instead of =; the
                     // extra spaces around LIKE are harmless in the SQL.
-                    if (IsTextProperty(leftMetaData, entityMetadata) || IsTextProperty(rightMetaData, entityMetadata))
+                    if (IsLegacyTextProperty(leftMetaData, entityMetadata) || IsLegacyTextProperty(rightMetaData, entityMetadata))
                         expr = " LIKE ";
                     else
                         expr = "=";
