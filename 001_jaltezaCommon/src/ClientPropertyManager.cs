@@ -542,7 +542,7 @@ namespace jalteza.Common
             {
                 // The int is cast to the enum without a range check, so a stored number outside
                 // the defined members passes through unchanged.
-                get { return (UnpayedOrderClosingAction)PropertyManager.GetProperty<int>(ClientProperty.ModulePlattformUnpayedOrderClosingAction, 0); }
+                get { return (UnpayedOrderClosingAction)PropertyManager.GetProperty<int>(ClientProperty.ModulePlattformUnpayedOrderClosingAction, (int)UnpayedOrderClosingAction.NoAction); }
             }
 
             public string[] UnpayedOrderClosingActionPaymentConditions

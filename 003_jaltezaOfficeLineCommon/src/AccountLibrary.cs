@@ -8,6 +8,7 @@ using jalteza.Common.DataAccess;
 using jalteza.Common.DataAccess.Extensions;
 using jalteza.OfficeLine.Common.Client;
 using jalteza.OfficeLine.Common.Data;
+using jalteza.OfficeLine.Common.Documents;
 using Microsoft.Practices.Unity;
 using Sagede.OfficeLine.Data;
 using Sagede.OfficeLine.Data.Entities.Main;
@@ -122,7 +123,7 @@ WHERE   Mandant = @Mandant
 
             if (countryDestination == _clientContext.Client.PropertyManager.PropertiesAllUsers.Laenderkennzeichen)
             {
-                account.Besteuerung = (short)1;
+                account.Besteuerung = (short)TaxationType.HomeCountry;
                 return;
             }
 
@@ -136,15 +137,15 @@ WHERE   Mandant = @Mandant
             // Single quotes are doubled because the country is embedded in the filter text.
             if ((countryDelivery == "EL") || _clientContext.DataContext.LookupExists("Land", "KHKLieferschwellen", $"Mandant={_clientContext.ClientId} AND Land='{countryDelivery?.Replace("'", "''")}'"))
             {
-                if (account.Besteuerung == 2)
+                if (account.Besteuerung == (short)TaxationType.EuWithVatNumber)
                     return;
 
-                account.Besteuerung = (short)3;
+                account.Besteuerung = (short)TaxationType.EuWithoutVatNumber;
                 account.EULand = countryDelivery;
                 return;
             }
 
-            account.Besteuerung = 0;
+            account.Besteuerung = (short)TaxationType.Export;
         }
 
         /// <summary>

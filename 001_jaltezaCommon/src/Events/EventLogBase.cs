@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using jalteza.Common.Configuration;
 using jalteza.Common.DataAccess.Entities;
 
 namespace jalteza.Common.Events
@@ -178,7 +179,7 @@ namespace jalteza.Common.Events
         {
             // Each settings row with Id 5 and Value "-1" enables the module it names. Several rows
             // for the same module collapse into one set entry.
-            return new HashSet<Modules>(_clientContext.DataContext.GetResultList<LBSysEinstellungen>(e => e.Id == 5 && e.Value == "-1").Select(e => (Modules)e.Module));
+            return new HashSet<Modules>(_clientContext.DataContext.GetResultList<LBSysEinstellungen>(e => e.Id == (int)SettingId.VerboseLogging && e.Value == "-1").Select(e => (Modules)e.Module));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace jalteza.OfficeLine.Common.Documents
             document.EUUmsatzsteuerId = taxiationCalculation.EuTaxId;
 
             // Gross prices are changed only for taxation 2; otherwise the document keeps its flag.
-            if (document.Besteuerung == 2)
+            if (document.Besteuerung == (short)TaxationType.EuWithVatNumber)
             {
                 document.HatBruttopreise = usesGrossPrices ?? false;
             }
@@ -807,7 +807,7 @@ namespace jalteza.OfficeLine.Common.Documents
             document.EUUmsatzsteuerId = taxiationCalculation.EuTaxId;
             // Unlike SetTaxForDocument, this always sets net prices for taxation 2 and gross
             // prices otherwise.
-            document.HatBruttopreise = !(document.Besteuerung == 2);
+            document.HatBruttopreise = !(document.Besteuerung == (short)TaxationType.EuWithVatNumber);
 
             if (taxiationCalculation.HasToSetManualTaxCodes)
             {

@@ -93,7 +93,7 @@ namespace jalteza.OfficeLine.Common.Printing
 			{
 				DocumentCaption = documentType + " - " + reportName + " " + documentNumber,
 				Copies = documentPrintRecord.ExemplareValue,
-				IsBatchPrinting = documentPrintRecord.Druckkennzeichen == 6,
+				IsBatchPrinting = documentPrintRecord.Druckkennzeichen == (short)PrintingState.Druckstapel,
 				PrintingIndex = documentPrintRecord.Druckindex,
 				ReportName = documentPrintRecord.BerichtName
 			};
