@@ -1531,7 +1531,6 @@ namespace jalteza.Common
             /// <summary>
             /// Gibt an, ob die Rechnungsumbuchung für Gutschriften verwendet werden soll.
             /// </summary>
-            /// <remarks>Ticket #F9IODMEHR3YPFVFHF5BNZD0DQ</remarks>
             public bool PspRefundUseInvoiceTransfer
             {
                 get { return PropertyManager.GetProperty<bool>(ClientProperty.ModulePspRefundUseInvoiceTransfer, false); }
@@ -1540,7 +1539,6 @@ namespace jalteza.Common
             /// <summary>
             /// Gibt das Startdatum der Gutschriftenverbuchung an
             /// </summary>
-            /// <remarks>Ticket #F9IODMEHR3YPFVFHF5BNZD0DQ</remarks>
             public DateTime? PspRefundStartDate
             {
                 get
@@ -1560,7 +1558,6 @@ namespace jalteza.Common
             /// <summary>
             /// Gibt die Belegarten an für die Rechnungsumbuchung durchgeführt werden soll. 
             /// </summary>
-            /// <remarks>Ticket #F9IODMEHR3YPFVFHF5BNZD0DQ</remarks>
             public List<string> PspRefundOrderCancelDocumentTypes
             {
                 get { return new List<string>(PropertyManager.GetProperty<string>(ClientProperty.ModulePspRefundOrderCancelDocumentTypes, string.Empty).Split(new[] {";"}, StringSplitOptions.RemoveEmptyEntries)); }
@@ -1569,7 +1566,6 @@ namespace jalteza.Common
             /// <summary>
             /// Gibt die Belegartgruppen an für die Rechnungsumbuchung nicht berücksichtigt werden sollen. 
             /// </summary>
-            /// <remarks>Ticket #F9IODMEHR3YPFVFHF5BNZD0DQ</remarks>
             public List<string> PspRefundExcludedDocumentTypes
             {
                 get { return new List<string>(PropertyManager.GetProperty<string>(ClientProperty.ModulePspRefundExcludedDocumentTypes, string.Empty).Split(new[] {";"}, StringSplitOptions.RemoveEmptyEntries)); }

@@ -1,5 +1,5 @@
 -- Stands in for Microsoft SQL Server: the ERP's own tables (KHK*, USys*) as T-SQL, only the tables
--- and columns the add-on's code uses (docs/sql.md §5.2). Run through the stand-in's T-SQL rewrite.
+-- and columns the add-on's code uses. Run through the stand-in's T-SQL rewrite.
 CREATE TABLE [dbo].[KHKAdressen] (Mandant SMALLINT NOT NULL, Adresse INT NOT NULL, Anrede VARCHAR(50) NULL, Ansprache VARCHAR(255) NULL, Matchcode VARCHAR(50) NULL,
   Name1 VARCHAR(50) NULL, Name2 VARCHAR(50) NULL, EMail VARCHAR(255) NULL, Homepage VARCHAR(255) NULL, Telefon VARCHAR(50) NULL, Gruppe VARCHAR(10) NULL, Sprache VARCHAR(10) NULL,
   LieferLand VARCHAR(6) NULL, LieferOrt VARCHAR(50) NULL, LieferPLZ VARCHAR(24) NULL, LieferStrasse VARCHAR(64) NULL, LieferZusatz VARCHAR(64) NULL,

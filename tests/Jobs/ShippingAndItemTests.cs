@@ -41,7 +41,7 @@ namespace jalteza.Tests.Jobs
                 var groupRequest = new CalculationRequest { ClientId = JobFixture.Client, CurrencyCode = "EUR", CustomerGroup = "G1", IgnorePaymentCondition = true, SearchForShippingRegionInFirstLevelSearch = false };
                 groupRequest.Items.Add(new CalculationRequestItem { ShippingClass = 20, Quantity = 1, UnitPrice = 5m });
                 Assert.Equal(21, Assert.Single(calculation.Calculate(groupRequest).Rows).AdditionId);
-                // The one harmless mistake: a request without currency is refused before any query.
+                // A request without currency is refused before any query.
                 Assert.Throws<ArgumentNullException>(() => calculation.Calculate(new CalculationRequest { ClientId = JobFixture.Client }));
             }
         }

@@ -87,7 +87,7 @@ internal class DocumentContactRepository
         {
             // since Ansprechpartner is optional on Erfassungsart
             // the interface will not deliver it
-            // this is our best effort until VKSTAT-18548 provides a better solution
+            // this is our best effort
 
             Ansprechpartnerzuordnung contactType =
                 BelegFunctions.AnsprechpartnerTyp(_clientContext.Client, Erfassungsart.Angebot,
