@@ -114,7 +114,7 @@ namespace jalteza.Common
                 // Uses the Visual Basic runtime conversion because it turns strings, numbers and
                 // booleans into T in one call, for example "1" into true for bool or "42" into 42
                 // for int.
-                return (T) Microsoft.VisualBasic.CompilerServices.Conversions.ToGenericParameter<T>(value);
+                return Microsoft.VisualBasic.CompilerServices.Conversions.ToGenericParameter<T>(value);
             }
             catch (InvalidCastException) // DecimalValues werden als Strings (mit Punkt als Trennzeichen gespeichert) daher führt Conversions.ToGenericParameter > T = Single und Value = "1.23" zu einer InvalidCastException
             {

@@ -328,7 +328,7 @@ namespace jalteza.OfficeLine.Common.Printing
 				CreateParameter("AenderungsNr", printingInfo.ChangeNumber),
 				CreateParameter("NoSelection", printingInfo.NoSelection),
 				CreateParameter("rpConnId", printingInfo.ConnId),
-				CreateParameter("rpCountry", (int) printingInfo.ClientCountryId),
+				CreateParameter("rpCountry", printingInfo.ClientCountryId),
 				CreateParameter("VKIstSchlussrechnungInErfassung", printingInfo.IsSalesClosingInvoice),
 				CreateParameter("VESRMode", printingInfo.VesrMode),
 				CreateParameter("$Caption", archivName),
