@@ -187,12 +187,12 @@ namespace Sagede.OfficeLine.Data.Entities.Main
             _fields = new UserDefinedFieldValueCollection(table, connection, row);
         }
 
-        internal void Write(string nextId = null)
+        internal void Write(string numberedProperty = null)
         {
-            var property = nextId == null ? null : GetType().GetProperty(nextId);
+            var property = numberedProperty == null ? null : GetType().GetProperty(numberedProperty);
             if (_isNew && property != null && Convert.ToInt32(property.GetValue(this), CultureInfo.InvariantCulture) == 0)
             {
-                property.SetValue(this, _connection.NextId(_table, nextId, (short)GetType().GetProperty("Mandant").GetValue(this)));
+                property.SetValue(this, _connection.NextId(_table, numberedProperty, (short)GetType().GetProperty("Mandant").GetValue(this)));
             }
 
             _connection.Save(_table, this, _keys, _isNew);

@@ -116,7 +116,7 @@ CREATE TEMP TABLE sa_is_columns(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCH
         }
 
         /// <summary>Runs an ERP stored procedure; fills output arguments and returns the RETURN value.</summary>
-        public static int RunProcedure(StandInExecutor ex, string name, Dictionary<string, object> args, Dictionary<string, object> outputs)
+        public static int RunProcedure(StandInExecutor executor, string name, Dictionary<string, object> args, Dictionary<string, object> outputs)
         {
             var n = name.Replace("[", "").Replace("]", "");
             n = n.Substring(n.LastIndexOf('.') + 1).ToLowerInvariant();
@@ -134,7 +134,7 @@ CREATE TEMP TABLE sa_is_columns(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCH
                     var client = Arg("mandant", 1);
                     var inc = Arg("increment", 2);
                     if (inc is DBNull) inc = 1L;
-                    var c = ex.Inner;
+                    var c = executor.Inner;
                     using (var cmd = c.CreateCommand())
                     {
                         cmd.CommandText = "UPDATE USysTan SET Tan = Tan + @i WHERE Mandant = @m AND Tabelle = @t";
@@ -155,12 +155,12 @@ CREATE TEMP TABLE sa_is_columns(TABLE_CATALOG NVARCHAR(128), TABLE_SCHEMA NVARCH
                 case "spfibukontenumsatz":
                 {
                     // Account turnover (debit, credit, balance) from the booking journal; RETURN 1 when the account has turnover.
-                    var rs = ex.Query("SELECT CAST(@m AS INT) AS Mandant, @a AS KtoArt, @k AS Kto, COUNT(*) AS Anzahl, " +
+                    var rs = executor.Query("SELECT CAST(@m AS INT) AS Mandant, @a AS KtoArt, @k AS Kto, COUNT(*) AS Anzahl, " +
                         "IFNULL(SUM(CASE WHEN SollHaben = 'S' THEN Betrag ELSE 0 END), 0) AS Soll, IFNULL(SUM(CASE WHEN SollHaben = 'H' THEN Betrag ELSE 0 END), 0) AS Haben, " +
                         "IFNULL(SUM(CASE WHEN SollHaben = 'S' THEN Betrag ELSE -Betrag END), 0) AS Saldo FROM KHKBuchungsjournal WHERE Mandant = @m AND KtoArt = @a AND Kto = @k",
                         new Dictionary<string, object> { ["m"] = Arg("mandant", 0), ["a"] = Arg("ktoart", 1), ["k"] = Arg("kto", 2) },
                         new Type[] { typeof(short), typeof(string), typeof(string), typeof(int), typeof(decimal), typeof(decimal), typeof(decimal) });
-                    ex.Results.Add(rs);
+                    executor.Results.Add(rs);
                     return Convert.ToInt32(rs.Rows[0][3], CultureInfo.InvariantCulture) > 0 ? 1 : 0;
                 }
                 default:

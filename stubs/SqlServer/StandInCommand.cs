@@ -57,14 +57,14 @@ namespace SqlServerStandIn
         {
             if (_connection == null || _connection.State != ConnectionState.Open)
                 throw new InvalidOperationException("ExecuteReader requires an open and available Connection. The connection's current state is closed.");
-            var ex = new StandInExecutor(_connection, _parameters.Items);
-            if (CommandType == CommandType.StoredProcedure) ex.RunProcedureCommand(CommandText);
+            var executor = new StandInExecutor(_connection, _parameters.Items);
+            if (CommandType == CommandType.StoredProcedure) executor.RunProcedureCommand(CommandText);
             else
             {
-                ex.RunBatch(CommandText);
-                foreach (var p in _parameters.Items.Where(p => p.Direction == ParameterDirection.ReturnValue)) p.Value = ex.ReturnValue;
+                executor.RunBatch(CommandText);
+                foreach (var p in _parameters.Items.Where(p => p.Direction == ParameterDirection.ReturnValue)) p.Value = executor.ReturnValue;
             }
-            return ex;
+            return executor;
         }
 
         /// <inheritdoc />
@@ -80,8 +80,8 @@ namespace SqlServerStandIn
         /// <inheritdoc />
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            var ex = Run();
-            var reader = new StandInDataReader(ex.Results, ex.RowsAffected);
+            var executor = Run();
+            var reader = new StandInDataReader(executor.Results, executor.RowsAffected);
             if ((behavior & CommandBehavior.CloseConnection) != 0) reader.Closing += () => _connection.Close();
             return reader;
         }

@@ -13,7 +13,7 @@ namespace jalteza.Tests.OfficeLine
     /// <summary>
     /// Document import jobs (J72, J73) through their IoC entries and the DataTable helpers (J06), each on a fresh stand-in database.
     /// </summary>
-    public sealed class DocumentImportAndMailTests : IDisposable
+    public sealed class DocumentImportTests : IDisposable
     {
         private const short ClientId = 11;
         private readonly ErpDb _db = new ErpDb(ClientId);
