@@ -802,7 +802,7 @@ WHERE   KHKZuschlagsarten.Mandant = @ClientId
 					// The price is rescaled from the old packaging factor to the new one. Example:
 					// price 10 at factor 5 moved to factor 10 becomes 20. The division is done
 					// before the factor is overwritten; an unset old factor of 0 counts as 1.
-					position.VKMittlererEKPreis = (position.VKMittlererEKPreis / (position.VKUmrechnungsfaktorVerpackungsME == 0 ? 1 : position.VKUmrechnungsfaktorVerpackungsME)) * umrechnungsFaktorVPVK;
+					position.VKMittlererEKPreis = (position.VKMittlererEKPreis / DocumentPositionExtensions.GetValueOrDefault(position.VKUmrechnungsfaktorVerpackungsME, decimal.One)) * umrechnungsFaktorVPVK;
 					position.VKUmrechnungsfaktorVerpackungsME = umrechnungsFaktorVPVK;
 
 					position.RefreshBasismenge(true); // Neuberechnung von Basismenge und Mittlerer EKPreis

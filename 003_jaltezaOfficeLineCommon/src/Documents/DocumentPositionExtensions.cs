@@ -102,7 +102,7 @@ namespace jalteza.OfficeLine.Common.Documents
         /// <summary>
         /// Zero stands for an unset value here and is replaced by the default.
         /// </summary>
-        private static decimal GetValueOrDefault(decimal value, decimal defaultValue) 
+        internal static decimal GetValueOrDefault(decimal value, decimal defaultValue) 
         {
             if (value == decimal.Zero) 
             {
