@@ -142,6 +142,9 @@ namespace jalteza.Tests.Jobs
                 var error = (string)null;
                 Assert.True(manager.Get("Save").Execute(ref context, ref error), error);
                 Assert.Equal(new[] { "ran" }, (List<string>)context.Parameter);
+                // A context without a parameter and no matching routine still succeeds.
+                var emptyContext = new CommonMethodContext(f.Connection, JobFixture.Client, false, null);
+                Assert.True(new CommonMethodsHandler(f.Context).ExecCommonMethod(ref emptyContext, "Order", "After", "Delete", ref error), error);
             }
         }
 

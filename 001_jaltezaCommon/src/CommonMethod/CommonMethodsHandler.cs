@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using jalteza.Common.Assembly;
@@ -15,11 +16,11 @@ namespace jalteza.Common.CommonMethod
 		private readonly IClientContext _clientContext;
 
 		/// <summary>
-		/// Shared by every handler instance and keyed by type and assembly name, so each plug-in is
-		/// created once per process and its instance is reused for all later calls. It is a plain
-		/// dictionary with no locking around it.
+		/// Shared by every handler instance and keyed by type and assembly name, so each plug-in's
+		/// first cached instance is reused for all later calls in the process. It is a concurrent
+		/// dictionary, so handlers on several threads can share it.
 		/// </summary>
-		private static readonly Dictionary<string, CommonMethodBase> CommonMethodCache = new Dictionary<string, CommonMethodBase>();
+		private static readonly ConcurrentDictionary<string, CommonMethodBase> CommonMethodCache = new ConcurrentDictionary<string, CommonMethodBase>();
 
 		#endregion
 
@@ -47,7 +48,7 @@ namespace jalteza.Common.CommonMethod
 		public bool ExecCommonMethod(ref CommonMethodContext context, string token, string method, string property, string assemblyPath, ref string error)
 		{
 			var type = context.GetType();
-			var contextParameterType = context.Parameter.GetType();
+			var contextParameterType = context.Parameter?.GetType();
 
 			foreach (var commonMethod in GetCommonMethods(token, method, property).OrderBy(commonMethod => commonMethod.Index))
 			{
@@ -66,7 +67,7 @@ namespace jalteza.Common.CommonMethod
 						// routine quietly and a later call tries to load it again.
 						if (instance != null)
 						{
-							CommonMethodCache.Add(commonMethodKey, instance);
+							CommonMethodCache.TryAdd(commonMethodKey, instance);
 						}
 					}
 					catch (Exception exception)
@@ -91,7 +92,7 @@ namespace jalteza.Common.CommonMethod
 							throw new ArgumentException(CommonMethodsHandlerMessages.ContextWrongType());
 						}
 
-						if (context.Parameter.GetType() != contextParameterType)
+						if (context.Parameter?.GetType() != contextParameterType)
 						{
 							throw new ArgumentException(CommonMethodsHandlerMessages.ContextParameterWrongType());
 						}
