@@ -47,10 +47,11 @@ namespace jalteza.Common.DataAccess
                     }
                     cache[implementation].Add(baseTypeName, (T)obj);
                 }
-            }
 
-            // Entries are only added, never removed or replaced.
-            return (T)cache[implementation][baseTypeName];
+                // Entries are only added, never removed or replaced; reading under the same lock
+                // keeps a concurrent add for another type from corrupting the lookup.
+                return (T)cache[implementation][baseTypeName];
+            }
         }
 
         /// <summary>
