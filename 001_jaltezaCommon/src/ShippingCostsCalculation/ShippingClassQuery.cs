@@ -76,15 +76,15 @@ namespace jalteza.Common.ShippingCostsCalculation
 
         internal virtual void AddStringParameter(DbCommand command, string parameterName, bool isUnicode, int size, string value)
         {
-            // Keeps the mapping as written: a field flagged IsUnicode is sent through the ANSI
-            // helper, all others through the string helper.
+            // A field flagged IsUnicode is sent through the string helper, all others through the
+            // ANSI helper.
             if (isUnicode)
             {
-                command.AppendAnsiStringParameter(parameterName, size, value);
+                command.AppendStringParameter(parameterName, size, value);
             }
             else
             {
-                command.AppendStringParameter(parameterName, size, value);
+                command.AppendAnsiStringParameter(parameterName, size, value);
             }
         }
 
