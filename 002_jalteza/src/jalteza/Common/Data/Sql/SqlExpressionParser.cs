@@ -505,9 +505,9 @@ namespace jalteza.Common.Data.Sql
             }
             else if (resultType == typeof(string))
             {
-                // The VARCHAR length is the length of the SQL text being cast, not of the value;
-                // for 'abc' the text is 5 characters long, so the result is VARCHAR(5).
-                expr = string.Format("CAST({0} AS VARCHAR({1}))", formattedValue, formattedValue.Length);
+                // VARCHAR(MAX), since the length of the SQL text being cast (a column name, say)
+                // says nothing of the length of its values.
+                expr = string.Format("CAST({0} AS VARCHAR(MAX))", formattedValue);
             }
             else if (resultType == typeof(decimal))
             {
