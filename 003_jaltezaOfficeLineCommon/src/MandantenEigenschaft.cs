@@ -704,16 +704,13 @@ namespace jalteza.OfficeLine.Common
 
 		PspAmazonPaymentsExcludedTransactionTypes = 367161278,
 
-		/// <summary>
-		/// 367161260 is also the value of PspPayPalTimeOffsetBookingForNotAssignableTransactions.
-		/// Both time offsets therefore resolve to one stored setting.
-		/// </summary>
 		PspPayPalTimeOffsetBooking = 367161260,
 
 		/// <summary>
-		/// Same value as PspPayPalTimeOffsetBooking. Setting one changes the other.
+		/// Same value as PspPayPalTimeOffsetAllBooking, the setting that the property manager
+		/// reads for the time offset of transactions that cannot be assigned.
 		/// </summary>
-		PspPayPalTimeOffsetBookingForNotAssignableTransactions = 367161260,
+		PspPayPalTimeOffsetBookingForNotAssignableTransactions = 367161274,
 
 		PspPayPalExcludedTransactionTypes = 367161262,
 

@@ -35,6 +35,13 @@ namespace jalteza.Tests.OfficeLine
 
             Assert.Equal("https://licences.example/endpoint",
                 new Interop.PropertyManager().GetProperty(_db.Mandant, ClientProperty.LicenseHandlerEndpoint, "none"));
+
+            // The PayPal offset for transactions that cannot be assigned is not the general one.
+            _db.Exec("INSERT INTO KHKMandanten (Mandant, Jahr, Eigenschaft, Wert) VALUES (@m, 0, 367161260, '1440'), (@m, 0, 367161274, '15')", "@m", ClientId);
+            using (var context = _db.Context())
+            {
+                Assert.Equal(15, new jalteza.OfficeLine.Common.PropertyManager(context).GetClientProperty<int>(jalteza.OfficeLine.Common.MandantenEigenschaft.PspPayPalTimeOffsetBookingForNotAssignableTransactions));
+            }
         }
 
         [Fact]
